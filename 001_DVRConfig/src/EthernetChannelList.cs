@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+
+namespace DVRConfig
+{
+    [DefaultMember("Item")]
+    internal class EthernetChannelList : SortedDictionary<UInt16, EthernetChannel>, IChannelList
+    {
+        public EthernetChannelList() : base()
+        {
+        }
+
+        /// <summary>
+        /// Copies the entries into a new dictionary; the EthernetChannel objects themselves are
+        /// shared with src.
+        /// </summary>
+        public EthernetChannelList(EthernetChannelList src) : base(src)
+        {
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool CategoryUsed(string category)
+        {
+            foreach (EthernetChannel ech in this.Values) {
+                // Info is null for channels whose name is not in the parameter collection, so this
+                // call throws for them; disabled channels count too.
+                if (ech.Info.IsCategory(category)) {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool ChannelUsed(string chName)
+        {
+            foreach (EthernetChannel ech in this.Values) {
+                // Only enabled channels count, and the name match is case-sensitive.
+                if ((ech.Enabled) && ech.ChName.Equals(chName))
+                    return true;
+            }
+            
+            return false;
+        }
+    }
+}

@@ -1,0 +1,876 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Ports;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Windows.Forms;
+
+using StackLtd.Framework;
+using StackLtd.Windows.Forms;
+
+
+namespace DVRConfig 
+{
+    public partial class Form1 : Form
+    {
+        private void Form1_FormClosing(System.Object sender, FormClosingEventArgs e)
+        {
+            ((ApplicationSettingsBase)Globals.Settings).Save();
+            conManager.Export();
+            DVRConnection dvrconnection2 = null;
+            bool flag = false;
+            IEnumerator enumerator = uxDevice.Items.GetEnumerator();
+            try
+            {
+                while (enumerator.MoveNext())
+                {
+                    string Sno = (string)enumerator.Current;
+                    // A single modified config on any listed device is enough to trigger the
+                    // prompt.
+                    if (conManager.FindConnectionBySerialNumber(Sno, ref dvrconnection2) && dvrconnection2.CfgFile.IsModified)
+                    {
+                        flag = true;
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                IDisposable disposable = enumerator as IDisposable;
+                if (disposable != null)
+                {
+                    disposable.Dispose();
+                }
+            }
+
+            if (flag)
+            {
+                if (Globals.Mode.Equals(OperationModes.Normal))
+                {
+                    DialogResult dialogResult = MessageBox.Show(this, string.Concat(rmStrings.GetString("MessageBox3.Text1"), "\n", rmStrings.GetString("MessageBox3.Text2")), rmStrings.GetString("MessageBox3.Caption"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                    if (dialogResult != DialogResult.Cancel)
+                    {
+                        if (dialogResult == DialogResult.Yes)
+                        {
+                            SaveConfigurations(true);
+                        }
+                    }
+                    else
+                    {
+                        // Only Cancel keeps the form open. No closes it and discards the changes.
+                        e.Cancel = true;
+                    }
+                }
+                else if (Globals.Mode.Equals(OperationModes.Offline))
+                {
+                    // In offline mode, changes are exported instead of saved. Cancel in that
+                    // dialog stops the close.
+                    e.Cancel = ExportConfiguration(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns true only when Cancel is chosen. With cancel false, the dialog shows just Yes
+        /// and No, so it always returns false.
+        /// </summary>
+        private bool ExportConfiguration([MarshalAs(UnmanagedType.U1)] bool cancel)
+        {
+            MessageBoxButtons buttons;
+
+            if (cancel == false)
+            {
+                buttons = MessageBoxButtons.YesNo;
+            }
+            else
+            {
+                buttons = MessageBoxButtons.YesNoCancel;
+            }
+
+            DialogResult dlgResult = MessageBox.Show(
+                this,
+                "Do you want to export the modified\nconfiguration to disk?",
+                rmStrings.GetString("MessageBox3.Caption"),
+                buttons,
+                MessageBoxIcon.Question);
+
+            switch (dlgResult)
+            {
+                case DialogResult.Yes:
+                    {
+                        uxExport.PerformClick();
+                    }
+                    break;
+                case DialogResult.Cancel:
+                    {
+                        return true;
+                    }
+            }
+
+            return false;
+        }
+
+        private void GetNewVideoHeight(int curVal, ref ushort start, ref ushort end)
+        {
+            // This is computed before end is clamped, so the original window height is kept when
+            // the window is moved up.
+            ushort height = (ushort)(end - start);
+
+            // Value 0 is the NTSC limit. The window is clamped to MAX_HEIGHT_NTSC and keeps its
+            // height if it fits; otherwise it starts at 0. Example: with an NTSC maximum of 480,
+            // start 100 and end 576 become start 4 and end 480.
+            if (curVal == 0)
+            {
+                if (end > MAX_HEIGHT_NTSC)
+                {
+                    end = (ushort)MAX_HEIGHT_NTSC;
+                }
+                if (height <= MAX_HEIGHT_NTSC)
+                {
+                    start = (ushort)(end - height);
+                }
+                else
+                {
+                    start = (ushort)(0);
+                }
+            }
+            else
+            {
+                // On any other value, only an end that sat exactly at the NTSC maximum is
+                // stretched to the PAL maximum. The start is not changed.
+                if (end == MAX_HEIGHT_NTSC)
+                {
+                    end = (ushort)(MAX_HEIGHT_PAL);
+                }
+            }
+        }
+
+        private void FixVideoHeight(int curVal, ConfigFile cfg)
+        {
+            string text = string.Empty;
+            string text2 = string.Empty;
+            ushort start = 0;
+            ushort end = 0;
+            for (int i = 0; i < 4; i++)
+            {
+                text = string.Format("sk_cam_{0}_in_y_start", i);
+                // A camera with no in_y_start parameter is skipped completely, out window
+                // included. The loop covers cameras 0 to 3.
+                if (cfg.GetParam(text, ref start, 0))
+                {
+                    string text3 = string.Format("sk_cam_{0}_in_y_end", i);
+                    cfg.GetParam(text3, ref end, 0);
+
+                    GetNewVideoHeight(curVal, ref start, ref end);
+
+                    cfg.Params[text] = start.ToString();
+                    cfg.Params[text3] = end.ToString();
+
+                    text = string.Format("sk_cam_{0}_out_y_start", i);
+                    cfg.GetParam(text, ref start, 0);
+                    text2 = string.Format("sk_cam_{0}_out_y_end", i);
+                    cfg.GetParam(text2, ref end, 0);
+
+                    GetNewVideoHeight(curVal, ref start, ref end);
+
+                    cfg.Params[text] = start.ToString();
+                    cfg.Params[text2] = end.ToString();
+                }
+            }
+        }
+
+        private bool CategoryUsed(ConfigFile cfgFile, string category)
+        {
+            if (cfgFile.IsGFXParamUsed(category) ||
+                metaChannels.CategoryUsed(category) ||
+                alarmList.CategoryUsed(category))
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        private void Control_ValueChanged(System.Object sender, System.EventArgs e)
+        {
+            DVRConnection dVRConnection = null;
+
+            // handlingChange blocks re-entry. Controls this method sets itself (checkboxes, lap
+            // conditions) raise this event again. Every early return must clear the flag.
+            if (!handlingChange && !NoChangeUpdate)
+            {
+                // A radio button fires CheckedChanged both when it is cleared and when it is
+                // checked. Only the checked one is handled.
+                if (sender.GetType() != typeof(RadioButton) || ((RadioButton)sender).Checked)
+                {
+                    handlingChange = true;
+                    dVRConnection = null;
+                    bool saveAll = false;
+
+                    GetSelectedDevice(ref dVRConnection);
+                    if (numberOfCameras > 0 && dVRConnection != null)
+                    {
+                        if (sender.Equals(uxVideoInput1) || sender.Equals(uxVideoInput2))
+                        {
+                            // This throws if sk_video_input is missing or not numeric.
+                            int num = int.Parse(dVRConnection.CfgFile.CurrentParam("sk_video_input"));
+                            int num2 = GetCheckedRadioButton(uxVideoInput);
+
+                            if (num != num2)
+                            {
+                                // When online, a video input change forces an immediate save of
+                                // all devices after handlingChange is cleared. Declining puts the
+                                // old radio selection back.
+                                if (!Globals.Mode.Equals(OperationModes.Offline))
+                                {
+                                    DialogResult dialogResult = MessageBox.Show(this, "Changing the Video Input requires that the configuration be\n" + "written immediately to the DVR before any other changes are made.\n\n" + "Do you want to continue with the Video Input change?", "Write Configuration Required", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                                    if (dialogResult != DialogResult.Yes)
+                                    {
+                                        CheckRadioButton(uxVideoInput, num);
+                                        handlingChange = false;
+                                        return;
+                                    }
+                                    saveAll = true;
+                                }
+
+                                // num is the video input that was in effect before the change, not
+                                // the newly checked one. The heights are fitted using that value.
+                                FixVideoHeight(num, dVRConnection.CfgFile);
+                            }
+                        }
+                    }
+
+                    if (sender.Equals(uxEnableGPS) && dVRConnection != null)
+                    {
+                        if (!uxEnableGPS.Checked && CategoryUsed(dVRConnection.CfgFile, "GPS Receiver (DVR)"))
+                        {
+                            DialogResult dialogResult = MessageBox.Show(this, "Disabling the GPS receiver will delete any\n" + "GPS channels used in the Text Overlay,\n" + "Data Recorder and Alarms functions.\n\n" + "Do you want to continue?", "GPS Channels in Use", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                            if (dialogResult != DialogResult.Yes)
+                            {
+                                // Rechecking the box fires this handler again, but handlingChange
+                                // is still true, so that call is ignored.
+                                uxEnableGPS.Checked = true;
+                                handlingChange = false;
+                                return;
+                            }
+                            // Channels are removed before the alarms and data recorder views are
+                            // refreshed, so those views stop showing the deleted category.
+                            dVRConnection.CfgFile.RemoveGFXParams("GPS Receiver (DVR)");
+                            RefreshAlarms(dVRConnection.CfgFile);
+                        }
+                        RefreshDataRecorder(dVRConnection.CfgFile);
+                    }
+
+                    if (sender.Equals(uxEnableGSensors) && dVRConnection != null)
+                    {
+                        if (!uxEnableGSensors.Checked && CategoryUsed(dVRConnection.CfgFile, "G Sensors (DVR)"))
+                        {
+                            DialogResult dialogResult = MessageBox.Show(this, "Disabling the G Sensors will delete the\n" + "G Sensor channels used in the Text Overlay,\n" + "Data Recorder and Alarms functions.\n\n" + "Do you want to continue?", "G Sensor Channels in Use", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                            if (dialogResult != DialogResult.Yes)
+                            {
+                                uxEnableGSensors.Checked = true;
+                                handlingChange = false;
+                                return;
+                            }
+                            dVRConnection.CfgFile.RemoveGFXParams("G Sensors (DVR)");
+                            RefreshAlarms(dVRConnection.CfgFile);
+                        }
+                        RefreshDataRecorder(dVRConnection.CfgFile);
+                    }
+
+                    if (sender.Equals(uxEnableCAN) && dVRConnection != null)
+                    {
+                        if (!uxEnableCAN.Checked && CategoryUsed(dVRConnection.CfgFile, "CAN Bus Channels"))
+                        {
+                            DialogResult dialogResult = MessageBox.Show(this, "Disabling the CAN will delete the\n" + "CAN channels used in the Text Overlay," + "Data Recorder and Alarms functions.\n\n" + "Do you want to continue?", "CAN Channels in Use", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                            if (dialogResult != DialogResult.Yes)
+                            {
+                                uxEnableCAN.Checked = true;
+                                handlingChange = false;
+                                return;
+                            }
+                            dVRConnection.CfgFile.RemoveGFXParams("CAN Bus Channels");
+                            RefreshAlarms(dVRConnection.CfgFile);
+                        }
+                        RefreshDataRecorder(dVRConnection.CfgFile);
+                    }
+
+                    if (sender.Equals(ethernetChannels) && dVRConnection != null)
+                    {
+                        dVRConnection.CfgFile.SyncEthernetChannels(ethernetChannels);
+                        RefreshAlarms(dVRConnection.CfgFile);
+                        RefreshDataRecorder(dVRConnection.CfgFile);
+                    }
+                    else if (!sender.Equals(uxEnableCAN) && !sender.Equals(uxCANSource))
+                    {
+                        if (sender.Equals(uxLapMarkerSwitch))
+                        {
+                            if (uxLapMarkerSwitch.Checked)
+                            {
+                                uxLapCondition.Items.Clear();
+                                string[] items = new string[]
+                                {
+                                    "Switch Closed",
+                                    "Switch Open",
+                                    "Switch Change"
+                                };
+                                uxLapCondition.Items.AddRange(items);
+                                uxLapCondition.SelectedIndex = 0;
+                            }
+                        }
+                        else if (sender.Equals(uxLapMarkerCanbus) && uxLapMarkerCanbus.Checked)
+                        {
+                            uxLapCondition.Items.Clear();
+                            string[] items = new string[]
+                            {
+                                "Increment",
+                                "Decrement",
+                                "Value Change"
+                            };
+                            uxLapCondition.Items.AddRange(items);
+                            uxLapCondition.SelectedIndex = 0;
+                        }
+                    }
+                    else
+                    {
+                        // dVRConnection may be null here if no device is selected, since this
+                        // branch does not check it.
+                        UpdateLapMarkerChannels(dVRConnection.CfgFile);
+                    }
+
+                    // This also runs with a null connection, because nothing above guarantees a
+                    // selected device.
+                    ModifyControls(dVRConnection.CfgFile);
+
+                    // The UI is written back into the config only after the controls have been
+                    // adjusted, so the modified flag reflects the final state.
+                    if (GetSelectedDevice(ref dVRConnection))
+                    {
+                        UIToConfig(dVRConnection.CfgFile);
+                        CfgModified = dVRConnection.CfgFile.IsModified;
+                        UpdateSaveIndicator();
+                    }
+
+                    if (!sender.Equals(uxVideoBitrate1) && !sender.Equals(uxVideoBitrate2) && !sender.Equals(uxRecBindingSource))
+                    {
+                        if (!sender.Equals(uxRecQuality1) && !sender.Equals(uxRecQuality2) && !sender.Equals(uxRecQuality3) && !sender.Equals(uxRecQuality4) && !sender.Equals(uxRecQuality5) && !sender.Equals(uxRecQuality6) && !sender.Equals(uxRecQuality7) && !sender.Equals(uxRecQuality8) && !sender.Equals(uxRecQuality9) && !sender.Equals(uxRecQuality10) && !sender.Equals(uxRecBitrate1) && !sender.Equals(uxRecBitrate2))
+                        {
+                            if (sender.Equals(uxEnableAudio))
+                            {
+                                UpdateRecordingTimes();
+                            }
+                        }
+                        else if (((RadioButton)sender).Checked)
+                        {
+                            UpdateRecordingTimes();
+                        }
+                    }
+                    else
+                    {
+                        UpdateRecordingTimes();
+                    }
+
+                    handlingChange = false;
+
+                    // The save runs after handlingChange is cleared, so control updates during the
+                    // save are handled normally.
+                    if (saveAll)
+                    {
+                        SaveConfigurations(false);
+                    }
+                }
+            }
+        }
+
+        private void EnableFeatures(uint features)
+        {
+            if (features != 0u)
+            {
+                Globals.FeatureFlags = features;
+                if (Globals.Features(Globals.FEATURE_FLAG_GPS_20HZ | Globals.FEATURE_FLAG_GPS_5HZ))
+                {
+                    uxEnableGPS.Enabled = true;
+                    uxEnableGPS.Checked = true;
+                }
+                if (Globals.Features(Globals.FEATURE_FLAG_CAN_ENABLE))
+                {
+                    // The default protocol index 1 is set only the first time CAN is unlocked,
+                    // when the box was both disabled and unchecked. A protocol the user chose
+                    // earlier is kept.
+                    bool flag = !uxEnableCAN.Enabled && !uxEnableCAN.Checked;
+                    uxEnableCAN.Enabled = true;
+                    uxSTProtocol.Enabled = true;
+                    uxEnableCAN.Checked = true;
+                    if (flag)
+                    {
+                        uxSTProtocol.SelectedIndex = 1;
+                    }
+                }
+                if (Globals.Features(Globals.FEATURE_FLAG_CAN_PTS))
+                {
+                    uxCANPTS.Enabled = true;
+                    uxCANPTS.Checked = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// On failure, msg gets the reason and focus moves to the control at fault. An empty
+        /// pincode passes without enabling any features.
+        /// </summary>
+        private bool ValidConfiguration(ref string msg)
+        {
+            if (IsECUProtocol && string.IsNullOrEmpty(uxCANSource.Text))
+            {
+                msg = "Please select an ECU protocol source!";
+                ActiveControl = uxCANSource;
+                return false;
+            }
+            uint features = 0u;
+            byte model = 0;
+            uint sn = 0u;
+            if (!string.IsNullOrEmpty(uxPincode.Text))
+            {
+                if (!ProductKeys.DVRPincode.Valid(uxPincode.Text))
+                {
+                    msg = "Invalid pincode supplied!";
+                    ActiveControl = uxPincode;
+                    return false;
+                }
+                ProductKeys.DVRPincode.Decrypt(uxPincode.Text, ref sn, ref model, ref features);
+
+                // The pincode counts only for this recorder's serial number and model. Parsing
+                // uxDVRSerialNo throws if it is not numeric.
+                if (sn == uint.Parse(uxDVRSerialNo.Text) && model == modelIndex)
+                {
+                    EnableFeatures(features);
+                }
+                else
+                {
+                    msg = "Invalid pincode supplied!";
+                    ActiveControl = uxPincode;
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        private void SaveConfigurations([MarshalAs(UnmanagedType.U1)] bool saveAll)
+        {
+            DVRConnection dVRConnection = null;
+            string array = null;
+            array = string.Empty;
+            if (!ValidConfiguration(ref array))
+            {
+                MessageBox.Show(this, array, "Validation Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+            else
+            {
+                dVRConnection = null;
+                Cursor = Cursors.WaitCursor;
+                // Background reading is asked to stop so it does not compete with the save on the
+                // same connection.
+                uxBackgroundWorker.CancelAsync();
+                // The item list is copied first because saving may disconnect devices and change
+                // the list.
+                string[] array2 = new string[uxDevice.Items.Count];
+                uxDevice.Items.CopyTo(array2, 0);
+                bool flag = false;
+                bool failed = false;
+                string Sno = null;
+                for (int i = 0; i < array2.Length; i++)
+                {
+                    Sno = array2[i];
+                    // Only the device shown in uxDevice is saved, unless saveAll is set.
+                    if (conManager.FindConnectionBySerialNumber(Sno, ref dVRConnection) && (saveAll || uxDevice.Text.Equals(Sno)))
+                    {
+                        if (dVRConnection.DiskConfigFile)
+                        {
+                            flag = true;
+                        }
+                        if (Factory && !string.IsNullOrEmpty(dVRConnection.CfgFile.CurrentSerialNumber))
+                        {
+                            // Zero-padding to 12 digits and splitting into three 4-digit groups
+                            // fills sk_id_2, sk_id_1 and sk_id_0. Example: 123456 becomes
+                            // 000000123456, giving 0000, 0012 and 3456.
+                            string text = string.Format("{0:000000000000}", ulong.Parse(dVRConnection.CfgFile.CurrentSerialNumber));
+                            dVRConnection.CfgFile.Params["sk_id_2"] = text.Substring(0, 4);
+                            dVRConnection.CfgFile.Params["sk_id_1"] = text.Substring(4, 4);
+                            dVRConnection.CfgFile.Params["sk_id_0"] = text.Substring(8, 4);
+                        }
+                        dVRConnection.CfgFile.Params["sk_config_sw_version"] = uxProductVersion.Text;
+                        string text2;
+                        // The time zone parameter stores only the daylight saving state, 1 or 0,
+                        // taken when the save happens.
+                        if (DateTime.Now.IsDaylightSavingTime())
+                        {
+                            text2 = "1";
+                        }
+                        else
+                        {
+                            text2 = "0";
+                        }
+                        dVRConnection.CfgFile.Params["sk_gps_time_zone"] = text2;
+                        decimal value = uxFileCounterStart.Value;
+                        if (!dVRConnection.Save(uxResetCounter.Checked, decimal.ToUInt16(value), false))
+                        {
+                            failed = true;
+                            // The first failure stops the loop. Sno still names the failing device
+                            // for the message below.
+                            break;
+                        }
+                        if (dVRConnection.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
+                        {
+                            // A changed static IP means the recorder will come back on a new
+                            // address, so the old link is dropped.
+                            bootingIP = dVRConnection.CfgFile.Params["sk_static_ip"];
+                            if (dVRConnection.CfgFile.Params["sk_static_ip"] != dVRConnection.EthernetConnectionInfo.IPAddr)
+                            {
+                                conManager.Disconnect(dVRConnection.EthernetConnectionInfo.IPAddr);
+                            }
+                        }
+                        if (dVRConnection.DiskConfigFile)
+                        {
+                            SafeRemoval(dVRConnection.Device);
+                        }
+                    }
+                }
+                if (failed)
+                {
+                    Cursor = Cursors.Default;
+                    MessageBox.Show(this, rmStrings.GetString("MessageBox4.Text1") + "\n\n" + rmStrings.GetString("MessageBox4.Text2") + Sno, rmStrings.GetString("MessageBox4.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+                CfgModified = false;
+                UpdateSaveIndicator();
+                uxResetCounter.Checked = false;
+                Cursor = Cursors.Default;
+                // Recorders with a disk config file need a manual power cycle. The others are
+                // shown a reboot progress of 34.
+                if (!flag)
+                {
+                    ProgressForm.Start(this, "Rebooting DVR ...", 34);
+                }
+                else
+                {
+                    PowerCycleForm powerCycleForm = new PowerCycleForm();
+                    powerCycleForm.ShowDialog(this);
+                    if (powerCycleForm != null)
+                    {
+                        ((IDisposable)powerCycleForm).Dispose();
+                    }
+                }
+            }
+        }
+
+        private void EnableCardReaderButton(DVRConnection dvr)
+        {
+            uxCardReader.Enabled = (!Globals.Mode.Equals(OperationModes.Offline) && !dvr.IsConnectionType(DVRConnection.ConnectionType.Ethernet));
+            uxCardReader.Visible = !dvr.IsConnectionType(DVRConnection.ConnectionType.Ethernet);
+            uxCardReaderLink.Visible = dvr.IsConnectionType(DVRConnection.ConnectionType.Ethernet);
+        }
+
+        private void UpdateSaveIndicator()
+        {
+            string text;
+            if (CfgModified == true)
+            {
+                text = rmStrings.GetString("uxSaveIndicator.Text1");
+            }
+            else
+            {
+                text = rmStrings.GetString("uxSaveIndicator.Text2");
+            }
+            uxSaveIndicator.Text = text;
+            Color foreColor;
+            if (CfgModified == true)
+            {
+                foreColor = Color.Red;
+            }
+            else
+            {
+                foreColor = Color.Green;
+            }
+            uxSaveIndicator.ForeColor = foreColor;
+            DVRConnection dVRConnection = null;
+            if (GetSelectedDevice(ref dVRConnection))
+            {
+                EnableCardReaderButton(dVRConnection);
+            }
+        }
+
+        private void InstallEventHandler(Control.ControlCollection container)
+        {
+            foreach (Control control in container)
+            {
+                Type type = control.GetType();
+                // Only GroupBox children are searched. Controls inside other containers get no
+                // handler.
+                if (control.HasChildren && type == typeof(GroupBox))
+                {
+                    InstallEventHandler(control.Controls);
+                }
+                else if (type == typeof(RadioButton))
+                {
+                    ((RadioButton)control).CheckedChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(CheckBox))
+                {
+                    ((CheckBox)control).CheckedChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(NumericUpDown))
+                {
+                    ((NumericUpDown)control).ValueChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(TrackBar))
+                {
+                    ((TrackBar)control).Scroll += Control_ValueChanged;
+                }
+                else if (type == typeof(TextBox))
+                {
+                    ((TextBox)control).TextChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(MaskedTextBox))
+                {
+                    ((MaskedTextBox)control).TextChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(ComboBox))
+                {
+                    ((ComboBox)control).SelectedIndexChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(NumericTextBox))
+                {
+                    ((NumericTextBox)control).TextChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(TimeSpanControl))
+                {
+                    ((TimeSpanControl)control).ValueChanged += Control_ValueChanged;
+                }
+                else if (type == typeof(IPAddressControl))
+                {
+                    ((IPAddressControl)control).FieldChanged += IPAddressControl_FieldChanged;
+                }
+            }
+        }
+
+        private void IPAddressControl_FieldChanged(object sender, FieldChangedEventArgs e)
+        {
+            // The form itself is passed as sender, so none of the sender-specific branches run.
+            // Only the general UI-to-config sync takes place.
+            Control_ValueChanged(this, new EventArgs());
+        }
+
+        private unsafe void uxFormatDrive_Click(object sender, System.EventArgs e)
+        {
+            DVRConnection dVRConnection = null;
+            if (GetSelectedDevice(ref dVRConnection))
+            {
+                uxBackgroundWorker.CancelAsync();
+                if (dVRConnection.IsSerialConnection)
+                {
+                    if (MessageBox.Show(this, "Contents of the CF Card will be lost!\n\nAre you sure you want to format the card?", "Format Compact Flash Card", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+                    {
+                        return;
+                    }
+                    Cursor = Cursors.WaitCursor;
+                    bool flag = dVRConnection.FormatCFCard();
+                    Cursor = Cursors.Default;
+                    if (flag)
+                    {
+                        MessageBox.Show("CF card formatted!", "Compact Flash Card Format", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    }
+                    else
+                    {
+                        MessageBox.Show("CF card format failed!", "Compact Flash Card Format", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+                }
+                else
+                {
+                    if (dVRConnection.CFCard != null)
+                    {
+                        IntPtr handle = Handle;
+                        // The drive index comes from the drive letter, where A is 0. 65535 and 1
+                        // are passed straight to the shell format dialog.
+                        Module1.SHFormatDrive((HWND__*)handle.ToPointer(), (uint)(dVRConnection.CFCard.Name[0] - 'A'), 65535u, 1u);
+                    }
+                }
+                // This runs even when the user declines nothing on the USB path, so the card info
+                // is refreshed after the dialog closes.
+                UpdateCFCardInfo(dVRConnection, true);
+            }
+        }
+
+        private void UpdateCFCardInfo(DVRConnection dvr, [MarshalAs(UnmanagedType.U1)] bool clear)
+        {
+            ReadVideoOnCard(dvr);
+            if (clear)
+            {
+                dvr.ClearCFCardCache();
+            }
+            ReadCFCardContents(dvr);
+            UpdateRecordingTimes();
+        }
+
+        private void uxFactoryReset_Click(System.Object sender, System.EventArgs e)
+        {
+            DVRConnection dVRConnection = null;
+            if (MessageBox.Show(this, rmStrings.GetString("MessageBox5.Text1") + "\n\n" + rmStrings.GetString("MessageBox5.Text2"), rmStrings.GetString("MessageBox5.Caption"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                dVRConnection = null;
+                bool flag = GetSelectedDevice(ref dVRConnection);
+                // The disk config state is read before the save, which may remove the device.
+                bool flag2 = flag && dVRConnection.DiskConfigFile;
+
+                // A device that cannot be found and a failed save both lead to the same error
+                // message.
+                if (flag && dVRConnection.Save(true, 0, true))
+                {
+                    CfgModified = false;
+                    UpdateSaveIndicator();
+                    uxResetCounter.Checked = false;
+                    if (dVRConnection.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
+                    {
+                        conManager.Disconnect(dVRConnection.EthernetConnectionInfo.IPAddr);
+                    }
+                    if (!flag2)
+                    {
+                        ProgressForm.Start(this, "Rebooting DVR ...", 34);
+                    }
+                    else
+                    {
+                        SafeRemoval(dVRConnection.Device);
+                        PowerCycleForm powerCycleForm = new PowerCycleForm();
+                        powerCycleForm.Text = rmStrings.GetString("PowerCycleForm.Text1");
+                        powerCycleForm.ShowDialog(this);
+                        if (powerCycleForm != null)
+                        {
+                            ((IDisposable)powerCycleForm).Dispose();
+                        }
+                    }
+                }
+                else
+                {
+                    MessageBox.Show(this, rmStrings.GetString("MessageBox6.Text"), rmStrings.GetString("MessageBox6.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+            }
+        }
+
+        private TimeSpan GetVideoTime(BackgroundWorker worker, string Path)
+        {
+            // The pattern matches extensions beginning with m. Only files that VideoFile
+            // recognises as MPEG-2, outside the recycle bin, are counted.
+            string[] files = Directory.GetFiles(Path, "*.m??", SearchOption.AllDirectories);
+            TimeSpan result = default(TimeSpan);
+            int i = 0;
+            string text;
+            if (i < files.Length)
+            {
+                do
+                {
+                    text = files[i];
+                    // Cancelling returns the partial total gathered so far, not zero.
+                    if (worker.CancellationPending)
+                    {
+                        break;
+                    }
+                    if (VideoFile.IsMPEG2File(text) && text.IndexOf("$RECYCLE.BIN") == -1)
+                    {
+                        TimeSpan videoDuration = VideoFile.GetVideoDuration(text);
+                        result += videoDuration;
+                    }
+                    i++;
+                }
+                while (i < files.Length);
+            }
+            return result;
+        }
+
+        private void uxSetDateTime_Click(object sender, EventArgs e)
+        {
+        }
+
+        private bool GetSelectedDevice(ref DVRConnection DVR)
+        {
+            // Gives false when no device is selected. DVR is set only when the lookup succeeds.
+            return !string.IsNullOrEmpty(selDevice) && conManager.FindConnectionBySerialNumber(selDevice, ref DVR);
+        }
+
+        private void UpdateRecordingTimes()
+        {
+            // Bit-rate option 1 gives no fixed video rate, so no time estimate is possible.
+            if (GetCheckedRadioButton(uxVideoBitrate) == 1)
+            {
+                uxRecFree.Text = "--:--:--";
+                uxRecTotal.Text = "--:--:--";
+            }
+            else
+            {
+                double num = 0;
+                TimeSpan timeSpan = default(TimeSpan);
+                object checkedRadioButtonData = GetCheckedRadioButtonData(uxRecQuality);
+                if (checkedRadioButtonData != null && double.TryParse(checkedRadioButtonData.ToString(), out num))
+                {
+                    // The quality value is taken as megabits per second and scaled by 1,048,576.
+                    // For example, 4 gives 4,194,304 bits per second.
+                    num = num * 1048576;
+                }
+                double num2 = 0.0;
+                switch (GetCheckedRadioButton(uxRecBitrate))
+                {
+                    // Audio bit rate choices: index 0 is 131,072 bit/s and index 1 is 262,144
+                    // bit/s. Any other index leaves audio at zero.
+                    case 0:
+                        num2 = 131072.0;
+                        break;
+                    case 1:
+                        num2 = 262144.0;
+                        break;
+                }
+                if (!uxEnableAudio.Checked)
+                {
+                    num2 = 0.0;
+                }
+                else if (uxChannels2.Checked)
+                {
+                    // Two channels double the audio rate, so 131,072 becomes 262,144.
+                    num2 *= 2.0;
+                }
+                DVRConnection dVRConnection = null;
+                // The estimate needs a selected device, an idle link, a card that is present and a
+                // parsed quality above zero. Otherwise the labels are left as they were.
+                if (GetSelectedDevice(ref dVRConnection) && !commsBusy && cfInfo.present && num > 0.0)
+                {
+                    timeSpan = default(TimeSpan);
+                    try
+                    {
+                        double num3 = cfInfo.freeSpace * 8.0;
+                        // Free space is in bytes, so it is multiplied by 8 to get bits and divided
+                        // by the combined bit rate of metadata, audio and video. Example:
+                        // 1,000,000,000 free bytes is 8e9 bits; at a 2 Mbit video rate (2 ×
+                        // 1,048,576) plus 131,072 for audio, that gives about 3,600 seconds.
+                        timeSpan = TimeSpan.FromSeconds(num3 / (GetMetadataBitrate() + (num2 + num)));
+                        // This removes the sub-second part so the label shows whole seconds only.
+                        // It relies on TimeSpan.Milliseconds being the 0–999 component, not the
+                        // total.
+                        TimeSpan timeSpan2 = TimeSpan.FromMilliseconds(timeSpan.Milliseconds);
+                        timeSpan -= timeSpan2;
+                        uxRecFree.Text = timeSpan.ToString();
+                        TimeSpan timeSpan3 = timeSpan + UsedTime;
+                        uxRecTotal.Text = timeSpan3.ToString();
+                    }
+                    catch (OverflowException)
+                    {
+                        return;
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,456 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace USBLib
+{
+  [Serializable]
+  public class USBHub
+  {
+    private bool isRootHub;
+    private bool isBusPowered;
+    private int portCount;
+    private string devicePath;
+    private string deviceDesc;
+    private string driverKey;
+    private string manufacturer;
+    private string product;
+    private string serialNumber;
+    private string instanceID;
+    private USBPort port;
+    private USBController controller;
+
+    public bool IsRootHub
+    {
+      get
+      {
+        return this.isRootHub;
+      }
+      set
+      {
+        this.isRootHub = value;
+      }
+    }
+
+    public bool IsBusPowered
+    {
+      get
+      {
+        return this.isBusPowered;
+      }
+      set
+      {
+        this.isBusPowered = value;
+      }
+    }
+
+    public int PortCount
+    {
+      get
+      {
+        return this.portCount;
+      }
+      set
+      {
+        this.portCount = value;
+      }
+    }
+
+    public string DevicePath
+    {
+      get
+      {
+        return this.devicePath;
+      }
+      set
+      {
+        this.devicePath = value;
+      }
+    }
+
+    public string DeviceDesc
+    {
+      get
+      {
+        return this.deviceDesc;
+      }
+      set
+      {
+        this.deviceDesc = value;
+      }
+    }
+
+    public string DriverKey
+    {
+      get
+      {
+        return this.driverKey;
+      }
+      set
+      {
+        this.driverKey = value;
+      }
+    }
+
+    public string Manufacturer
+    {
+      get
+      {
+        return this.manufacturer;
+      }
+      set
+      {
+        this.manufacturer = value;
+      }
+    }
+
+    public string Product
+    {
+      get
+      {
+        return this.product;
+      }
+      set
+      {
+        this.product = value;
+      }
+    }
+
+    public string SerialNumber
+    {
+      get
+      {
+        return this.serialNumber;
+      }
+      set
+      {
+        this.serialNumber = value;
+      }
+    }
+
+    public string InstanceID
+    {
+      get
+      {
+        return this.instanceID;
+      }
+      set
+      {
+        this.instanceID = value;
+      }
+    }
+
+    public USBPort Port
+    {
+      get
+      {
+        return this.port;
+      }
+      set
+      {
+        this.port = value;
+      }
+    }
+
+    public USBController Controller
+    {
+      get
+      {
+        return this.controller;
+      }
+      set
+      {
+        this.controller = value;
+      }
+    }
+
+    public USBHub()
+    {
+      // A new hub counts as a root hub until a caller clears the flag, and Port and Controller
+      // stay null until they are assigned.
+      this.isRootHub = true;
+      this.isBusPowered = false;
+      this.portCount = 0;
+      this.devicePath = "";
+      this.deviceDesc = "";
+      this.driverKey = "";
+      this.manufacturer = "";
+      this.product = "";
+      this.serialNumber = "";
+      this.instanceID = "";
+      this.port = null;
+      this.controller = null;
+    }
+  }
+
+  [Serializable]
+  public class USBPort
+  {
+    private int portNumber;
+    private string status;
+    private string speed;
+    private bool isHub;
+    private bool isDeviceConnected;
+    private USBHub hub;
+
+    public int PortNumber
+    {
+      get
+      {
+        return this.portNumber;
+      }
+      set
+      {
+        this.portNumber = value;
+      }
+    }
+
+    public string Status
+    {
+      get
+      {
+        return this.status;
+      }
+      set
+      {
+        this.status = value;
+      }
+    }
+
+    public string Speed
+    {
+      get
+      {
+        return this.speed;
+      }
+      set
+      {
+        this.speed = value;
+      }
+    }
+
+    public bool IsHub
+    {
+      get
+      {
+        return this.isHub;
+      }
+      set
+      {
+        this.isHub = value;
+      }
+    }
+
+    public bool IsDeviceConnected
+    {
+      get
+      {
+        return this.isDeviceConnected;
+      }
+      set
+      {
+        this.isDeviceConnected = value;
+      }
+    }
+
+    public USBHub Hub
+    {
+      get
+      {
+        return this.hub;
+      }
+      set
+      {
+        this.hub = value;
+      }
+    }
+
+    public USBPort()
+    {
+      this.portNumber = 0;
+      this.status = "";
+      this.speed = "";
+      this.isHub = false;
+      this.isDeviceConnected = false;
+      this.hub = null;
+    }
+
+    protected USBController GetController(USBHub RootHub)
+    {
+      // Climbs from a downstream hub through each hub's port to the hub above it until it reaches
+      // the root hub, which is the only hub holding the controller. It needs every non-root hub to
+      // have a Port whose Hub is set, or it fails with a null reference.
+      while (!RootHub.IsRootHub)
+        RootHub = RootHub.Port.hub;
+      return RootHub.Controller;
+    }
+  }
+
+  [Serializable]
+  public class USBController
+  {
+    private int index;
+    private string devicePath;
+    private string deviceDesc;
+    private string driverKey;
+
+    public int Index
+    {
+      get
+      {
+        return this.index;
+      }
+      set
+      {
+        this.index = value;
+      }
+    }
+
+    public string DevicePath
+    {
+      get
+      {
+        return this.devicePath;
+      }
+      set
+      {
+        this.devicePath = value;
+      }
+    }
+
+    public string DeviceDesc
+    {
+      get
+      {
+        return this.deviceDesc;
+      }
+      set
+      {
+        this.deviceDesc = value;
+      }
+    }
+
+    public string DriverKey
+    {
+      get
+      {
+        return this.driverKey;
+      }
+      set
+      {
+        this.driverKey = value;
+      }
+    }
+
+    public USBController()
+    {
+      this.index = 0;
+      this.devicePath = "";
+      this.deviceDesc = "";
+      this.driverKey = "";
+    }
+  }
+
+  public partial class USB
+  {
+    /// <summary>
+    /// Zero means no vendor filter. The value is static, so it is shared by every caller in the
+    /// process.
+    /// </summary>
+    private static ushort vendorId;
+    /// <summary>
+    /// Walks every host controller from its root hub and returns the connected, working devices
+    /// that pass the Vid and Pid filter. The result is empty, not null, when nothing matches.
+    /// </summary>
+    public static List<USBDevice> GetConnectedDevices()
+    {
+      List<USBDevice> DevList = new List<USBDevice>();
+      IEnumerator<USBController> enumerator = USB.GetHostControllers().GetEnumerator();
+      try
+      {
+        while (enumerator.MoveNext())
+          USB.ListHub(enumerator.Current.GetRootHub(), DevList);
+      }
+      finally
+      {
+        enumerator?.Dispose();
+      }
+      // Storage and serial details are added only after every controller has been walked, so they
+      // apply to the filtered list alone.
+      USB.AddMassStorageDetails(DevList);
+      USB.AddCDCDetails(DevList);
+      return DevList;
+    }
+
+    public static ushort Vid
+    {
+      get
+      {
+        return USB.vendorId;
+      }
+      set
+      {
+        USB.vendorId = value;
+      }
+    }
+
+    private static void ListHub(USBHub Hub, List<USBDevice> DevList)
+    {
+      IEnumerator<USBPort> enumerator = Hub.GetPorts().GetEnumerator();
+      try
+      {
+        while (enumerator.MoveNext())
+        {
+          USBPort current = enumerator.Current;
+          // Hub ports are walked recursively, so devices behind chained hubs are collected depth
+          // first in port order.
+          if (current.IsHub)
+            USB.ListHub(current.GetHub(), DevList);
+          else if (current.IsDeviceConnected)
+          {
+            USBDevice device = current.GetDevice();
+            // Keeps a working device only if no filter is set (Vid is 0 and Pid is empty) or if
+            // its vendor equals Vid and its product ID is in Pid. Setting only Pid while leaving
+            // Vid at 0 rejects every device, because the second branch then requires a vendor ID
+            // of 0.
+            if (device != null && device.Status && (!((int) USB.vendorId != 0) && USB.Pid.Count <= 0 || (int) USB.vendorId == (int) device.VendorID && USB.Pid.IndexOf(device.ProductID) > -1))
+              DevList.Add(device);
+          }
+        }
+      }
+      finally
+      {
+        enumerator?.Dispose();
+      }
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+
+    private static bool FindDeviceByInstanceID(string InstanceID, List<USBDevice> DevList, ref USBDevice Device)
+    {
+      List<USBDevice>.Enumerator enumerator = DevList.GetEnumerator();
+      if (enumerator.MoveNext())
+      {
+        do
+        {
+          USBDevice current = enumerator.Current;
+          // Device is overwritten on every element, so after a false return it holds the last list
+          // entry rather than being left as passed in.
+          Device = current;
+          if (current != null && current.InstanceID == InstanceID)
+            return true;
+        }
+        while (enumerator.MoveNext());
+      }
+      return false;
+    }
+
+    public USB()
+    {
+    }
+    /// <summary>
+    /// Product IDs accepted when Vid is nonzero. This list is static and shared, so changes affect
+    /// every later call.
+    /// </summary>
+    public static List<ushort> Pid = new List<ushort>();
+  }
+}
