@@ -7,9 +7,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using ValviDor.Framework;
-using DataPro = ValviDor.Framework.DataPro;
-using UnitsOfMeasure = ValviDor.Framework.UnitsOfMeasure;
+using StackLtd.Framework;
+using DataPro = StackLtd.Framework.DataPro;
+using UnitsOfMeasure = StackLtd.Framework.UnitsOfMeasure;
 
 namespace DVRConfig
 {
@@ -597,7 +597,7 @@ namespace DVRConfig
                         {
                             // Clone it so we can make local adjustments and not mess with what came out of the defintion object.
                             s = (DataPro.ScalingItem)s.Clone();
-                            GFXParamInfoCollection.Items.Add(obj.Name, new GFXParamInfo(obj, s));
+                            GFXParamInfoCollection.Items.Add(obj.Name, new GFXParamInfo((DataPro.ChannelItem)obj, s));
                         }
                     }
                 }
@@ -1358,6 +1358,44 @@ namespace DVRConfig
             // The path is per user and per application version, as given by
             // Application.UserAppDataPath.
             return Path.Combine(System.Windows.Forms.Application.UserAppDataPath, "rate_defaults");
+        }
+
+        // Names of the channels of the enabled sources, added to list (created when null).
+        // Without all, channels that have no scaling (text values such as MAGVAR) are left out,
+        // Ethernet channels excepted.
+        public int GetChannelList(ref StringCollection list, bool can, bool adxl, bool gps, bool ethernet, bool all)
+        {
+            if (list == null)
+                list = new StringCollection();
+            foreach (GFXParamInfo info in GFXParamInfoCollection.Items.Values)
+            {
+                bool enabled = (can && info.IsCategory("CAN Bus Channels")) || (adxl && info.IsCategory("G Sensors (DVR)"))
+                    || (gps && info.IsCategory("GPS Receiver (DVR)")) || (ethernet && info.IsCategory("Ethernet"));
+                if (enabled && (all || info.Scaling != null || info.IsCategory("Ethernet")))
+                    list.Add(info.Name);
+            }
+            return list.Count;
+        }
+
+        // An overlay item of a CAN channel stores the chosen UnitType in Unit. When it differs
+        // from the scaling's unit, a rescaled copy of the scaling goes into the definition file
+        // (replacing one of the same name) and the item names it.
+        void RescaleDefinition(GFXParamEx p)
+        {
+            GFXParamInfo info;
+            if (!GFXParamInfoCollection.Items.TryGetValue(p.Chan, out info) || info.UnitList == null || info.Scaling == null)
+                return;
+            UnitsOfMeasure.UnitType target = (UnitsOfMeasure.UnitType)p.Unit;
+            if (info.Scaling.Units.GetUnitType() == target || !info.Scaling.Units.CanConvert(target))
+                return;
+
+            DataPro.ScalingItem s = (DataPro.ScalingItem)info.Scaling.Clone();
+            s.Rescale(target);
+            p.ScalingName = s.AssembleScalingName();
+            DataPro.ScalingItem olds = DefFile.Scalings[s.Name];
+            if (olds != null)
+                DefFile.Scalings.Remove(olds);
+            DefFile.Scalings.Add(s);
         }
     }
 

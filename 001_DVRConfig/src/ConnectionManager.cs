@@ -400,6 +400,110 @@ namespace DVRConfig
             }
         }
 
+        /// <summary>
+        /// Disconnects the DVR at an IP address; an address with no connection is ignored.
+        /// </summary>
+        /// <param name="ipAddress">The IP address in dotted-quad format.</param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void Disconnect(string ipAddress)
+        {
+            DVRConnection dvr = null;
+
+            lock (ipList)
+                if (ipList.ContainsKey(ipAddress))
+                {
+                    ipList[ipAddress].state |= ConnectionState.Disconnecting;
+                    ipList[ipAddress].connect = false;
+                }
+
+            SuspendPing(ipAddress);
+
+            if (FindConnectionByIPAddress(ipAddress, ref dvr))
+                Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+
+            lock (ipList)
+                if (ipList.ContainsKey(ipAddress))
+                    ipList[ipAddress].state = ConnectionState.Disconnected;
+        }
+
+        /// <summary>
+        /// Finds an Ethernet DVR entry in the connection list based on IP address.
+        /// </summary>
+        public bool FindConnectionByIPAddress(string ipAddress, ref DVRConnection dvr)
+        {
+            lock (dvrList)
+                foreach (DVRConnection d in dvrList.Values)
+                {
+                    if (d.IsConnectionType(DVRConnection.ConnectionType.Ethernet) && d.EthernetConnectionInfo.IPAddr == ipAddress)
+                    {
+                        dvr = d;
+                        return true;
+                    }
+                }
+            return false;
+        }
+
+        /// <summary>
+        /// Removes the USB disk DVR whose configuration drive or card has the drive name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public bool RemoveConnectionByDriveName(string driveName, ref string driveNameRemoved)
+        {
+            foreach (KeyValuePair<string, DVRConnection> entry in dvrList)
+            {
+                DVRConnection dvr = entry.Value;
+                foreach (DriveInfo drive in new DriveInfo[] { dvr.CfgDrive, dvr.CFCard })
+                {
+                    if (drive != null && !string.IsNullOrEmpty(drive.Name) && char.ToUpper(drive.Name[0]) == char.ToUpper(driveName[0]))
+                    {
+                        driveNameRemoved = drive.Name;
+                        return RemoveConnectionBySerialNumber(entry.Key);
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Removes the USB DVR whose device instance ID is part of the device name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public bool RemoveConnectionByDeviceName(string deviceName, ref string driveNameRemoved)
+        {
+            foreach (KeyValuePair<string, DVRConnection> entry in dvrList)
+            {
+                DVRConnection dvr = entry.Value;
+                if (dvr.Device != null && !string.IsNullOrEmpty(dvr.Device.InstanceID) && deviceName.IndexOf(dvr.Device.InstanceID) > -1)
+                {
+                    if (dvr.CfgDrive != null)
+                        driveNameRemoved = dvr.CfgDrive.Name;
+                    return RemoveConnectionBySerialNumber(entry.Key);
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// A DVR that stops answering is marked disconnected and shut down.
+        /// </summary>
+        private void ConnectionMonitor_SocketPingResult(object sender, SocketPingResultEventArgs e)
+        {
+            DVRConnection dvr = null;
+
+            if (e.Success || !FindConnectionByIPAddress(e.IPAddress, ref dvr))
+                return;
+
+            lock (ipList)
+                if (ipList.ContainsKey(e.IPAddress))
+                {
+                    ipList[e.IPAddress].state = ConnectionState.TimedOut | ConnectionState.Disconnected;
+                    ipList[e.IPAddress].connect = false;
+                }
+
+            conMonitor.Remove(e.IPAddress);
+            Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+        }
+
         private void Import()
         {
             XmlSerializer dataSerializer = new XmlSerializer(typeof(string[]));

@@ -20,6 +20,11 @@ namespace DVRConfig
         /// Each state owns one bit; a new state needs the next unused power of two within ushort.
         /// </summary>
         Connecting          = 0x0010,
-        AlreadyConnected    = 0x0020
+        AlreadyConnected    = 0x0020,
+        Disconnecting       = 0x0040,
+        /// <summary>A connect is under way.</summary>
+        Busy                = Connecting,
+        /// <summary>The recorder is already connected, which is normally through USB.</summary>
+        USBConnection       = AlreadyConnected
     };//ConnectionState
 }//DVRConfig namespace

@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.Globalization;
 using System.Reflection;
 using USBLib;
-using ValviDor.Windows;
 
 namespace DVRConfig
 {

@@ -13,7 +13,6 @@ using System.Xml.XPath;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using StackLtd.Windows.Forms;
-using StackLtd.Controls;
 using StackLtd.Framework;
 using USBLib;
 
@@ -785,7 +784,7 @@ namespace DVRConfig
                 uxCANBaud.SelectedIndex = 0;
             else
             {
-                intValue = Array.IndexOf(this.canBitrates, u);
+                intValue = Array.IndexOf(canBitrates, u);
                 if (intValue > -1)
                     uxCANBaud.SelectedIndex = intValue;
                 else

@@ -6,15 +6,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using StackLtd.Core.Collections;
 
 using ProductKeys;
-using Gluon.Encryption;
-using StackLtd.DeviceIo.USB;
-using StackLtd.Core.Collections;
-using StackLtd.Core.Encoding;
-using StackLtd.Core.Threading;	
-using StackLtd.Forms;
 using System.ServiceProcess;
 using USBLib;
 

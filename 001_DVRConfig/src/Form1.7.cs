@@ -23,7 +23,7 @@ namespace DVRConfig
                 // The UI is updated only when the read succeeds. Otherwise the control keeps its
                 // previous value.
                 ushort fileCounter = 1;
-                if (DVR.GetVideoFileCounter(out fileCounter))
+                if (DVR.GetVideoFileCounter(ref fileCounter))
                 {
                     uxFileCounterStart.Value = (decimal)fileCounter;
                 }
@@ -38,7 +38,7 @@ namespace DVRConfig
                 // This is a string comparison of version text, not a numeric one. It works only
                 // while version strings keep the same width and format. For example, "10.0" sorts
                 // before "9.0".
-                if (DVR.GetCFCardInfo(out cfInfo, Ex) && cfInfo.present)
+                if (DVR.GetCFCardInfo(ref cfInfo, Ex) && cfInfo.present)
                 {
                     uxVolume.Text = cfInfo.volumeLabel;
                     uxFormat.Text = cfInfo.Format;
@@ -61,7 +61,7 @@ namespace DVRConfig
                         uint Seconds = 0;
                         // The recording time comes from the device here. In mass storage mode it
                         // is computed on the background worker instead.
-                        if (DVR.GetCFCardRecordingTime(out Seconds))
+                        if (DVR.GetCFCardRecordingTime(ref Seconds))
                         {
                             UsedTime = TimeSpan.FromSeconds(Seconds);
                             uxRecUsed.Text = UsedTime.ToString();
@@ -140,7 +140,7 @@ namespace DVRConfig
                 && DVR.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
             {
                 uint fileCount = 0;
-                if (DVR.GetCFCardFileCount(out fileCount))
+                if (DVR.GetCFCardFileCount(ref fileCount))
                 {
                     uxCFCardGrid.Rows.Clear();
                     // Setting RowCount without adding data suggests the grid loads its cells on
@@ -356,7 +356,7 @@ namespace DVRConfig
             // All five conditions must hold: the wait state is set, a serial number is stored, it
             // matches the selected device, and a card is present. Otherwise the call does nothing
             // and the pending upgrade stays queued.
-            if (GetSelectedDevice(out DVR) && Globals.IsState(OperationState.WaitingForCFCardReader) && (!string.IsNullOrEmpty(upgradeSN)) && 
+            if (GetSelectedDevice(ref DVR) && Globals.IsState(OperationState.WaitingForCFCardReader) && (!string.IsNullOrEmpty(upgradeSN)) && 
                 (DVR.Device.SerialNumber == upgradeSN) && (DVR.CFCardPresent))
             {
                 // clear waiting for card state
@@ -384,7 +384,7 @@ namespace DVRConfig
         {
             DVRConnection DVR = null;
             // check for a selected device and new firmware file
-            if (GetSelectedDevice(out DVR))
+            if (GetSelectedDevice(ref DVR))
             {
                 bool Ethernet = DVR.IsConnectionType(DVRConnection.ConnectionType.Ethernet);
                 // check for card in attached device
@@ -503,7 +503,7 @@ namespace DVRConfig
         {
             DVRConnection DVR = null;
             // check for a selected device
-            if (GetSelectedDevice(out DVR))
+            if (GetSelectedDevice(ref DVR))
             {
                 // File Browser
                 uxSaveFileDialog.Title = rmStrings.GetString("uxSaveFileDialog.Title1");
@@ -547,7 +547,7 @@ namespace DVRConfig
         {
             DVRConnection DVR = null;
             // check for a selected device
-            if (!GetSelectedDevice(out DVR)) DVR = new DVRConnection();
+            if (!GetSelectedDevice(ref DVR)) DVR = new DVRConnection();
             // File Browser
             uxOpenFileDialog.Title = rmStrings.GetString("uxOpenFileDialog.Title2");
             uxOpenFileDialog.Filter = rmStrings.GetString("uxOpenFileDialog.Filter2") + @" (*.cfg)|*.cfg";
@@ -612,7 +612,7 @@ namespace DVRConfig
         {
             DVRConnection DVR = null;
             // check for a selected device
-            if (GetSelectedDevice(out DVR))
+            if (GetSelectedDevice(ref DVR))
             {
                 OverlayForm OvForm = new OverlayForm(DVR.CfgFile);
                 if (OvForm.ShowDialog(this) == DialogResult.OK)
@@ -633,12 +633,36 @@ namespace DVRConfig
             InitializeConnections();
         }
 
+        /// <summary>
+        /// Registers for USB device notifications, marks the configuration modified on user edits,
+        /// binds the settings kept between sessions and scans for recorders.
+        /// </summary>
+        private unsafe void InitializeConnections()
+        {
+            _DEV_BROADCAST_DEVICEINTERFACE_NAME filter = new _DEV_BROADCAST_DEVICEINTERFACE_NAME();
+            filter.dbcc_size = sizeof(_DEV_BROADCAST_DEVICEINTERFACE_NAME);
+            filter.dbcc_devicetype = 5; // DBT_DEVTYP_DEVICEINTERFACE
+            filter.dbcc_classguid = new Guid("A5DCBF10-6530-11D2-901F-00C04FB951ED"); // GUID_DEVINTERFACE_USB_DEVICE
+            hDevNotify = Module1.RegisterDeviceNotificationW(Handle.ToPointer(), &filter, 0);
+
+            foreach (TabPage page in tabControl1.TabPages)
+            {
+                InstallEventHandler(page.Controls);
+            }
+
+            tabControl1.DataBindings.Add("SelectedIndex", Globals.Settings, "TabSelectedIndex", true, DataSourceUpdateMode.OnPropertyChanged);
+            uxFileCounterStart.DataBindings.Add("Value", Globals.Settings, "FileCounterStart", true, DataSourceUpdateMode.OnPropertyChanged);
+            uxSaveTo.DataBindings.Add("Text", Globals.Settings, "CFCardDownloadDirectory", true, DataSourceUpdateMode.OnPropertyChanged);
+
+            ShowConnectedDevices(null, null, false);
+        }
+
         private void uxFourOne_Click(object sender, EventArgs e)
         {
             DVRConnection DVR = null;
             // The controller is opened only for this dialog and closed after it. If Open fails,
             // the dialog is not shown.
-            if (GetSelectedDevice(out DVR) && DVR.Controller.Open())
+            if (GetSelectedDevice(ref DVR) && DVR.Controller.Open())
             {
                 Four2OneCfgForm CfgForm = new Four2OneCfgForm(DVR, numberOfCameras);
                 if (CfgForm.ShowDialog(this) == DialogResult.OK)
@@ -656,7 +680,7 @@ namespace DVRConfig
         private void uxCardReader_Click(object sender, EventArgs e)
         {
             DVRConnection DVR = null;
-            if (GetSelectedDevice(out DVR))
+            if (GetSelectedDevice(ref DVR))
             {
                 // inform user if modifications are saved with this operation
                 if (CfgModified)
@@ -678,7 +702,7 @@ namespace DVRConfig
         private void uxRefresh_Click(object sender, EventArgs e)
         {
             DVRConnection DVR = null;
-            if (GetSelectedDevice(out DVR))
+            if (GetSelectedDevice(ref DVR))
             {
                 Cursor = Cursors.WaitCursor;
                 Application.DoEvents();
@@ -691,7 +715,7 @@ namespace DVRConfig
         private void uxCalibrateG_Click(object sender, EventArgs e)
         {
             DVRConnection DVR = null;
-            if (GetSelectedDevice(out DVR) && DVR.IsSerialConnection && DVR.CalibrateGSensors())
+            if (GetSelectedDevice(ref DVR) && DVR.IsSerialConnection && DVR.CalibrateGSensors())
             {
                 MessageBox.Show(this, @"G sensor offsets zeroed.", @"Calibrate G Sensors", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }

@@ -1,6 +1,5 @@
 namespace DVRConfig
 {
-    using CFDownloadException;
     using Microsoft.VisualC;
     using Microsoft.Win32;
     using StackLtd.Framework;
@@ -560,6 +559,8 @@ namespace DVRConfig
             StackLtd.Framework.ApplicationLog.WriteError(e.Exception);
         }
 
+        private delegate void UpdateConnectionDelegate(string serialNumber, bool connected);
+
         private void UpdateConnectionList(string serialNumber, bool connected)
         {
             string text = this.uxDevice.Text;
@@ -596,7 +597,7 @@ namespace DVRConfig
             {
                 Globals.Mode.Set(OperationModes.Normal);
                 this.EnableControls(true, false);
-                this.uxProgramStatus.Text = this.rmStrings.GetString("uxProgramStatus.Text2");
+                this.uxProgramStatus.Text = rmStrings.GetString("uxProgramStatus.Text2");
                 // Selection order is: the device that just connected, then the previously selected
                 // device if it is still present, then the first entry.
                 if (connected && (!string.IsNullOrEmpty(serialNumber) && (this.uxDevice.FindStringExact(serialNumber) > -1)))
@@ -616,7 +617,7 @@ namespace DVRConfig
             // reconnects.
             if (this.hideProgress)
             {
-                this.ProgressForm.Stop();
+                ProgressForm.Stop();
                 this.hideProgress = false;
             }
         }
@@ -783,6 +784,47 @@ namespace DVRConfig
                 connection.downloadThread.ProgressChanged += new ProgressChangedEventHandler(this.CFCardDownload_ProgressChanged);
                 this.uxDownloadStatus.Visible = true;
                 connection.DownloadCFCardFiles(this.uxSaveTo.Text);
+            }
+        }
+
+        private void CFCardDownload_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+            ProgressInfo info = (ProgressInfo) e.UserState;
+            CFCardFileSpec spec = null;
+            this.uxCFCardGrid.InvalidateCell(5, (int) info.FileNo);
+            if (info.Connection.GetCFCardFileEntry(info.FileNo, ref spec))
+            {
+                this.uxDownloadStatus.Text = "Downloading " + spec.FileName + " (" + e.ProgressPercentage + "%)";
+            }
+        }
+
+        private void CFCardDownload_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            DVRConnection connection = (DVRConnection) e.Result;
+            this.EnableControlsDuringDownloading(false);
+            this.uxCFCardGrid.Invalidate();
+            this.uxDownloadStatus.Text = connection.FileDownloadResult ? "Download complete" : "Download stopped";
+        }
+
+        private void uxSaveBrowse_Click(object sender, EventArgs e)
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                dialog.SelectedPath = this.uxSaveTo.Text;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.uxSaveTo.Text = dialog.SelectedPath;
+                    this.EnableCFCardDownload();
+                }
+            }
+        }
+
+        private void uxCFCancel_Click(object sender, EventArgs e)
+        {
+            DVRConnection connection = null;
+            if (this.GetSelectedDevice(ref connection) && (connection.downloadThread != null))
+            {
+                connection.downloadThread.CancelAsync();
             }
         }
 

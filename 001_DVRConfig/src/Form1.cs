@@ -15,7 +15,7 @@ using StackLtd.Windows.Forms;
 namespace DVRConfig {
     public partial class Form1 : Form {
 
-        private static UInt32 msgReload;
+        private static UInt32 msgReload = Module1.RegisterWindowMessageW("DVRConfig.Reload");
 
         private string selDevice;
         private bool NoChangeUpdate;
@@ -50,7 +50,7 @@ namespace DVRConfig {
         static int MAX_HEIGHT_NTSC = 480;
         static int MAX_HEIGHT_PAL = 576;
         private int PCBIssueNo = -1;
-        public static MyResourceManager rmStrings = null;
+        public static MyResourceManager rmStrings = new MyResourceManager();
 
         string upgradeFile;
         string upgradeSN;
@@ -70,8 +70,8 @@ namespace DVRConfig {
 
         bool userChangedCANSource;
         AlarmList alarmList;
-        static UInt32[] canBitrates;
-        static int MAGNETI_PROTOCOL;
+        static UInt32[] canBitrates = { 0, 1000000, 500000, 250000, 125000 };
+        static int MAGNETI_PROTOCOL = 2;
         string modelNo;
         ConnectionManager conManager;
         UInt16 modelIndex;

@@ -1,4 +1,4 @@
-using ValviDor.Windows.Forms;
+using StackLtd.Windows.Forms;
 using System;
 using System.Drawing;
 using System.IO;

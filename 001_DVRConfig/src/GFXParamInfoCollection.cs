@@ -246,6 +246,18 @@ namespace DVRConfig {
             return true;
         }
 
+        /// <summary>
+        /// The channel with this number, null if none.
+        /// </summary>
+        public static GFXParamInfo Find(ushort chanNo) {
+            foreach (GFXParamInfo info in _instance.Values) {
+                if (info.ChanNo == chanNo) {
+                    return info;
+                }
+            }
+            return null;
+        }
+
     }   // End of class GFXParamInfoCollection.
 
 }

@@ -6,8 +6,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using StackLtd.Data;
-using StackLtd.Runtime;
 
 namespace DVRConfig {
 	/// <summary>

@@ -761,6 +761,65 @@ namespace DVRConfig
         }
 
         /// <summary>
+        /// Offers "All" and the categories whose hardware is enabled; the Text channel is listed
+        /// under every category.
+        /// </summary>
+        private void InitializeEditor()
+        {
+            this.uxCategory.Items.Add("All");
+            foreach (GFXParamInfo info in GFXParamInfoCollection.Items.Values)
+            {
+                if (info.IsCategory("Text") || this.uxCategory.Items.Contains(info.Type))
+                    continue;
+                if ((info.IsCategory("GPS Receiver (DVR)") && !GPSEnabled) || (info.IsCategory("G Sensors (DVR)") && !GSensorsEnabled) ||
+                    (info.IsCategory("CAN Bus Channels") && !CANEnabled))
+                    continue;
+                this.uxCategory.Items.Add(info.Type);
+            }
+            this.uxCategory.SelectedItem = "All";
+        }
+
+        private void uxCategory_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            string category = (string)this.uxCategory.SelectedItem;
+            bool update = AllowUpdate;
+            AllowUpdate = false;
+            this.uxChannels.Items.Clear();
+            foreach (GFXParamInfo info in GFXParamInfoCollection.Items.Values)
+            {
+                if (info.IsCategory("Text") || (this.uxCategory.Items.Contains(info.Type) && ("All".Equals(category) || info.IsCategory(category))))
+                    this.uxChannels.Items.Add(info.Name);
+            }
+            // The edited item stays selected when the new list holds its channel.
+            if (this.overlayItem != null)
+                this.uxChannels.SelectedItem = this.overlayItem.gfx.Channel;
+            AllowUpdate = update;
+        }
+
+        /// <summary>
+        /// Fills the format and unit combos for the channel in uxChannels. When the user picked
+        /// the channel (AllowUpdate) the unit label follows the first unit; otherwise the item's
+        /// own unit is selected without touching the label.
+        /// </summary>
+        private void PopulateFormatAndUnitCombos()
+        {
+            GFXParamInfo info = GFXParamInfoCollection.Items[this.uxChannels.Text];
+            this.uxFormat.Items.Clear();
+            PopulateFormatCombo(info, this.overlayItem.gfx.Format);
+            AllowUnitUpdate = AllowUpdate;
+            this.uxUnits.DataSource = null;
+            if (info.UnitList != null && info.UnitList.Count > 0)
+                this.uxUnits.DataSource = info.UnitList;
+            else if (info.Units != null && info.Units.Length > 0)
+                this.uxUnits.DataSource = info.Units;
+            else if (AllowUpdate)
+                this.uxUnitLabel.Text = string.Empty;
+            if (!AllowUpdate)
+                SelectUnits(this.overlayItem.gfx.Unit);
+            AllowUnitUpdate = true;
+        }
+
+        /// <summary>
         /// Picking a channel that another item already shows moves the selection to that item
         /// instead of duplicating it.
         /// </summary>

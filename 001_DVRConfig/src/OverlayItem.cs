@@ -44,8 +44,8 @@ namespace DVRConfig
                 gfx.Unit = (UInt16)unit;
             // Row is stored into X and Column into Y, the same pairing SetGFXParam(GFXParamEx)
             // reads back.
-            gfx.X = (Int16)Coordinate.Row;
-            gfx.Y = (Int16)Coordinate.Column;
+            gfx.X = (UInt16)Coordinate.Row;
+            gfx.Y = (UInt16)Coordinate.Column;
 
             // The displayed text is label, then format, then units, joined with no separators.
             Text = gfx.Label + gfx.Format + gfx.UnitString;
@@ -76,8 +76,8 @@ namespace DVRConfig
 
         public void StoreCoordinate()
         {
-            gfx.X = (Int16)Coordinate.Row;
-            gfx.Y = (Int16)Coordinate.Column;
+            gfx.X = (UInt16)Coordinate.Row;
+            gfx.Y = (UInt16)Coordinate.Column;
         }
 
         public void SetCoordinate(VideoOverlay.Coordinate coord)

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ValviDor.Framework.IO;
-using ValviDor.Windows.Forms;
-using ValviDor.Framework;
+using StackLtd.Framework.IO;
+using StackLtd.Windows.Forms;
+using StackLtd.Framework;
 using System.IO;
 using System.Drawing;
 using System.Runtime.InteropServices;
@@ -34,6 +34,14 @@ namespace DVRConfig
             rxTimeout = 20000;
 
             DebugCommsEvent += new DebugCommsEventHandler(this.OnDebugComms);
+        }
+
+        /// <summary>
+        /// Traces the raw traffic with the connection's identifier.
+        /// </summary>
+        private void OnDebugComms(object sender, DebugCommsEventArgs e)
+        {
+            System.Diagnostics.Trace.WriteLine(identifier + " " + e.Direction + ": " + BitConverter.ToString(e.Data));
         }
 
         public string Identifier

@@ -181,6 +181,24 @@ namespace USBLib
       this.port = null;
       this.controller = null;
     }
+
+    public IEnumerable<USBPort> GetPorts()
+    {
+      for (int i = 1; i <= this.portCount; i++)
+      {
+        byte[] info = USB.ConnectionInfo(this.devicePath, i);
+        if (info != null)
+          yield return new USBPort
+          {
+            PortNumber = i,
+            Hub = this,
+            Status = ((USB.ConnectionStatus) BitConverter.ToInt32(info, 31)).ToString(),
+            Speed = ((USB.DeviceSpeed) info[23]).ToString(),
+            IsHub = info[24] != 0,
+            IsDeviceConnected = info[31] == 1
+          };
+      }
+    }
   }
 
   [Serializable]
@@ -284,6 +302,35 @@ namespace USBLib
         RootHub = RootHub.Port.hub;
       return RootHub.Controller;
     }
+
+    public USBHub GetHub()
+    {
+      // USB_NODE_CONNECTION_NAME: ULONG ConnectionIndex, ULONG ActualLength, WCHAR NodeName[].
+      byte[] name = new byte[1024];
+      name[0] = (byte) this.portNumber;
+      USBHub hub = new USBHub { IsRootHub = false, Port = this, Controller = this.GetController(this.hub) };
+      return USB.Ioctl(this.hub.DevicePath, USB.IOCTL_USB_GET_NODE_CONNECTION_NAME, name) ? USB.OpenHub(hub, USB.Str(name, 8)) : hub;
+    }
+
+    public USBDevice GetDevice()
+    {
+      // USB_NODE_CONNECTION_DRIVERKEY_NAME: ULONG ConnectionIndex, ULONG ActualLength, WCHAR DriverKeyName[].
+      byte[] key = new byte[1024];
+      key[0] = (byte) this.portNumber;
+      byte[] info = USB.ConnectionInfo(this.hub.DevicePath, this.portNumber);
+      if (info == null || !USB.Ioctl(this.hub.DevicePath, USB.IOCTL_USB_GET_NODE_CONNECTION_DRIVERKEY_NAME, key))
+        return null;
+      // The device descriptor starts at 4: idVendor at 12, idProduct at 14, iSerialNumber at 20.
+      return new USBDevice
+      {
+        Port = this,
+        VendorID = BitConverter.ToUInt16(info, 12),
+        ProductID = BitConverter.ToUInt16(info, 14),
+        Status = info[31] == 1,
+        SerialNumber = USB.GetString(this.hub.DevicePath, this.portNumber, info[20]),
+        InstanceID = USB.GetInstanceID(USB.Str(key, 8))
+      };
+    }
   }
 
   [Serializable]
@@ -348,6 +395,14 @@ namespace USBLib
       this.devicePath = "";
       this.deviceDesc = "";
       this.driverKey = "";
+    }
+
+    public USBHub GetRootHub()
+    {
+      // USB_ROOT_HUB_NAME: ULONG ActualLength, WCHAR RootHubName[].
+      byte[] name = new byte[1024];
+      USBHub hub = new USBHub { Controller = this };
+      return USB.Ioctl(this.devicePath, USB.IOCTL_USB_GET_ROOT_HUB_NAME, name) ? USB.OpenHub(hub, USB.Str(name, 4)) : hub;
     }
   }
 
