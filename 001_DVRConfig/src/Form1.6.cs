@@ -794,6 +794,39 @@ namespace DVRConfig
 
         private void uxSetDateTime_Click(object sender, EventArgs e)
         {
+            DVRConnection DVR = null;
+            // The recorder's clock is set to the PC's, as a save does it.
+            if (GetSelectedDevice(ref DVR))
+            {
+                if (!DVR.IsSerialConnection)
+                {
+                    DVR.Command.SetDate();
+                }
+                else if (DVR.Controller.Open())
+                {
+                    DVR.Controller.SetDateTime();
+                    DVR.Controller.Close();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the PC's date and time and, while the Time tab is open, the selected recorder's.
+        /// </summary>
+        private void Clock_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            DVRConnection DVR = null;
+            DateTime rtc = DateTime.MinValue;
+
+            uxPCDate.Text = DateTime.Now.ToShortDateString();
+            uxPCTime.Text = DateTime.Now.ToLongTimeString();
+            if (tabControl1.SelectedTab == tabTime && !commsBusy && GetSelectedDevice(ref DVR) && DVR.IsSerialConnection && DVR.Controller.Open())
+            {
+                DVR.Controller.GetDateTime(ref rtc);
+                DVR.Controller.Close();
+            }
+            uxDVRDate.Text = rtc == DateTime.MinValue ? "--/--/--" : rtc.ToShortDateString();
+            uxDVRTime.Text = rtc == DateTime.MinValue ? "--:--:--" : rtc.ToLongTimeString();
         }
 
         private bool GetSelectedDevice(ref DVRConnection DVR)

@@ -654,6 +654,12 @@ namespace DVRConfig
             uxFileCounterStart.DataBindings.Add("Value", Globals.Settings, "FileCounterStart", true, DataSourceUpdateMode.OnPropertyChanged);
             uxSaveTo.DataBindings.Add("Text", Globals.Settings, "CFCardDownloadDirectory", true, DataSourceUpdateMode.OnPropertyChanged);
 
+            System.Timers.Timer clock = new System.Timers.Timer(1000);
+            clock.SynchronizingObject = this;
+            clock.Elapsed += new System.Timers.ElapsedEventHandler(Clock_Elapsed);
+            components.Add(clock);
+            clock.Start();
+
             ShowConnectedDevices(null, null, false);
         }
 

@@ -843,6 +843,7 @@ namespace DVRConfig
             this.uxSaveBrowse.TabIndex = 2;
             this.uxSaveBrowse.Text = "Browse...";
             this.uxSaveBrowse.UseVisualStyleBackColor = true;
+            this.uxSaveBrowse.Click += new System.EventHandler(this.uxSaveBrowse_Click);
             // uxCFDownload
             this.uxCFDownload.Enabled = false;
             this.uxCFDownload.Location = new System.Drawing.Point(597, 20);
@@ -860,6 +861,7 @@ namespace DVRConfig
             this.uxCFCancel.TabIndex = 4;
             this.uxCFCancel.Text = "Cancel";
             this.uxCFCancel.UseVisualStyleBackColor = true;
+            this.uxCFCancel.Click += new System.EventHandler(this.uxCFCancel_Click);
             // uxDownloadStatus
             this.uxDownloadStatus.Location = new System.Drawing.Point(8, 378);
             this.uxDownloadStatus.Name = "uxDownloadStatus";

@@ -185,7 +185,8 @@ namespace DVRConfig
                     {
                         // success is true even when parsing fails. In that case rtc is
                         // DateTime.MinValue.
-                        DateTime.TryParse(encoding.GetString(rxMsg, 0, byteDataCount), out rtc);
+                        DateTime.TryParseExact(encoding.GetString(rxMsg, 0, byteDataCount), "HH:mm:ss-dd/MM/yyyy",
+                            System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out rtc);
                         success = true;
                     }
                 }
