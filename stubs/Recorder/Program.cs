@@ -1,5 +1,5 @@
 // Stand-in for the recorder hardware (not available): a console program that listens on
-// 127.0.0.1 (port 51234 unless --port N) and answers the recorder protocol, framed by the
+// 127.0.0.1 (or --address A; port 51234 unless --port N) and answers the recorder protocol, framed by the
 // program's own DVR2Packetizer, from the state kept in a folder (--state DIR, default
 // ./recorder-state, seeded from sample/ on first run):
 //   recorder.txt          identity, model, serial, firmware, card size, clock offset, file counter,
@@ -45,16 +45,19 @@ namespace Recorder
         private static int Main(string[] args)
         {
             int port = 51234;
+            IPAddress address = IPAddress.Loopback;
             stateDir = "recorder-state";
             for (int i = 0; i < args.Length; i += 2)
             {
                 if (i + 1 < args.Length && args[i] == "--port")
                     port = int.Parse(args[i + 1]);
+                else if (i + 1 < args.Length && args[i] == "--address")
+                    address = IPAddress.Parse(args[i + 1]);
                 else if (i + 1 < args.Length && args[i] == "--state")
                     stateDir = args[i + 1];
                 else
                 {
-                    Console.Error.WriteLine("usage: Recorder.exe [--port N] [--state DIR]");
+                    Console.Error.WriteLine("usage: Recorder.exe [--address A] [--port N] [--state DIR]");
                     return 2;
                 }
             }
@@ -63,9 +66,9 @@ namespace Recorder
             sampleDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample");
             Seed();
 
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            TcpListener listener = new TcpListener(address, port);
             listener.Start();
-            Console.WriteLine("Recorder listening on 127.0.0.1:{0}, state {1}", ((IPEndPoint)listener.LocalEndpoint).Port, stateDir);
+            Console.WriteLine("Recorder listening on {0}, state {1}", listener.LocalEndpoint, stateDir);
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
