@@ -45,24 +45,24 @@ namespace DVRConfig
             MaximizeBox = false;
             MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(512, 278);
+            ClientSize = new Size(560, 278);
             Controls.Add(uxPreview);
             Controls.Add(uxProgress);
             for (int i = 0; i < 4; i++)
             {
                 dvrController.ColorAttribute attr = (dvrController.ColorAttribute)i;
                 DVR.Controller.GetCameraColorAttribute(cameraIndex, attr, ref values[i]);
-                TrackBar bar = new TrackBar { Bounds = new Rectangle(304, 24 + i * 52, 200, 30), Maximum = 255, TickFrequency = 16, Value = values[i] };
+                TrackBar bar = new TrackBar { Bounds = new Rectangle(376, 8 + i * 56, 176, 45), Maximum = 255, TickFrequency = 16, Value = values[i] };
                 bar.ValueChanged += (s, e) => DVR.Controller.SetCameraColorAttribute(cameraIndex, attr, (byte)bar.Value);
                 uxLevels[i] = bar;
-                Controls.Add(new Label { Text = names[i], Bounds = new Rectangle(308, 8 + i * 52, 100, 16) });
+                Controls.Add(new Label { Text = names[i], Bounds = new Rectangle(304, 14 + i * 56, 72, 16) });
                 Controls.Add(bar);
             }
             Button uxCapture = new Button { Text = "Capture", Bounds = new Rectangle(8, 246, 90, 24) };
             uxCapture.Click += uxCapture_Click;
-            Button uxOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(348, 246, 75, 24) };
+            Button uxOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(396, 246, 75, 24) };
             uxOK.Click += uxOK_Click;
-            Button uxCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(429, 246, 75, 24) };
+            Button uxCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(477, 246, 75, 24) };
             Controls.Add(uxCapture);
             Controls.Add(uxOK);
             Controls.Add(uxCancel);

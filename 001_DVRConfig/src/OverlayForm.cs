@@ -790,9 +790,14 @@ namespace DVRConfig
                 if (info.IsCategory("Text") || (this.uxCategory.Items.Contains(info.Type) && ("All".Equals(category) || info.IsCategory(category))))
                     this.uxChannels.Items.Add(info.Name);
             }
-            // The edited item stays selected when the new list holds its channel.
+            // The edited item stays selected when the new list holds its channel; otherwise Text is
+            // shown, so the next edit never meets an empty channel.
             if (this.overlayItem != null)
+            {
                 this.uxChannels.SelectedItem = this.overlayItem.gfx.Channel;
+                if (this.uxChannels.SelectedIndex < 0)
+                    this.uxChannels.SelectedItem = "Text";
+            }
             AllowUpdate = update;
         }
 

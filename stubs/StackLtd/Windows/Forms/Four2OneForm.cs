@@ -30,6 +30,7 @@ namespace StackLtd.Windows.Forms
         private Rectangle dragBounds;
         private bool dragging;
         private bool sizing;
+        private bool undoBufferEnabled;
 
         public Four2OneForm(int cameraCount)
         {
@@ -75,7 +76,7 @@ namespace StackLtd.Windows.Forms
             }
             Button uxSnapshot = new Button { Text = "Snapshot", Bounds = new Rectangle(136, 304, 90, 24) };
             uxSnapshot.Click += (s, e) => CaptureCompositeImage(uxProgress);
-            uxOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(552, 326, 75, 24) };
+            uxOK = new OKButton { Text = "OK", Bounds = new Rectangle(552, 326, 75, 24) };
             Button uxCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(633, 326, 75, 24) };
             Controls.Add(uxSnapshot);
             Controls.Add(uxOK);
@@ -90,8 +91,22 @@ namespace StackLtd.Windows.Forms
             set { uxAutoCapture.Checked = value; }
         }
 
-        /// <summary>Set once loading is done; kept for the caller, there is no undo.</summary>
-        public bool UndoBufferEnabled { get; set; }
+        /// <summary>
+        /// Set by the caller once the layout is loaded, which is when AutoCapture takes the pictures.
+        /// There is no undo.
+        /// </summary>
+        public bool UndoBufferEnabled
+        {
+            get { return undoBufferEnabled; }
+            set
+            {
+                undoBufferEnabled = value;
+                for (int i = 0; value && AutoCapture && i < numberOfCameras; i++)
+                {
+                    CaptureCamera(i, null);
+                }
+            }
+        }
 
         protected void SetVideoWindowSize(Size videoSize)
         {
@@ -170,19 +185,6 @@ namespace StackLtd.Windows.Forms
 
         protected virtual void DisplayColorSettings(int cameraID)
         {
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            base.OnShown(e);
-            // After the derived form has loaded the layout and AutoCapture.
-            BeginInvoke((MethodInvoker)delegate
-            {
-                for (int i = 0; AutoCapture && i < numberOfCameras; i++)
-                {
-                    CaptureCamera(i, null);
-                }
-            });
         }
 
         /// <summary>Shows camSetup[i] and passes the change on while DoUpdate is set.</summary>
@@ -312,6 +314,19 @@ namespace StackLtd.Windows.Forms
                 Rectangle r = window.Bounds;
                 camSetup[i].OutRect = new Rectangle(r.X * Zoom, r.Y * Zoom, r.Width * Zoom, r.Height * Zoom);
             }
+        }
+    }
+
+    /// <summary>
+    /// Closes the form with OK after its Click handlers have run; Mono closes a dialog on a button's
+    /// DialogResult before them.
+    /// </summary>
+    internal class OKButton : Button
+    {
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            FindForm().DialogResult = DialogResult.OK;
         }
     }
 
