@@ -53,6 +53,7 @@ namespace DVRConfig.Tests
         public void Dispose()
         {
             Stop();
+            Directory.Delete(StateDir, true);
         }
     }
 }

@@ -1,0 +1,246 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using StackLtd.Framework.IO;
+using Xunit;
+using static DVRConfig.Tests.FormDriver;
+
+namespace DVRConfig.Tests
+{
+    public class CardTests
+    {
+        [Fact]
+        public void InformationTabShowsTheRecordersCard()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                // 3 s and 5 s at the config's 8 Mbit/s; 8,000,000 bytes take 8 MB of the 4096 MB card.
+                Card(recorder, 3000000, 5000000);
+                Form1 form = Connect(recorder);
+
+                Assert.True(WaitFor(() => Get<Label>(form, "uxFormat").Text == "FAT32", 10000));
+                Assert.Equal("4 GB", Get<Label>(form, "uxCapacity").Text);
+                Assert.Equal("8 MB", Get<Label>(form, "uxUsedSpace").Text);
+                Assert.Equal("3.99 GB", Get<Label>(form, "uxFreeSpace").Text);
+                Assert.Equal("00:00:08", Get<Label>(form, "uxRecUsed").Text);
+                Close(form, recorder);
+            }
+        }
+
+        [Fact]
+        public void CardFilesTabListsTheFilesAndDownloadsTheCheckedOnes()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                string[] files = Card(recorder, 3000000, 200000, 1000);
+                File.SetLastWriteTime(files[0], new DateTime(2024, 5, 6, 7, 8, 0));
+                string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(target);
+                Form1 form = Connect(recorder);
+                DataGridView grid = CardFilesTab(form);
+                Button download = Get<Button>(form, "uxCFDownload");
+
+                Assert.Equal(3, grid.RowCount);
+                Assert.Equal("REC1.mpg", grid.Rows[0].Cells[1].Value);
+                Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 0).ToString("g"), grid.Rows[0].Cells[2].Value);
+                Assert.Equal("00:00:03", grid.Rows[0].Cells[3].Value);
+                Assert.Equal("2.86 MB", grid.Rows[0].Cells[4].Value);
+
+                // No folder: a checked file leaves Download off; with the folder the next check turns it on.
+                Get<TextBox>(form, "uxSaveTo").Text = "";
+                grid.Rows[0].Cells[0].Value = true;
+                Assert.False(download.Enabled);
+                Get<TextBox>(form, "uxSaveTo").Text = target;
+                grid.Rows[2].Cells[0].Value = true;
+                Assert.True(download.Enabled);
+
+                download.PerformClick();
+                Assert.True(WaitFor(() => Get<Label>(form, "uxDownloadStatus").Text == "Download complete", 20000));
+                Assert.Equal(File.ReadAllBytes(files[0]), File.ReadAllBytes(Path.Combine(target, "REC1.mpg")));
+                Assert.Equal(File.ReadAllBytes(files[2]), File.ReadAllBytes(Path.Combine(target, "REC3.mpg")));
+                Assert.False(File.Exists(Path.Combine(target, "REC2.mpg")));
+                Assert.Equal((ushort)100, grid.Rows[0].Cells[5].Value);
+                Close(form, recorder);
+            }
+        }
+
+        [Fact]
+        public void CancelStopsARunningDownload()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                string[] files = Card(recorder, 0);
+                using (FileStream big = File.OpenWrite(files[0]))
+                    big.SetLength(1L << 30);
+                string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(target);
+                Form1 form = Connect(recorder);
+                DataGridView grid = CardFilesTab(form);
+                Get<TextBox>(form, "uxSaveTo").Text = target;
+                grid.Rows[0].Cells[0].Value = true;
+
+                Get<Button>(form, "uxCFDownload").PerformClick();
+                Assert.True(WaitFor(() => Get<Label>(form, "uxDownloadStatus").Text.StartsWith("Downloading REC1.mpg"), 10000));
+                Get<Button>(form, "uxCFCancel").PerformClick();
+                Assert.True(WaitFor(() => Get<Label>(form, "uxDownloadStatus").Text == "Download stopped", 10000));
+                Assert.Empty(Directory.GetFiles(target));
+                Assert.True(Get<Button>(form, "uxCFDownload").Enabled);
+                Close(form, recorder);
+            }
+        }
+
+        [Fact]
+        public void FormatDriveEmptiesTheCard()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Card(recorder, 3000000, 1000);
+                Form1 form = Connect(recorder);
+                DataGridView grid = CardFilesTab(form);
+                Assert.Equal(2, grid.RowCount);
+
+                // The user answers Yes to "Are you sure", then OK to "CF card formatted!".
+                using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer())
+                {
+                    answer.Interval = 200;
+                    answer.Tick += delegate
+                    {
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray())
+                            foreach (Button button in box.Controls.OfType<Button>().Where(b => b.Text.Replace("&", "") == "Yes" || b.Text.Replace("&", "") == "OK"))
+                                button.PerformClick();
+                    };
+                    answer.Start();
+                    Get<TabControl>(form, "tabControl1").SelectedIndex = 0;
+                    Pump(200);
+                    Get<Button>(form, "uxFormatDrive").PerformClick();
+                }
+
+                Assert.Empty(Directory.GetFiles(Path.Combine(recorder.StateDir, "card")));
+                Assert.Equal(0, grid.RowCount);
+                Assert.Equal("0 KB", Get<Label>(form, "uxUsedSpace").Text);
+                Assert.Equal("00:00:00", Get<Label>(form, "uxRecUsed").Text);
+                Close(form, recorder);
+            }
+        }
+
+        [Theory]
+        [InlineData("rec1.MPG", 0u, true)]
+        [InlineData("REC2.mpg", 0u, false)]
+        [InlineData("REC1.mpg", 100u, false)]
+        public void AChunkIsWrittenOnlyWhenTheReplyEchoesTheFileAndOffset(string name, uint offset, bool written)
+        {
+            byte[] reply = new byte[40 + 3];
+            System.Text.Encoding.ASCII.GetBytes(name, 0, name.Length, reply, 0);
+            BitConverter.GetBytes(offset).CopyTo(reply, 32);
+            BitConverter.GetBytes(3u).CopyTo(reply, 36);
+            new byte[] { 7, 8, 9 }.CopyTo(reply, 40);
+            MemoryStream output = new MemoryStream();
+            uint count = 0;
+
+            bool result = Answering(reply, control => control.DownloadCFCardFileChunk("REC1.mpg", 0, 3, new BinaryWriter(output), ref count));
+
+            Assert.Equal(written, result);
+            Assert.Equal(written ? new byte[] { 7, 8, 9 } : new byte[0], output.ToArray());
+        }
+
+        [Theory]
+        [InlineData(73)]
+        [InlineData(75)]
+        public void AFileEntryReplyOfTheWrongLengthIsRefused(int length)
+        {
+            CFCardFileSpec spec = new CFCardFileSpec();
+
+            Assert.False(Answering(new byte[length], control => control.GetCFCardFileSpec(0, ref spec)));
+            Assert.Null(spec);
+        }
+
+        // Cards the recorder with REC1.mpg, REC2.mpg, ... of the given sizes, filled with random bytes.
+        private static string[] Card(StandInRecorder recorder, params int[] sizes)
+        {
+            string card = Path.Combine(recorder.StateDir, "card");
+            Directory.Delete(card, true);
+            Directory.CreateDirectory(card);
+            Random random = new Random();
+            return sizes.Select((size, i) =>
+            {
+                byte[] content = new byte[size];
+                random.NextBytes(content);
+                string path = Path.Combine(card, "REC" + (i + 1) + ".mpg");
+                File.WriteAllBytes(path, content);
+                return path;
+            }).ToArray();
+        }
+
+        // Starts the program and connects the recorder as the LAN window does (Add, Connect).
+        private static Form1 Connect(StandInRecorder recorder)
+        {
+            Form1 form = new Form1();
+            form.Show();
+            Pump(500);
+            ConnectionManager manager = Get<ConnectionManager>(form, "conManager");
+            manager.Add(recorder.Address);
+            manager.Connect(recorder.Address);
+            Assert.True(WaitFor(() => Get<TabControl>(form, "tabControl1").TabPages.Contains(Get<TabPage>(form, "tabCardReader")), 15000));
+            return form;
+        }
+
+        private static DataGridView CardFilesTab(Form1 form)
+        {
+            Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, "tabCardReader");
+            Pump(500);
+            return Get<DataGridView>(form, "uxCFCardGrid");
+        }
+
+        private static void Close(Form1 form, StandInRecorder recorder)
+        {
+            // Dispose, not Close: closing would ask about the loaded config and save the IP list.
+            Get<ConnectionManager>(form, "conManager").Remove(recorder.Address);
+            form.Dispose();
+            Pump(200);
+        }
+
+        // Runs a controller call against a listener that answers its one request with the given reply data.
+        private static bool Answering(byte[] reply, Func<dvrController, bool> call)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread recorder = new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        DVR2Packetizer packetizer = new DVR2Packetizer();
+                        NetworkStream stream = client.GetStream();
+                        byte[] frame = packetizer.GetBytes(packetizer.CreateMessage(packetizer.Read(stream).Command, reply));
+                        stream.Write(frame, 0, frame.Length);
+                        client.Client.Shutdown(SocketShutdown.Send);
+                    }
+                }
+                catch (Exception)
+                {
+                    // The listener was stopped before a request came; the call has failed already.
+                }
+            });
+            recorder.Start();
+            EthernetTransport transport = new EthernetTransport();
+            transport.Configure("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            dvrController control = new dvrController("test");
+            control.TransportLayer = transport;
+            try
+            {
+                return call(control);
+            }
+            finally
+            {
+                recorder.Join(5000);
+                listener.Stop();
+                transport.Disconnect();
+            }
+        }
+    }
+}
