@@ -199,7 +199,16 @@ namespace Recorder
                 case 19:    // window border
                     if (cam == null || data.Length != 2 || (command == 16 && data[1] > 3))
                         return Failed;
-                    cam[command == 15 ? 0 : command == 16 ? 1 : 2] = data[1];
+                    if (command == 16)
+                    {
+                        // The camera takes that place in the stacking; the others keep their order around it.
+                        List<int> order = Enumerable.Range(0, 4).Where(c => c != data[0]).OrderBy(c => Camera(c)[1]).ToList();
+                        order.Insert(data[1], data[0]);
+                        for (int z = 0; z < 4; z++)
+                            SaveCamera(order[z], Camera(order[z]).Select((v, k) => k == 1 ? z : v).ToArray());
+                        return 0;
+                    }
+                    cam[command == 15 ? 0 : 2] = data[1];
                     return SaveCamera(data[0], cam);
                 case 17:    // window coordinates: in L,R,T,B, out L,R,T,B
                     if (cam == null || data.Length != 17)
