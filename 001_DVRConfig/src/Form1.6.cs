@@ -345,9 +345,9 @@ namespace DVRConfig
                         UpdateLapMarkerChannels(dVRConnection.CfgFile);
                     }
 
-                    // This also runs with a null connection, because nothing above guarantees a
-                    // selected device.
-                    ModifyControls(dVRConnection.CfgFile);
+                    // This also runs with no selected device, as when a save or factory reset has
+                    // just disconnected it.
+                    ModifyControls(dVRConnection == null ? null : dVRConnection.CfgFile);
 
                     // The UI is written back into the config only after the controls have been
                     // adjusted, so the modified flag reflects the final state.

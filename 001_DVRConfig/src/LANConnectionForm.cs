@@ -329,13 +329,14 @@ namespace DVRConfig {
 		/// always exist for the display methods.
 		/// </summary>
 		private void AddIPAddress(string ipAddr, [MarshalAs(UnmanagedType.U1)]bool @checked) {
+			// The manager refuses a malformed address before a row is made for it.
+			conManager.Add(ipAddr);
+
 			ListViewItem item = uxLANList.Items.Add(ipAddr);
 			// Without this, the per-column colours set on the status cell would be ignored.
 			item.UseItemStyleForSubItems = false;
 			item.SubItems.AddRange(new string[] { "Disconnected", "", "", "", "" });
 			item.Checked = @checked;
-
-			conManager.Add(ipAddr);
 		}
 		private void uxAddStaticIP_Click(object sender, System.EventArgs e) {
 			AddIPAddress(uxStaticIP.Text, true);

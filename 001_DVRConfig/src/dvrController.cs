@@ -1057,8 +1057,10 @@ namespace DVRConfig
                     encoding.GetBytes(strTime, 0, strTime.Length, msg.Data, 0);
                     break;
                 case 5:
-                    // If parsing fails, TryParse sets rtc to DateTime.MinValue.
-                    DateTime.TryParse(encoding.GetString(data, 0, data.Length), out rtc);
+                    // Read in the recorder's time format, as SetDateTime writes it. If parsing
+                    // fails, rtc becomes DateTime.MinValue.
+                    DateTime.TryParseExact(encoding.GetString(data, 0, data.Length), "HH:mm:ss-dd/MM/yyyy",
+                        System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out rtc);
                     break;
                 case 6:
                     msg.Length = 2;
