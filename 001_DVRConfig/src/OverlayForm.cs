@@ -78,8 +78,8 @@ namespace DVRConfig
             Point p = this.label10.Location;
             this.uxVideoOverlay.Location = p;
 
-            // The binding is added before the custom backdrop check so that falling back to the
-            // default below also writes the new index into the settings.
+            // The binding shows the saved index only once the combo is created, so falling back to
+            // the default below writes the index into the settings themselves.
             Binding binding = new Binding("SelectedIndex", Globals.Settings, "BackdropSelectedIndex", true, DataSourceUpdateMode.OnPropertyChanged);
             this.uxBackdrop.DataBindings.Add(binding);
 
@@ -94,7 +94,7 @@ namespace DVRConfig
                 }
                 else
                 {
-                    this.uxBackdrop.SelectedIndex = OverlayForm.backdropDefault;
+                    Globals.Settings.BackdropSelectedIndex = OverlayForm.backdropDefault;
                 }
             }
 
