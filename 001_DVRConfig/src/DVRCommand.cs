@@ -35,9 +35,13 @@ namespace DVRConfig
         public bool SetDate()
         {
             // The recorder's time format, as dvrController.SetDateTime sends it.
-            return Write((counterStart < 0 ? "" : DVRCommandMneumonic.DVR_RESETCOUNTER + " " + counterStart + "\n") +
+            string lines = (counterStart < 0 ? "" : DVRCommandMneumonic.DVR_RESETCOUNTER + " " + counterStart + "\n") +
                 (factoryReset ? DVRCommandMneumonic.DVR_FACTORYRESET + "\n" : "") +
-                DVRCommandMneumonic.DVR_SETDATE + " " + DateTime.Now.ToString("HH:mm:ss-dd/MM/yyyy") + "\n");
+                DVRCommandMneumonic.DVR_SETDATE + " " + DateTime.Now.ToString("HH:mm:ss-dd/MM/yyyy") + "\n";
+            // The resets are asked for once.
+            counterStart = -1;
+            factoryReset = false;
+            return Write(lines);
         }
 
         /// <summary>

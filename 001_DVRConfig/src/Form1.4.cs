@@ -62,6 +62,7 @@ namespace DVRConfig
                 Globals.CurrentVersionFeatures = VersionFeature.None;
             }
             else {
+                Globals.CurrentVersionFeatures = VersionFeature.None;
                 uxDVRSoftwareVersion.Text = dvrFWVer;
                 if (this.uxConnectionInfo.Items.ContainsKey("Firmware Version:")) {
                     this.uxConnectionInfo.Items["Firmware Version:"].SubItems[1].Text = dvrFWVer;
