@@ -139,7 +139,7 @@ namespace DVRConfig
             AddRow("Channel:", this.uxChannel, null);
             AddRow("Condition:", this.uxOperator, null);
             AddRow("Value:", this.uxValue, this.uxUnits);
-            AddRow("Delay (s):", this.uxDelay, null);
+            AddRow("Delay (ms):", this.uxDelay, null);
             AddRow("Action:", this.uxAction, null);
             AddRow("Gate:", this.uxGate, null);
 

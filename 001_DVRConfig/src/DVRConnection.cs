@@ -946,8 +946,13 @@ namespace DVRConfig
             dev = Device = dvr.usbDevice;
 
             eth = ethernetInfo = dvr.ethernetInfo;
+            // An Ethernet recorder's file also identifies through the simulator, as Device does for
+            // a USB one; without it commsOK stays false and "Configurable" offline loads nothing.
             if (eth != null)
+            {
               connType = ConnectionType.Ethernet;
+              Initialize();
+            }
 
             if (usbDevice != null)
             {

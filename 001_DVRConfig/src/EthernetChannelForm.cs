@@ -187,7 +187,9 @@ namespace DVRConfig
             // the row number; e.g. row 3 paints 0x167 (359).
             int rowIndex = e.RowIndex + 0x164;
             DataGridViewRowHeaderCell headerCell = this.uxEthChannels.Rows[e.RowIndex].HeaderCell;
-            using (SolidBrush brush = new SolidBrush(e.InheritedRowStyle.ForeColor))
+            // Mono leaves the inherited row style empty (no font, no colour); the grid's own are
+            // the same ones.
+            using (SolidBrush brush = new SolidBrush(this.uxEthChannels.ForeColor))
             {
                 RectangleF layoutRectangle = new RectangleF((PointF) e.RowBounds.Location, headerCell.Size);
                 StringFormat format = new StringFormat(StringFormat.GenericDefault) {
@@ -195,7 +197,7 @@ namespace DVRConfig
                     LineAlignment = StringAlignment.Center
                 };
                 int num2 = rowIndex;
-                e.Graphics.DrawString(num2.ToString(), e.InheritedRowStyle.Font, brush, layoutRectangle, format);
+                e.Graphics.DrawString(num2.ToString(), this.uxEthChannels.Font, brush, layoutRectangle, format);
             }
         }
 

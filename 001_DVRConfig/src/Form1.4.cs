@@ -793,7 +793,9 @@ namespace DVRConfig
             }
 
 
-            // If CAN is enabled, initialize the it's source channel.
+            // If CAN is enabled, initialize the it's source channel. IsECUProtocol reads the
+            // protocol's Enabled, which ModifyControls sets only at the end.
+            this.uxSTProtocol.Enabled = this.uxEnableCAN.Checked;
             if (this.uxEnableCAN.Checked) {
                 // The second argument is true when CAN is off.
                 PopulateCANSourceComboBox(Cfg.Params["pc_can_source"], false);

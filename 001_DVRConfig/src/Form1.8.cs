@@ -186,8 +186,9 @@ namespace DVRConfig
                 // The flag is set only by SelectionChangeCommitted on the source or protocol
                 // combo, which fires on a user choice and not on programmatic changes. A user
                 // change goes through ChangeCANSource and its confirmation, while a programmatic
-                // change just reloads the channels.
-                if (this.userChangedCANSource)
+                // change just reloads the channels. Mono raises SelectionChangeCommitted after
+                // this event, while the list is still dropped down.
+                if (this.userChangedCANSource || this.uxCANSource.DroppedDown)
                 {
                     this.ChangeCANSource(dVR);
                     // The flag is cleared only after ChangeCANSource returns. When that method
@@ -331,6 +332,8 @@ namespace DVRConfig
         private void uxCANSource_SelectionChangeCommitted(object sender, EventArgs e)
         {
             this.userChangedCANSource = true;
+            // Where this comes after SelectedIndexChanged (Mono), nothing clears the flag.
+            base.BeginInvoke(new MethodInvoker(delegate { this.userChangedCANSource = false; }));
         }
 
         private void uxRecorderGrid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -354,6 +357,9 @@ namespace DVRConfig
                         }
                     }
                 }
+                // Mono's BindingSource raises no ListChanged when a cell sets a channel's
+                // property, so the edit would not reach the configuration.
+                this.uxRecBindingSource.ResetItem(e.RowIndex);
             }
         }
 
@@ -377,13 +383,16 @@ namespace DVRConfig
                     AlarmForm form = new AlarmForm(alarm, channels, this.alarmList, true);
                     if (form.ShowDialog(this) == DialogResult.OK)
                     {
-                        // OK commits the pending alarm, and any other result removes it via
-                        // CancelEdit. The alarm name was made unique before the dialog opened.
+                        // OK commits the pending alarm, and any other result removes it. The
+                        // alarm name was made unique before the dialog opened. EndEdit raises no
+                        // ListChanged, so the reset carries the new alarm into the configuration.
                         this.uxAlarmBindingSource.EndEdit();
+                        this.uxAlarmBindingSource.ResetBindings(false);
                     }
                     else
                     {
-                        this.uxAlarmBindingSource.CancelEdit();
+                        // Mono's CancelEdit leaves the pending alarm in the list.
+                        this.uxAlarmBindingSource.Remove(alarm);
                     }
                     form.Dispose();
                 }
@@ -511,6 +520,8 @@ namespace DVRConfig
 
         private void uxAlarmContextMenu_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
+            // Mono leaves the menu open, and live, over the dialog an item opens and after it.
+            this.uxAlarmContextMenu.Close();
             if (e.ClickedItem != null)
             {
                 if (ReferenceEquals(e.ClickedItem, this.menuItemNewAlarm))

@@ -1,0 +1,77 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static DVRConfig.Tests.ChannelTests;
+using static DVRConfig.Tests.FormDriver;
+
+namespace DVRConfig.Tests
+{
+    public class AlarmTests
+    {
+        /// <summary>Fills in the alarm dialog once it shows and presses OK.</summary>
+        private static void WhenAlarmForm(string name, string channel, decimal value)
+        {
+            WhenShown(f => f is AlarmForm, f =>
+            {
+                if (name != null)
+                    Get<TextBox>(f, "uxName").Text = name;
+                if (channel != null)
+                    Get<ComboBox>(f, "uxChannel").SelectedItem = channel;
+                Get<NumericUpDown>(f, "uxValue").Value = value;
+                Press(f, "OK");
+            });
+        }
+
+        [Fact]
+        public void AlarmMadeFromTheContextMenuSurvivesSaveAndLoad()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = Open(recorder);
+                ShowTab(form, "tabAlarms");
+                ContextMenuStrip menu = Get<ContextMenuStrip>(form, "uxAlarmContextMenu");
+                WhenAlarmForm(null, "LAT_G (DVR)", 1.5m);
+                Call(form, "uxAlarmContextMenu_ItemClicked", menu, new ToolStripItemClickedEventArgs(menu.Items["menuItemNewAlarm"]));
+
+                form = SaveAndReopen(form, recorder);
+                Alarm alarm = Get<AlarmList>(form, "alarmList").Single();
+                Assert.Equal(new object[] { "Alarm1", "LAT_G (DVR)", 1.5 }, new object[] { alarm.Name, alarm.ChName, alarm.Value });
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void AlarmIsEditedADuplicateNameRefusedAndDeleteRemovesIt()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = Open(recorder);
+                ShowTab(form, "tabAlarms");
+                AlarmList alarms = Get<AlarmList>(form, "alarmList");
+                WhenAlarmForm(null, null, 1m);
+                Get<Button>(form, "uxNewAlarm").PerformClick();
+                WhenAlarmForm(null, null, 2.5m);
+                Get<Button>(form, "uxEditAlarm").PerformClick();
+                Assert.Equal(2.5, alarms.Single().Value);
+
+                int refused = 0;
+                WhenShown(f => f is AlarmForm, f =>
+                {
+                    Get<TextBox>(f, "uxName").Text = "Alarm1";
+                    WhenShown(IsMessageBox, box => { refused++; Press(box, "OK"); });
+                    Press(f, "OK");
+                    Press(f, "Cancel");
+                });
+                Get<Button>(form, "uxNewAlarm").PerformClick();
+                Assert.Equal(1, refused);
+                Assert.Single(alarms);
+
+                Get<DataGridView>(form, "uxAlarmGrid").Rows[0].Selected = true;
+                WhenShown(IsMessageBox, box => Press(box, "Yes"));
+                Get<Button>(form, "uxDeleteAlarm").PerformClick();
+                Assert.Empty(alarms);
+                Close(form);
+            }
+        }
+    }
+}

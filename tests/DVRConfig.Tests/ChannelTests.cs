@@ -1,0 +1,385 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using static DVRConfig.Tests.FormDriver;
+
+namespace DVRConfig.Tests
+{
+    public class ChannelTests : IDisposable
+    {
+        // A CAN source as the maker ships them: two messages, three channels, wheel speed for a 2 m wheel.
+        internal const string Source =
+            "; test source\n" +
+            "SCALING WSPD-KPH AX+B 0 65535 2 0 0 1000 120\n" +
+            "SCALING RPM AX+B 0 65535 2 0 0 65535 16383\n" +
+            "SCALING OILT-DEG AX+B 0 255 2 0 -40 255 215\n" +
+            "MESSAGE 100 8\n" +
+            "CHANNEL 0 WSPD 0 16 WSPD-KPH\n" +
+            "CHANNEL 1 RPM 16 16 RPM\n" +
+            "MESSAGE 101 8\n" +
+            "CHANNEL 2 OILT 0 8 OILT-DEG\n";
+
+        private readonly List<string> written = new List<string>();
+
+        /// <summary>Writes a .DEF file into the program's Sources folder, or a .master gateway file (removed after the test); returns its source name.</summary>
+        private string WriteSource(string text, bool ecu = false)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Valemark Systems",
+                ecu ? "Designer/Database/ECU Gateways" : "DVRConfig/Sources");
+            Directory.CreateDirectory(folder);
+            string name = "T" + Path.GetRandomFileName().Substring(0, 7).ToUpperInvariant();
+            string file = Path.Combine(folder, name + (ecu ? ".master" : ".DEF"));
+            File.WriteAllText(file, (ecu ? "GATEWAY " + name + "\n" : "") + text);
+            written.Add(file);
+            return name;
+        }
+
+        public void Dispose()
+        {
+            written.ForEach(File.Delete);
+        }
+
+        /// <summary>Starts the program and connects it to the recorder as the LAN window does; waits for the load.</summary>
+        internal static Form1 Open(StandInRecorder recorder)
+        {
+            Form1 form = new Form1();
+            form.Show();
+            Pump(300);
+            ConnectionManager connections = Get<ConnectionManager>(form, "conManager");
+            connections.Add(recorder.Address);
+            connections.Connect(recorder.Address);
+            Assert.True(WaitFor(() => Device(form) != null, 10000));
+            Pump(300);
+            return form;
+        }
+
+        /// <summary>Save, as the Save button does, then a fresh start and load from the recorder.</summary>
+        internal static Form1 SaveAndReopen(Form1 form, StandInRecorder recorder)
+        {
+            Get<Button>(form, "uxSave").PerformClick();
+            ProgressForm.Stop();
+            Close(form);
+            return Open(recorder);
+        }
+
+        internal static void Close(Form1 form)
+        {
+            Timer answer = WhenShown(IsMessageBox, box => Press(box, "No"));
+            form.Close();
+            Pump(300);
+            answer.Dispose();
+        }
+
+        internal static DVRConnection Device(Form1 form)
+        {
+            object[] args = { null };
+            typeof(Form1).GetMethod("GetSelectedDevice", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, args);
+            return (DVRConnection)args[0];
+        }
+
+        internal static bool IsMessageBox(Form f)
+        {
+            return f.GetType().Name == "MessageBoxForm";
+        }
+
+        /// <summary>Runs act on the next window that match finds open (a modal dialog the program waits in).</summary>
+        internal static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                if (found != null)
+                {
+                    timer.Dispose();
+                    act(found);
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        internal static void Press(Form f, string button)
+        {
+            f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+        }
+
+        /// <summary>A choice in a drop-down list as Mono raises it for a mouse pick: the index changes while the list is open, then the commit.</summary>
+        internal static void Pick(Form1 form, ComboBox combo, string item)
+        {
+            combo.DroppedDown = true;
+            combo.SelectedItem = item;
+            Call(form, combo.Name + "_SelectionChangeCommitted", combo, EventArgs.Empty);
+            combo.DroppedDown = false;
+            Pump(100);
+        }
+
+        /// <summary>Brings a tab to the front, as the user does before using its buttons.</summary>
+        internal static void ShowTab(Form1 form, string tab)
+        {
+            Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, tab);
+            Pump(100);
+        }
+
+        /// <summary>A user's edit of a grid cell: into the cell, change the value, on to the next.</summary>
+        internal static void Edit(DataGridView grid, DataGridViewCell cell, object value)
+        {
+            grid.CurrentCell = cell;
+            grid.BeginEdit(false);
+            if (grid.EditingControl is ComboBox)
+                ((ComboBox)grid.EditingControl).SelectedItem = value;
+            else
+                ((IDataGridViewEditingCell)cell).EditingCellFormattedValue = value;
+            grid.NotifyCurrentCellDirty(true);
+            grid.EndEdit();
+        }
+
+        internal static string[] GridChannels(Form1 form)
+        {
+            return Get<MetaChannelList>(form, "metaChannels").Select(c => c.ChName).ToArray();
+        }
+
+        internal static void EnableCAN(Form1 form)
+        {
+            Get<CheckBox>(form, "uxEnableCAN").Checked = true;
+            Pump(100);
+        }
+
+        /// <summary>Sets a line of the recorder's configuration while it is stopped.</summary>
+        internal static void SetRecorderConfig(StandInRecorder recorder, string key, string value)
+        {
+            recorder.Stop();
+            string file = Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt");
+            File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith(key + " =") ? key + " = " + value : l));
+            recorder.Start();
+        }
+
+        [Fact]
+        public void FileSourceChannelsReachTheRecorderGridAndSaveSendsTheDefinitionBack()
+        {
+            // The channel table is shared by all forms: a name no other test loads.
+            string source = WriteSource(Source.Replace("OILT", "FUEL"));
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = Open(recorder);
+                EnableCAN(form);
+                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+
+                Assert.Empty(new[] { "WSPD", "RPM", "FUEL" }.Except(GridChannels(form)));
+                Assert.Equal("2000", Get<TextBox>(form, "uxWheelCircum").Text);
+                Assert.Equal("mm", Get<Label>(form, "uxCircumUnits").Text);
+
+                form = SaveAndReopen(form, recorder);
+                Assert.Contains("CHANNEL 2 FUEL 0 8 FUEL-DEG", recorder.ReadState("dvr.def"));
+                Assert.Equal(source, Get<ComboBox>(form, "uxCANSource").Text);
+                Assert.Contains("FUEL", GridChannels(form));
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void ConfigurableReadsTheRecordersDefinitionFile()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                recorder.Stop();
+                File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "GEAR"));
+                recorder.Start();
+                Form1 form = Open(recorder);
+                EnableCAN(form);
+                Pick(form, Get<ComboBox>(form, "uxCANSource"), "Configurable");
+
+                Assert.Contains("GEAR", GridChannels(form));
+                Assert.False(Get<TextBox>(form, "uxWheelCircum").Enabled);
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void ConfigurableOfflineReadsTheImportedRecordersDefinition()
+        {
+            string file = Path.GetTempFileName();
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                recorder.Stop();
+                File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "BRAKEP"));
+                recorder.Start();
+                Form1 online = Open(recorder);
+                EnableCAN(online);
+                Pick(online, Get<ComboBox>(online, "uxCANSource"), "Configurable");
+                // What UxExport_Click does once the file is chosen.
+                Call(online, "UIToConfig", Device(online).CfgFile);
+                Assert.True(Device(online).Export(file));
+                Close(online);
+            }
+            // As after a fresh start, no CAN channel is known.
+            GFXParamInfoCollection.RemoveChannels("CAN Bus Channels");
+
+            Form1 form = new Form1();
+            form.Show();
+            Pump(300);
+            // What uxImport_Click does offline once the file is chosen.
+            DVRConnection imported = new DVRConnection();
+            Assert.True(imported.Import(file));
+            Get<ConnectionManager>(form, "conManager").AddConnection("Offline", imported);
+            Get<ComboBox>(form, "uxDevice").Items.Add("Offline");
+            Call(form, "EnableControls", true, false);
+            Get<ComboBox>(form, "uxDevice").SelectedIndex = 0;
+
+            Assert.Equal("Configurable", Get<ComboBox>(form, "uxCANSource").Text);
+            Assert.Contains("BRAKEP", GridChannels(form));
+            Close(form);
+        }
+
+        [Fact]
+        public void ECUGatewaySourceIsLoadedWithTheConfiguration()
+        {
+            string gateway = WriteSource(Source.Replace("OILT", "BOOST"), true);
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                SetRecorderConfig(recorder, "sk_can_enable", "1");
+                SetRecorderConfig(recorder, "sk_can_protocol", "3");
+                File.AppendAllText(Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt"), "pc_can_source = " + gateway + "\n");
+                Form1 form = Open(recorder);
+
+                Assert.Equal("ECU", Get<ComboBox>(form, "uxSTProtocol").Text);
+                Assert.Equal(gateway, Get<ComboBox>(form, "uxCANSource").Text);
+                Assert.Contains("BOOST", GridChannels(form));
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void RecorderChannelsAreChosenUpToTheLicensedLimitFoundByNameAndKept()
+        {
+            string source = WriteSource(Source);
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                // GPS, CAN and a 14-channel data recorder; 3 G, 9 GPS and 3 CAN channels are on offer.
+                SetRecorderConfig(recorder, "sk_feature_flags", "4A");
+                Form1 form = Open(recorder);
+                EnableCAN(form);
+                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                ShowTab(form, "tabRecorder");
+                DataGridView grid = Get<DataGridView>(form, "uxRecorderGrid");
+                Get<TextBox>(form, "uxFindChannel").Text = "OIL";
+                Get<Button>(form, "uxFindNextChannel").PerformClick();
+                BindingSource channels = Get<BindingSource>(form, "uxRecBindingSource");
+                Assert.Equal("OILT", ((MetaChannel)channels.Current).ChName);
+                Edit(grid, grid.Rows[channels.Position].Cells["Rate (Hz)"], (ushort)50);
+
+                int refused = 0;
+                WhenShown(IsMessageBox, box => { refused++; Press(box, "OK"); });
+                foreach (DataGridViewRow row in grid.Rows)
+                    Edit(grid, row.Cells["Record"], true);
+                Assert.Equal(1, refused);
+
+                form = SaveAndReopen(form, recorder);
+                MetaChannelList kept = Get<MetaChannelList>(form, "metaChannels");
+                Assert.Equal(14, kept.Count(c => c.Recorded));
+                Assert.Equal(50, kept.First(c => c.ChName == "OILT").SampleRate);
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void WheelCircumferenceRescalesTheWheelSpeedAndIsKept()
+        {
+            string source = WriteSource(Source);
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = Open(recorder);
+                EnableCAN(form);
+                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                Get<TextBox>(form, "uxWheelCircum").Text = "1800";
+
+                form = SaveAndReopen(form, recorder);
+                Assert.Contains("SCALING WSPD-KPH AX+B 0 65535 2 0 0 1000 108\n", recorder.ReadState("dvr.def"));
+                Assert.Equal("1800", Get<TextBox>(form, "uxWheelCircum").Text);
+                Assert.Equal("mm", Get<Label>(form, "uxCircumUnits").Text);
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void LapMarkerOnACANChannelIsKept()
+        {
+            string source = WriteSource(Source);
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = Open(recorder);
+                EnableCAN(form);
+                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                Get<RadioButton>(form, "uxLapMarkerCanbus").Checked = true;
+                Get<ComboBox>(form, "uxLapChannel").SelectedItem = "RPM";
+                Get<ComboBox>(form, "uxLapCondition").SelectedIndex = 1;
+
+                form = SaveAndReopen(form, recorder);
+                Assert.Equal("101", Device(form).CfgFile.Params["sk_lapmarker_channel"]);
+                Assert.Equal("1", Device(form).CfgFile.Params["sk_lapmarker_condition"]);
+                Assert.True(Get<RadioButton>(form, "uxLapMarkerCanbus").Checked);
+                Assert.Equal("RPM", Get<ComboBox>(form, "uxLapChannel").Text);
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void EthernetChannelsAreAddedAndRemovedInTheEditorAndKept()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = Open(recorder);
+                ShowTab(form, "tabInterfaces");
+                WhenShown(f => f is EthernetChannelForm, f =>
+                {
+                    DataGridView g = Get<DataGridView>(f, "uxEthChannels");
+                    foreach (int row in new[] { 0, 1 })
+                    {
+                        g.Rows[row].Cells[0].Value = row == 0 ? "BRAKE" : "FLAP";
+                        g.Rows[row].Cells[1].Value = "2";
+                        g.Rows[row].Cells[2].Value = true;
+                    }
+                    Press(f, "OK");
+                });
+                Get<Button>(form, "uxEthChEditor").PerformClick();
+                Assert.Contains("FLAP", GridChannels(form));
+                System.Collections.Specialized.StringCollection alarmChannels = null;
+                Device(form).CfgFile.GetAlarmChannelList(ref alarmChannels);
+                Assert.Contains("BRAKE", alarmChannels.Cast<string>());
+
+                WhenShown(f => f is EthernetChannelForm, f =>
+                {
+                    Call(f, "uxEthChannels_CellContentClick", Get<DataGridView>(f, "uxEthChannels"), new DataGridViewCellEventArgs(3, 1));
+                    Press(f, "OK");
+                });
+                Get<Button>(form, "uxEthChEditor").PerformClick();
+
+                form = SaveAndReopen(form, recorder);
+                Assert.Equal(new[] { "BRAKE" }, Get<EthernetChannelList>(form, "ethernetChannels").Values.Select(c => c.ChName));
+                Assert.Contains("BRAKE", GridChannels(form));
+                Assert.DoesNotContain("FLAP", GridChannels(form));
+                Close(form);
+            }
+        }
+
+        // Each line spoils an otherwise good source; the definition read before stays in force.
+        [Theory]
+        [InlineData("SCALING WSPD-KPH AX+B 0 65535 2 0 0 1000\n", false)]       // a point short
+        [InlineData("SCALING WSPD-FURLONGS AX+B 0 65535 2 0 0 1000 120\n", false)] // unknown unit
+        [InlineData("CHANNEL 3 GEAR 0 eight RPM\n", false)]                    // bad number
+        [InlineData("GATEWAY ECU\nMESSAGE 102 1\nCHANNEL 3 GEAR 4 8 RPM\n", true)] // beyond its message
+        [InlineData("MESSAGE 102 1\nCHANNEL 3 GEAR 0 8 RPM\n", true)]          // no gateway line
+        public void ASourceWithABadLineIsRefused(string bad, bool ecu)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, Source + bad);
+            ConfigFile cfg = new ConfigFile();
+            Assert.False(cfg.LoadCANChannels(file, ecu));
+            Assert.Equal(new[] { "WSPD" }, cfg.DefFile.Channels.Select(c => c.Name));
+        }
+    }
+}
