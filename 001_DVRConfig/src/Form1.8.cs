@@ -638,6 +638,10 @@ namespace DVRConfig
             LANConnectionForm form = new LANConnectionForm(this.conManager);
             form.ShowDialog(this);
             form.Dispose();
+            // Mono reports this form's controls disabled while the window is open, so a recorder
+            // selected meanwhile is shown again now that the licensed options read as enabled.
+            this.selDevice = null;
+            this.uxDevice_SelectedIndexChanged(this, EventArgs.Empty);
         }
 
         private void ConnectionManager_EthernetDVRConnection(object sender, EthernetDVRConnectionEventArgs e)
