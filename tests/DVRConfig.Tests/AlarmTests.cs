@@ -27,7 +27,7 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 ShowTab(form, "tabAlarms");
                 ContextMenuStrip menu = Get<ContextMenuStrip>(form, "uxAlarmContextMenu");
                 WhenAlarmForm(null, "LAT_G (DVR)", 1.5m);
@@ -45,7 +45,7 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 ShowTab(form, "tabAlarms");
                 AlarmList alarms = Get<AlarmList>(form, "alarmList");
                 WhenAlarmForm(null, null, 1m);

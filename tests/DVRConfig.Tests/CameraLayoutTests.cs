@@ -86,28 +86,11 @@ namespace DVRConfig.Tests
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && IsMessageBox(f));
                 if (box != null && asked.Count < buttons.Length)
                 {
                     asked.Add(box.Text);
-                    box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == buttons[asked.Count - 1]).PerformClick();
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        /// <summary>Runs act on the colour window once it is open.</summary>
-        static Timer WhenColourShown(Action<ColorForm> act)
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                ColorForm colour = Application.OpenForms.OfType<ColorForm>().FirstOrDefault(f => f.Visible);
-                if (colour != null)
-                {
-                    timer.Dispose();
-                    act(colour);
+                    Press(box, buttons[asked.Count - 1]);
                 }
             };
             timer.Start();
@@ -203,7 +186,7 @@ namespace DVRConfig.Tests
                 DVRConnection dvr;
                 Four2OneCfgForm form = Open(recorder, out dvr);
                 int live = 0;
-                Action<int, string> adjust = (level, button) => WhenColourShown(colour =>
+                Action<int, string> adjust = (level, button) => WhenShown(f => f is ColorForm, colour =>
                 {
                     colour.Controls.OfType<TrackBar>().Last().Value = level;
                     live = Camera(recorder, 0)[Brightness];

@@ -20,7 +20,7 @@ namespace DVRConfig.Tests
             {
                 // 3 s and 5 s at the config's 8 Mbit/s; 8,000,000 bytes take 8 MB of the 4096 MB card.
                 Card(recorder, 3000000, 5000000);
-                Form1 form = Connect(recorder);
+                Form1 form = ConnectedForm(recorder);
 
                 Assert.True(WaitFor(() => Get<Label>(form, "uxFormat").Text == "FAT32", 10000));
                 Assert.Equal("4 GB", Get<Label>(form, "uxCapacity").Text);
@@ -40,7 +40,7 @@ namespace DVRConfig.Tests
                 File.SetLastWriteTime(files[0], new DateTime(2024, 5, 6, 7, 8, 0));
                 string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 Directory.CreateDirectory(target);
-                Form1 form = Connect(recorder);
+                Form1 form = ConnectedForm(recorder);
                 DataGridView grid = CardFilesTab(form);
                 Button download = Get<Button>(form, "uxCFDownload");
 
@@ -78,7 +78,7 @@ namespace DVRConfig.Tests
                     big.SetLength(1L << 30);
                 string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 Directory.CreateDirectory(target);
-                Form1 form = Connect(recorder);
+                Form1 form = ConnectedForm(recorder);
                 DataGridView grid = CardFilesTab(form);
                 Get<TextBox>(form, "uxSaveTo").Text = target;
                 grid.Rows[0].Cells[0].Value = true;
@@ -99,7 +99,7 @@ namespace DVRConfig.Tests
             using (StandInRecorder recorder = new StandInRecorder())
             {
                 Card(recorder, 3000000, 1000);
-                Form1 form = Connect(recorder);
+                Form1 form = ConnectedForm(recorder);
                 DataGridView grid = CardFilesTab(form);
                 Assert.Equal(2, grid.RowCount);
 
@@ -173,19 +173,6 @@ namespace DVRConfig.Tests
                 File.WriteAllBytes(path, content);
                 return path;
             }).ToArray();
-        }
-
-        // Starts the program and connects the recorder as the LAN window does (Add, Connect).
-        private static Form1 Connect(StandInRecorder recorder)
-        {
-            Form1 form = new Form1();
-            form.Show();
-            Pump(500);
-            ConnectionManager manager = Get<ConnectionManager>(form, "conManager");
-            manager.Add(recorder.Address);
-            manager.Connect(recorder.Address);
-            Assert.True(WaitFor(() => Get<TabControl>(form, "tabControl1").TabPages.Contains(Get<TabPage>(form, "tabCardReader")), 15000));
-            return form;
         }
 
         private static DataGridView CardFilesTab(Form1 form)

@@ -43,27 +43,13 @@ namespace DVRConfig.Tests
             written.ForEach(File.Delete);
         }
 
-        /// <summary>Starts the program and connects it to the recorder as the LAN window does; waits for the load.</summary>
-        internal static Form1 Open(StandInRecorder recorder)
-        {
-            Form1 form = new Form1();
-            form.Show();
-            Pump(300);
-            ConnectionManager connections = Get<ConnectionManager>(form, "conManager");
-            connections.Add(recorder.Address);
-            connections.Connect(recorder.Address);
-            Assert.True(WaitFor(() => Device(form) != null, 10000));
-            Pump(300);
-            return form;
-        }
-
         /// <summary>Save, as the Save button does, then a fresh start and load from the recorder.</summary>
         internal static Form1 SaveAndReopen(Form1 form, StandInRecorder recorder)
         {
             Get<Button>(form, "uxSave").PerformClick();
             ProgressForm.Stop();
             Close(form);
-            return Open(recorder);
+            return ConnectedForm(recorder);
         }
 
         internal static void Close(Form1 form)
@@ -74,40 +60,6 @@ namespace DVRConfig.Tests
             answer.Dispose();
         }
 
-        internal static DVRConnection Device(Form1 form)
-        {
-            object[] args = { null };
-            typeof(Form1).GetMethod("GetSelectedDevice", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, args);
-            return (DVRConnection)args[0];
-        }
-
-        internal static bool IsMessageBox(Form f)
-        {
-            return f.GetType().Name == "MessageBoxForm";
-        }
-
-        /// <summary>Runs act on the next window that match finds open (a modal dialog the program waits in).</summary>
-        internal static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
-                if (found != null)
-                {
-                    timer.Dispose();
-                    act(found);
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        internal static void Press(Form f, string button)
-        {
-            f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
-        }
-
         /// <summary>A choice in a drop-down list as Mono raises it for a mouse pick: the index changes while the list is open, then the commit.</summary>
         internal static void Pick(Form1 form, ComboBox combo, string item)
         {
@@ -115,13 +67,6 @@ namespace DVRConfig.Tests
             combo.SelectedItem = item;
             Call(form, combo.Name + "_SelectionChangeCommitted", combo, EventArgs.Empty);
             combo.DroppedDown = false;
-            Pump(100);
-        }
-
-        /// <summary>Brings a tab to the front, as the user does before using its buttons.</summary>
-        internal static void ShowTab(Form1 form, string tab)
-        {
-            Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, tab);
             Pump(100);
         }
 
@@ -165,7 +110,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source.Replace("OILT", "FUEL"));
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
 
@@ -189,7 +134,7 @@ namespace DVRConfig.Tests
                 recorder.Stop();
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "GEAR"));
                 recorder.Start();
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), "Configurable");
 
@@ -208,7 +153,7 @@ namespace DVRConfig.Tests
                 recorder.Stop();
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "BRAKEP"));
                 recorder.Start();
-                Form1 online = Open(recorder);
+                Form1 online = ConnectedForm(recorder);
                 EnableCAN(online);
                 Pick(online, Get<ComboBox>(online, "uxCANSource"), "Configurable");
                 // What UxExport_Click does once the file is chosen.
@@ -244,7 +189,7 @@ namespace DVRConfig.Tests
                 SetRecorderConfig(recorder, "sk_can_enable", "1");
                 SetRecorderConfig(recorder, "sk_can_protocol", "3");
                 File.AppendAllText(Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt"), "pc_can_source = " + gateway + "\n");
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
 
                 Assert.Equal("ECU", Get<ComboBox>(form, "uxSTProtocol").Text);
                 Assert.Equal(gateway, Get<ComboBox>(form, "uxCANSource").Text);
@@ -261,7 +206,7 @@ namespace DVRConfig.Tests
             {
                 // GPS, CAN and a 14-channel data recorder; 3 G, 9 GPS and 3 CAN channels are on offer.
                 SetRecorderConfig(recorder, "sk_feature_flags", "4A");
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
                 ShowTab(form, "tabRecorder");
@@ -292,7 +237,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source);
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
                 Get<TextBox>(form, "uxWheelCircum").Text = "1800";
@@ -311,7 +256,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source);
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
                 Get<RadioButton>(form, "uxLapMarkerCanbus").Checked = true;
@@ -332,7 +277,7 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = Open(recorder);
+                Form1 form = ConnectedForm(recorder);
                 ShowTab(form, "tabInterfaces");
                 WhenShown(f => f is EthernetChannelForm, f =>
                 {

@@ -22,7 +22,8 @@ namespace DVRConfig.Tests
                 string settings = Path.Combine(recorder.StateDir, "recorder.txt");
                 File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "firmware = .*", "firmware = 001.011.000"));
                 recorder.Start();
-                Form1 form = ConnectedForm(recorder, "tabGSensor");
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabGSensor");
 
                 Get<CheckBox>(form, "uxEnableGRec").Checked = true;
                 Type(Get<NumericTextBox>(form, "uxGThresholdOn"), "1.x5");
@@ -46,7 +47,8 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = ConnectedForm(recorder, "tabRecControl");
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabRecControl");
                 Get<ComboBox>(form, "uxRecMode").SelectedIndex = 1;   // event triggered
                 Get<CheckBox>(form, "uxEnablePreTime").Checked = true;
                 TimeSpanControl pre = Get<TimeSpanControl>(form, "uxPreTime");
@@ -71,7 +73,8 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = ConnectedForm(recorder, "tabInterfaces");
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabInterfaces");
 
                 Type(Get<IPAddressControl>(form, "uxStaticIPAddress").Controls[0], "10.1.2.71");
 
@@ -152,23 +155,6 @@ namespace DVRConfig.Tests
                 Type(ip.Controls[0], "1x92.168.300.5");
                 Assert.Equal("192.168.255.5", ip.Text);
             }
-        }
-
-        // Form1 connected to the stand-in recorder as the LAN window connects it, on the given tab.
-        // Tests dispose it rather than close it, as closing asks about unsaved changes.
-        private static Form1 ConnectedForm(StandInRecorder recorder, string tab)
-        {
-            Form1 form = new Form1();
-            form.Show();
-            Pump(1000);
-            ConnectionManager manager = Get<ConnectionManager>(form, "conManager");
-            manager.Add(recorder.Address);
-            manager.Connect(recorder.Address);
-            Assert.True(WaitFor(() => Get<ComboBox>(form, "uxDevice").Items.Count > 0, 10000));
-            Pump(500);
-            Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, tab);
-            Pump(200);
-            return form;
         }
 
         private static ConfigFile SavedConfig(StandInRecorder recorder)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -42,6 +43,62 @@ namespace DVRConfig.Tests
                 System.Threading.Thread.Sleep(10);
             }
             return true;
+        }
+
+        /// <summary>Starts the program and connects it to the recorder as the LAN window does (Add, Connect); waits for the load.</summary>
+        public static Form1 ConnectedForm(StandInRecorder recorder)
+        {
+            Form1 form = new Form1();
+            form.Show();
+            Pump(300);
+            ConnectionManager connections = Get<ConnectionManager>(form, "conManager");
+            connections.Add(recorder.Address);
+            connections.Connect(recorder.Address);
+            Assert.True(WaitFor(() => Device(form) != null, 15000));
+            Pump(300);
+            return form;
+        }
+
+        /// <summary>The recorder selected in the device list, as Form1.GetSelectedDevice finds it.</summary>
+        public static DVRConnection Device(Form1 form)
+        {
+            object[] args = { null };
+            typeof(Form1).GetMethod("GetSelectedDevice", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, args);
+            return (DVRConnection)args[0];
+        }
+
+        /// <summary>Brings a tab to the front, as the user does before using its controls.</summary>
+        public static void ShowTab(Form1 form, string tab)
+        {
+            Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, tab);
+            Pump(100);
+        }
+
+        public static bool IsMessageBox(Form f)
+        {
+            return f.GetType().Name == "MessageBoxForm";
+        }
+
+        /// <summary>Runs act on the next window that match finds open (a modal dialog the program waits in).</summary>
+        public static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                if (found != null)
+                {
+                    timer.Dispose();
+                    act(found);
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        public static void Press(Form f, string button)
+        {
+            f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
         }
     }
 }

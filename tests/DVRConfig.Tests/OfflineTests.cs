@@ -16,7 +16,7 @@ namespace DVRConfig.Tests
             string serial;
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 online = RecorderConnectionTests.ConnectedForm(recorder);
+                Form1 online = ConnectedForm(recorder);
                 Get<RadioButton>(online, "uxRecQuality3").Checked = true;
                 DVRConnection dvr = null;
                 Assert.True(Get<ConnectionManager>(online, "conManager").FindConnectionBySerialNumber(Get<ComboBox>(online, "uxDevice").Text, ref dvr));

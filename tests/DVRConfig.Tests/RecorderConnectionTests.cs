@@ -307,19 +307,6 @@ namespace DVRConfig.Tests
             }
         }
 
-        /// <summary>A Form1 connected to the recorder through the connection manager, as the LAN window does.</summary>
-        internal static Form1 ConnectedForm(StandInRecorder recorder)
-        {
-            Form1 form = new Form1();
-            form.Show();
-            ConnectionManager manager = Get<ConnectionManager>(form, "conManager");
-            manager.Add(recorder.Address);
-            manager.Connect(recorder.Address);
-            Assert.True(WaitFor(() => Get<ComboBox>(form, "uxDevice").Items.Count == 1, 15000));
-            Pump(200);
-            return form;
-        }
-
         /// <summary>Drops the address, so that no ping outlives the form, and closes the form.</summary>
         internal static void Close(Form1 form, StandInRecorder recorder)
         {

@@ -17,14 +17,8 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                Form1 form = new Form1();
-                form.Show();
-                Pump(1000);
-                ConnectionManager manager = Get<ConnectionManager>(form, "conManager");
-                manager.Add(recorder.Address);
-                manager.Connect(recorder.Address);
+                Form1 form = ConnectedForm(recorder);
                 ComboBox devices = Get<ComboBox>(form, "uxDevice");
-                Assert.True(WaitFor(() => devices.Items.Count > 0, 10000));
                 string serial = devices.Text;
 
                 // As a device change makes it; stubs/winapi answers as a PC with no USB host controller.
