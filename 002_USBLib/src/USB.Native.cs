@@ -94,7 +94,7 @@ namespace USBLib
     public static IEnumerable<USBController> GetHostControllers()
     {
       int index = 0;
-      foreach (var hc in USB.Interfaces(GUID_DEVINTERFACE_USB_HOST_CONTROLLER))
+      foreach (DeviceInterface hc in USB.Interfaces(GUID_DEVINTERFACE_USB_HOST_CONTROLLER))
         yield return new USBController
         {
           Index = index++,
@@ -109,7 +109,7 @@ namespace USBLib
     private static void AddMassStorageDetails(List<USBDevice> DevList)
     {
       USBDevice device = null;
-      foreach (var disk in USB.Interfaces(GUID_DEVINTERFACE_DISK))
+      foreach (DeviceInterface disk in USB.Interfaces(GUID_DEVINTERFACE_DISK))
       {
         byte[] number = new byte[12];
         if (USB.FindDevice(disk.Info.DevInst, DevList, ref device) && USB.Ioctl(disk.Path, IOCTL_STORAGE_GET_DEVICE_NUMBER, number, 0))
@@ -126,13 +126,13 @@ namespace USBLib
     private static void AddCDCDetails(List<USBDevice> DevList)
     {
       USBDevice device = null;
-      foreach (var port in USB.Interfaces(GUID_DEVINTERFACE_COMPORT))
+      foreach (DeviceInterface port in USB.Interfaces(GUID_DEVINTERFACE_COMPORT))
         if (USB.FindDevice(port.Info.DevInst, DevList, ref device))
           device.ComPort = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Enum\" + USB.DeviceID(port.Info.DevInst) + @"\Device Parameters", "PortName", "") as string;
     }
 
     // Yields the device path and device information of every present interface of a class.
-    private static IEnumerable<(IntPtr Set, SP_DEVINFO_DATA Info, string Path)> Interfaces(Guid guid)
+    private static IEnumerable<DeviceInterface> Interfaces(Guid guid)
     {
       IntPtr set = SetupDiGetClassDevs(ref guid, null, IntPtr.Zero, 0x12); // DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
       try
@@ -144,12 +144,52 @@ namespace USBLib
           // cbSize is the size of the fixed part of SP_DEVICE_INTERFACE_DETAIL_DATA_W: 8 on 64-bit, 6 on 32-bit.
           SP_DEVICE_INTERFACE_DETAIL_DATA detail = new SP_DEVICE_INTERFACE_DETAIL_DATA { cbSize = IntPtr.Size == 8 ? 8 : 6 };
           if (SetupDiGetDeviceInterfaceDetail(set, ref data, ref detail, Marshal.SizeOf(detail), IntPtr.Zero, ref info))
-            yield return (set, info, detail.DevicePath);
+            yield return new DeviceInterface(set, info, detail.DevicePath);
         }
       }
       finally
       {
         SetupDiDestroyDeviceInfoList(set);
+      }
+    }
+
+    // A present interface of a class: its device information set, its device information and its
+    // device path.
+    private class DeviceInterface
+    {
+      private IntPtr set;
+      private SP_DEVINFO_DATA info;
+      private string path;
+
+      public IntPtr Set
+      {
+        get
+        {
+          return this.set;
+        }
+      }
+
+      public SP_DEVINFO_DATA Info
+      {
+        get
+        {
+          return this.info;
+        }
+      }
+
+      public string Path
+      {
+        get
+        {
+          return this.path;
+        }
+      }
+
+      public DeviceInterface(IntPtr set, SP_DEVINFO_DATA info, string path)
+      {
+        this.set = set;
+        this.info = info;
+        this.path = path;
       }
     }
 
@@ -178,7 +218,7 @@ namespace USBLib
     // The instance ID of the USB device whose driver key is the one a hub reports for its port.
     internal static string GetInstanceID(string driverKey)
     {
-      foreach (var dev in USB.Interfaces(GUID_DEVINTERFACE_USB_DEVICE))
+      foreach (DeviceInterface dev in USB.Interfaces(GUID_DEVINTERFACE_USB_DEVICE))
         if (USB.Property(dev.Set, dev.Info, SPDRP_DRIVER) == driverKey)
           return USB.DeviceID(dev.Info.DevInst);
       return "";
