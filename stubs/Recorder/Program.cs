@@ -1,5 +1,5 @@
 // Stand-in for the recorder hardware (not available): a console program that listens on
-// 127.0.0.1 (or --address A; port 51234 unless --port N) and answers the recorder protocol, framed by the
+// 127.0.0.1 (or --address A), port 51234, and answers the recorder protocol, framed by the
 // program's own DVR2Packetizer, from the state kept in a folder (--state DIR, default
 // ./recorder-state, seeded from sample/ on first run):
 //   recorder.txt          identity, model, serial, firmware, card size, clock offset, file counter,
@@ -49,15 +49,13 @@ namespace Recorder
             stateDir = "recorder-state";
             for (int i = 0; i < args.Length; i += 2)
             {
-                if (i + 1 < args.Length && args[i] == "--port")
-                    port = int.Parse(args[i + 1]);
-                else if (i + 1 < args.Length && args[i] == "--address")
+                if (i + 1 < args.Length && args[i] == "--address")
                     address = IPAddress.Parse(args[i + 1]);
                 else if (i + 1 < args.Length && args[i] == "--state")
                     stateDir = args[i + 1];
                 else
                 {
-                    Console.Error.WriteLine("usage: Recorder.exe [--address A] [--port N] [--state DIR]");
+                    Console.Error.WriteLine("usage: Recorder.exe [--address A] [--state DIR]");
                     return 2;
                 }
             }

@@ -8,15 +8,6 @@ namespace StackLtd.Windows.Forms
 {
     public class FieldChangedEventArgs : EventArgs
     {
-        public FieldChangedEventArgs(int fieldIndex, string text)
-        {
-            FieldIndex = fieldIndex;
-            Text = text;
-        }
-
-        public int FieldIndex { get; private set; }
-
-        public string Text { get; private set; }
     }
 
     public class IPAddressControl : UserControl
@@ -109,7 +100,7 @@ namespace StackLtd.Windows.Forms
                 field.Text = "255";
                 return;
             }
-            FieldChanged?.Invoke(this, new FieldChangedEventArgs(Array.IndexOf(fields, field), field.Text));
+            FieldChanged?.Invoke(this, new FieldChangedEventArgs());
         }
     }
 }
