@@ -15,37 +15,37 @@ namespace DVRConfig
         UTIL_CHID__RECORD_SWITCH = 1
     }
 
-    /// <summary>Encoder options of the recorder models</summary>
+    /// <summary>Encoder options of the recorder models; each value is the model number (Globals.ModelNumberToString) that uses it</summary>
     internal static class ChannelOptions
     {
         public enum EncoderOptions : ushort
         {
-            H264PalQ372,
-            H264NtscQ372,
-            H264PalQ644,
-            H264NtscQ644,
-            H264NtscX855FHD,
-            H264EurX855FHD,
-            H264NtscQ1008FHD,
-            H264PalQ948,
-            H264NtscQ948,
-            H264NtscDVRMN230FLV,
-            H264PalQ652,
-            H264NtscQ652,
-            H264PalQ654,
-            H264NtscQ654,
-            H264PalAXSD65HDSDI,
-            H264NstcAXSD65HDSDI,
-            H264PalCHL65HDSDI,
-            H264NstcCHL65HDSDI,
-            H264NtscDMR5232,
-            H264PalAXD465,
-            H264NtscAXD465,
-            H264PalDVR5041MN2313V2,
-            H264NtscDVR5041MN2284V3,
-            H264NtscAX65I05,
-            H264PalAX65I05,
-            H264NtscXSD65I05
+            H264PalQ372 = 1,
+            H264NtscQ372 = 4,
+            H264PalQ644 = 2,
+            H264NtscQ644 = 3,
+            H264NtscX855FHD = 5,
+            H264EurX855FHD = 17,
+            H264NtscQ1008FHD = 19,
+            H264PalQ948 = 6,
+            H264NtscQ948 = 21,
+            H264NtscDVRMN230FLV = 22,
+            H264PalQ652 = 7,
+            H264NtscQ652 = 23,
+            H264PalQ654 = 24,
+            H264NtscQ654 = 33,
+            H264PalAXSD65HDSDI = 34,
+            H264NstcAXSD65HDSDI = 35,
+            H264PalCHL65HDSDI = 36,
+            H264NstcCHL65HDSDI = 37,
+            H264NtscDMR5232 = 38,
+            H264PalAXD465 = 39,
+            H264NtscAXD465 = 40,
+            H264PalDVR5041MN2313V2 = 41,
+            H264NtscDVR5041MN2284V3 = 42,
+            H264NtscAX65I05 = 18,
+            H264PalAX65I05 = 20,
+            H264NtscXSD65I05 = 25
         }
     }
 }

@@ -159,8 +159,8 @@ namespace DVRConfig
 					i = checkedIndex;
 					Cfg.Params["sk_AGC_right_noise_threshold"] = Convert.ToString(i);
 				}
-				i = uxLClipStep.Checked ? 1 : 0;
-				Cfg.Params["sk_AGC_left_clip_stepping"] = Convert.ToString(i);
+				i = uxRClipStep.Checked ? 1 : 0;
+				Cfg.Params["sk_AGC_right_clip_stepping"] = Convert.ToString(i);
 				checkedIndex = uxRNoiseDet.SelectedIndex;
 				if (checkedIndex > -1) {
 					i = checkedIndex;

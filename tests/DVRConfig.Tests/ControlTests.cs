@@ -69,6 +69,23 @@ namespace DVRConfig.Tests
         }
 
         [Fact]
+        public void TheRightChannelsClipSteppingIsSavedToItsOwnKey()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabAdvAGC");
+                Get<CheckBox>(form, "uxRClipStep").Checked = false;
+                Get<Button>(form, "uxSave").PerformClick();
+
+                ConfigFile saved = SavedConfig(recorder);
+                Assert.Equal("1", saved.Params["sk_AGC_left_clip_stepping"]);
+                Assert.Equal("0", saved.Params["sk_AGC_right_clip_stepping"]);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void TypingAStaticIPMarksTheConfigurationModified()
         {
             using (StandInRecorder recorder = new StandInRecorder())
