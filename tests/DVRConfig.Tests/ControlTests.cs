@@ -55,8 +55,10 @@ namespace DVRConfig.Tests
                 TimeSpanControl post = Get<TimeSpanControl>(form, "uxPostTime");
 
                 // 9 hours is over the 2048 MB a pre-event recording may take at most: it is held to that.
-                Type(pre.Controls[0], "9\r");
-                Type(post.Controls[1], "2\r");
+                // Each field is left for the next, as a user's Tab does.
+                Type(pre.Controls[0], "9");
+                Type(post.Controls[1], "2");
+                Get<Button>(form, "uxSave").Focus();
                 Get<Button>(form, "uxSave").PerformClick();
 
                 ConfigFile saved = SavedConfig(recorder);
@@ -99,6 +101,10 @@ namespace DVRConfig.Tests
                 Assert.True(Get<ConnectionManager>(form, "conManager").FindConnectionBySerialNumber(Get<ComboBox>(form, "uxDevice").Text, ref dvr));
                 Assert.Equal("10.1.2.71", dvr.CfgFile.Params["sk_static_ip"]);
                 Assert.Equal(Form1.rmStrings.GetString("uxSaveIndicator.Text1"), Get<ToolStripStatusLabel>(form, "uxSaveIndicator").Text);
+
+                // A field cleared on the way to another address leaves the last whole one.
+                Type(Get<IPAddressControl>(form, "uxStaticIPAddress").Controls[1], "\b");
+                Assert.Equal("10.1.2.71", dvr.CfgFile.Params["sk_static_ip"]);
                 form.Dispose();
             }
         }

@@ -191,14 +191,26 @@ namespace DVRConfig.Tests
         [Fact]
         public void ACustomBackdropIsShownWhileItsPictureExistsAndTheDefaultOtherwise()
         {
-            string picture = Path.Combine(drive, "track.png");
-            using (Bitmap bitmap = new Bitmap(720, 576))
-                bitmap.Save(picture);
+            // As a camera Snapshot leaves it: a 24-bit JPEG of the overlay's own size.
+            string picture = Path.Combine(drive, "DVR_capture.jpg");
+            using (Bitmap bitmap = new Bitmap(720, 576, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(Color.White);
+                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
             Globals.Settings.CustomBackdrop = picture;
             Globals.Settings.BackdropSelectedIndex = OverlayForm.backdropCustom;
 
             OverlayForm form = Open(cfg);
             Assert.Equal(new Size(720, 576), Overlay(form).BackgroundImage.Size);
+            // The picture is on screen inside an empty cell (row 15, column 40), not black.
+            using (Bitmap screen = new Bitmap(1, 1))
+            {
+                using (Graphics g = Graphics.FromImage(screen))
+                    g.CopyFromScreen(Overlay(form).PointToScreen(new Point(18 + 15 * 40 + 7, 7 + 27 * 15 + 13)), Point.Empty, screen.Size);
+                Assert.True(screen.GetPixel(0, 0).GetBrightness() > 0.5f);
+            }
             Assert.True(Get<Button>(form, "uxBrowse").Enabled);
             Done(form);
 

@@ -38,7 +38,7 @@ namespace StackLtd.Windows.Forms
             Controls.AddRange(fields);
         }
 
-        // A dotted quad; blank fields read as 0, and all fields blank reads as "".
+        // A dotted quad; a blank field stays blank between the dots (the text does not parse), and all fields blank reads as "".
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public override string Text
         {
@@ -48,7 +48,7 @@ namespace StackLtd.Windows.Forms
                 {
                     return "";
                 }
-                return string.Join(".", Array.ConvertAll(fields, f => int.TryParse(f.Text, out int n) ? n.ToString() : "0"));
+                return string.Join(".", Array.ConvertAll(fields, f => int.TryParse(f.Text, out int n) ? n.ToString() : ""));
             }
             set
             {

@@ -24,6 +24,7 @@ namespace StackLtd.Windows.Forms
             {
                 fields[i].SetBounds(i * 50, 0, 40, 20);
                 fields[i].ValueChanged += Field_ValueChanged;
+                fields[i].Leave += Field_Leave;
                 Controls.Add(fields[i]);
                 if (i > 0)
                 {
@@ -70,6 +71,17 @@ namespace StackLtd.Windows.Forms
         {
             get { return maxTime; }
             set { maxTime = value; Value = time; }
+        }
+
+        // Mono's NumericUpDown does not validate typed text on leaving, and after the text is set does not
+        // take a first keystroke as an edit: each field's typed text is taken when the field is left.
+        private void Field_Leave(object sender, EventArgs e)
+        {
+            NumericUpDown field = (NumericUpDown)sender;
+            if (decimal.TryParse(field.Text, out decimal typed))
+            {
+                field.Value = Math.Min(Math.Max(typed, field.Minimum), field.Maximum);
+            }
         }
 
         private void Field_ValueChanged(object sender, EventArgs e)
