@@ -45,7 +45,7 @@ namespace DVRConfig.Tests
             return true;
         }
 
-        /// <summary>Starts the program and connects it to the recorder as the LAN window does (Add, Connect); waits for the load.</summary>
+        /// <summary>Starts the program and connects it to the recorder as the LAN window does (Add, Connect); waits until the load has finished.</summary>
         public static Form1 ConnectedForm(StandInRecorder recorder)
         {
             Form1 form = new Form1();
@@ -55,6 +55,7 @@ namespace DVRConfig.Tests
             connections.Add(recorder.Address);
             connections.Connect(recorder.Address);
             Assert.True(WaitFor(() => Device(form) != null, 15000));
+            Assert.True(WaitFor(() => !Get<bool>(form, "NoChangeUpdate"), 5000), "The recorder's configuration did not finish loading");
             Pump(300);
             return form;
         }
