@@ -55,8 +55,10 @@ namespace DVRConfig.Tests
                 TimeSpanControl post = Get<TimeSpanControl>(form, "uxPostTime");
 
                 // 9 hours is over the 2048 MB a pre-event recording may take at most: it is held to that.
-                Type(pre.Controls[0], "9\r");
-                Type(post.Controls[1], "2\r");
+                // Each field is left for the next, as a user's Tab does.
+                Type(pre.Controls[0], "9");
+                Type(post.Controls[1], "2");
+                Get<Button>(form, "uxSave").Focus();
                 Get<Button>(form, "uxSave").PerformClick();
 
                 ConfigFile saved = SavedConfig(recorder);
@@ -64,6 +66,23 @@ namespace DVRConfig.Tests
                 Assert.Equal("2048", saved.Params["sk_rec_before_cnt"]);
                 Assert.Equal("150", saved.Params["sk_rec_after_cnt"]);
                 Assert.Equal("2", saved.Params["sk_rec_mode"]);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheRightChannelsClipSteppingIsSavedToItsOwnKey()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabAdvAGC");
+                Get<CheckBox>(form, "uxRClipStep").Checked = false;
+                Get<Button>(form, "uxSave").PerformClick();
+
+                ConfigFile saved = SavedConfig(recorder);
+                Assert.Equal("1", saved.Params["sk_AGC_left_clip_stepping"]);
+                Assert.Equal("0", saved.Params["sk_AGC_right_clip_stepping"]);
                 form.Dispose();
             }
         }
@@ -82,6 +101,10 @@ namespace DVRConfig.Tests
                 Assert.True(Get<ConnectionManager>(form, "conManager").FindConnectionBySerialNumber(Get<ComboBox>(form, "uxDevice").Text, ref dvr));
                 Assert.Equal("10.1.2.71", dvr.CfgFile.Params["sk_static_ip"]);
                 Assert.Equal(Form1.rmStrings.GetString("uxSaveIndicator.Text1"), Get<ToolStripStatusLabel>(form, "uxSaveIndicator").Text);
+
+                // A field cleared on the way to another address leaves the last whole one.
+                Type(Get<IPAddressControl>(form, "uxStaticIPAddress").Controls[1], "\b");
+                Assert.Equal("10.1.2.71", dvr.CfgFile.Params["sk_static_ip"]);
                 form.Dispose();
             }
         }
