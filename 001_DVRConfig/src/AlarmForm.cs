@@ -93,7 +93,7 @@ namespace DVRConfig
             _alarm.Delay = (short)uxDelay.Value;
             _alarm.Action = _alarm.Actions[uxAction.SelectedIndex].Keyword;
             _alarm.GateName = gates[uxGate.SelectedIndex].Keyword;
-            // A gate's number is set from its name when the alarms are saved (SetGateNumbers).
+            // A gate's number is set from its name when the alarms are saved (ConfigFile.SetAlarms).
             if (_alarm.GateName.Length == 0)
                 _alarm.GateNo = -1;
             DialogResult = DialogResult.OK;

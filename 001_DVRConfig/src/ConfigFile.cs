@@ -949,12 +949,14 @@ namespace DVRConfig
                     Params.Remove(key);
             }
 
-            // Re-number gates just in case they are out of order
-            list.SetGateNumbers();
-
             // Sort array ascending before adding to params
             List<Alarm> sorted = new List<Alarm>(list);
             sorted.Sort(new ConfigObjectList<Alarm>.ConfigObjectComparer("Name", ListSortDirection.Ascending));
+
+            // Number the gates by the places the alarms are written in
+            foreach (Alarm a in sorted)
+                if (!string.IsNullOrEmpty(a.GateName))
+                    a.GateNo = (Int16)sorted.FindIndex(g => a.GateName.Equals(g.Name));
 
             // Actual param number
             int cntLast = sorted.Count;

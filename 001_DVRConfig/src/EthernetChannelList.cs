@@ -13,11 +13,13 @@ namespace DVRConfig
         }
 
         /// <summary>
-        /// Copies the entries into a new dictionary; the EthernetChannel objects themselves are
-        /// shared with src.
+        /// Copies the entries into a new dictionary, each EthernetChannel copied too, so edits to
+        /// the copy leave src as it was.
         /// </summary>
-        public EthernetChannelList(EthernetChannelList src) : base(src)
+        public EthernetChannelList(EthernetChannelList src) : base()
         {
+            foreach (KeyValuePair<UInt16, EthernetChannel> entry in src)
+                this.Add(entry.Key, new EthernetChannel(entry.Value.ID, entry.Value.ChName, entry.Value.Width, entry.Value.Enabled));
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

@@ -142,7 +142,7 @@ namespace DVRConfig
                 this.uxEnableGPS.Enabled = Globals.Features(Globals.FEATURE_FLAG_GPS_20HZ | Globals.FEATURE_FLAG_GPS_5HZ);
                 // GPS shows as checked only when the config says 1 and the licence flags allow 20
                 // Hz or 5 Hz GPS.
-                if (v == 1 && this.uxEnableGPS.Enabled)
+                if (v == 1 && Globals.Features(Globals.FEATURE_FLAG_GPS_20HZ | Globals.FEATURE_FLAG_GPS_5HZ))
                     gpsVal = 1;
                 else
                     gpsVal = 0;
@@ -158,12 +158,12 @@ namespace DVRConfig
 
                 Cfg.GetParam("sk_can_enable", ref v, (UInt16)0);
                 this.uxEnableCAN.Enabled = Globals.Features(Globals.FEATURE_FLAG_CAN_ENABLE);
-                if (v == 1 && this.uxEnableCAN.Enabled)
+                if (v == 1 && Globals.Features(Globals.FEATURE_FLAG_CAN_ENABLE))
                     canVal = 1;
                 else
                     canVal = 0;
                 this.uxEnableCAN.Checked = (canVal > 0);
-                this.uxCANRecCtrl.Enabled = this.uxEnableCAN.Enabled;
+                this.uxCANRecCtrl.Enabled = Globals.Features(Globals.FEATURE_FLAG_CAN_ENABLE);
             }
             else {
                 Globals.FeatureFlags = 0;
@@ -736,7 +736,7 @@ namespace DVRConfig
             }
 
             // CAN PTS
-            if (Globals.Features(Globals.FEATURE_FLAG_CAN_PTS) && this.uxEnableCAN.Enabled)
+            if (Globals.Features(Globals.FEATURE_FLAG_CAN_PTS) && Globals.Features(Globals.FEATURE_FLAG_CAN_ENABLE))
                 this.uxCANPTS.Enabled = true;
             else
                 this.uxCANPTS.Enabled = false;
@@ -752,7 +752,7 @@ namespace DVRConfig
             // CAN REC_SWITCH
             Cfg.GetParam("sk_can_rec_switch_control", ref v, (UInt16)0);
             // Record-switch control counts only when CAN is available.
-            if (v == 1 && this.uxEnableCAN.Enabled)
+            if (v == 1 && Globals.Features(Globals.FEATURE_FLAG_CAN_ENABLE))
                 checkboxVal = 1;
             else
                 checkboxVal = 0;
@@ -900,6 +900,11 @@ namespace DVRConfig
                 // A channel is selected only for the CAN bus lap marker setting.
                 if (lapSetting == ConfigFile.LapMarkerSetting.CanbusChannel)
                     this.uxLapChannel.SelectedItem = lapChannel;
+                // The conditions are filled here as a choice of setting fills them, which is off
+                // while loading.
+                Cfg.GetParam("sk_lapmarker_condition", ref v, (UInt16)0);
+                if (lapSetting != ConfigFile.LapMarkerSetting.Disabled)
+                    SetLapConditions(lapSetting == ConfigFile.LapMarkerSetting.CanbusChannel, v < 3 ? v : 0);
             }
             else {
                 this.uxLapMarkerDisabled.Checked = true;

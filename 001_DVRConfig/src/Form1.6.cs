@@ -314,28 +314,12 @@ namespace DVRConfig
                         {
                             if (uxLapMarkerSwitch.Checked)
                             {
-                                uxLapCondition.Items.Clear();
-                                string[] items = new string[]
-                                {
-                                    "Switch Closed",
-                                    "Switch Open",
-                                    "Switch Change"
-                                };
-                                uxLapCondition.Items.AddRange(items);
-                                uxLapCondition.SelectedIndex = 0;
+                                SetLapConditions(false, 0);
                             }
                         }
                         else if (sender.Equals(uxLapMarkerCanbus) && uxLapMarkerCanbus.Checked)
                         {
-                            uxLapCondition.Items.Clear();
-                            string[] items = new string[]
-                            {
-                                "Increment",
-                                "Decrement",
-                                "Value Change"
-                            };
-                            uxLapCondition.Items.AddRange(items);
-                            uxLapCondition.SelectedIndex = 0;
+                            SetLapConditions(true, 0);
                         }
                     }
                     else
@@ -387,6 +371,27 @@ namespace DVRConfig
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Fills the lap marker's conditions for a CAN channel or the record switch and selects one.
+        /// </summary>
+        private void SetLapConditions(bool canbus, int selected)
+        {
+            uxLapCondition.Items.Clear();
+            string[] items = canbus ? new string[]
+            {
+                "Increment",
+                "Decrement",
+                "Value Change"
+            } : new string[]
+            {
+                "Switch Closed",
+                "Switch Open",
+                "Switch Change"
+            };
+            uxLapCondition.Items.AddRange(items);
+            uxLapCondition.SelectedIndex = selected;
         }
 
         private void EnableFeatures(uint features)

@@ -209,8 +209,9 @@ namespace DVRConfig
             {
                 bool loaded;
                 string source = this.uxCANSource.Text;
-                // The chosen source name is stored in the configuration before the channels are
-                // loaded, whether or not the load succeeds.
+                // The chosen source name is stored before the channels are loaded (the wheel
+                // circumference reads it); a failed load puts back the one in force before.
+                string previous = DVR.CfgFile.Params["pc_can_source"];
                 DVR.CfgFile.Params["pc_can_source"] = source;
                 if (source == "Configurable")
                 {
@@ -252,6 +253,12 @@ namespace DVRConfig
                         float circumference = 1000f;
                         string units = "mm";
                         ((Control) this.uxWheelCircum).Enabled = DVR.CfgFile.GetWheelCircumference(ref circumference, ref units);
+                        // A circumference saved with the configuration is the one shown, so it
+                        // rescales the source's wheel speed too.
+                        if (!string.IsNullOrEmpty(DVR.CfgFile.Params["pc_wheel_circ"]))
+                        {
+                            DVR.CfgFile.SetWheelCircumference(circumference);
+                        }
                         this.uxWheelCircum.FloatNumber = circumference;
                         this.uxCircumUnits.Text = units;
                     }
@@ -259,6 +266,10 @@ namespace DVRConfig
                     {
                         ((Control) this.uxWheelCircum).Enabled = false;
                     }
+                }
+                if (!loaded)
+                {
+                    DVR.CfgFile.Params["pc_can_source"] = previous;
                 }
                 return loaded;
             }
@@ -280,7 +291,10 @@ namespace DVRConfig
                 }
                 else if (!this.LoadCANSource(DVR))
                 {
+                    // The source in force before is loaded again, which shows its wheel
+                    // circumference as it was.
                     this.uxCANSource.Text = cfg.Params["pc_can_source"];
+                    this.LoadCANSource(DVR);
                     System.Windows.Forms.MessageBox.Show(this, "Source file contains errors!", "Source Errors Detected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
@@ -638,8 +652,9 @@ namespace DVRConfig
             LANConnectionForm form = new LANConnectionForm(this.conManager);
             form.ShowDialog(this);
             form.Dispose();
-            // Mono reports this form's controls disabled while the window is open, so a recorder
-            // selected meanwhile is shown again now that the licensed options read as enabled.
+            // Mono reports this form's controls disabled while the window is open, and loading
+            // reads back the Enabled of some (CAN PTS and record switch, the protocol), so a
+            // recorder selected meanwhile is shown again now that they read as they are.
             this.selDevice = null;
             this.uxDevice_SelectedIndexChanged(this, EventArgs.Empty);
         }

@@ -9,7 +9,7 @@ namespace DVRConfig.Tests
     public class AlarmTests
     {
         /// <summary>Fills in the alarm dialog once it shows and presses OK.</summary>
-        private static void WhenAlarmForm(string name, string channel, decimal value)
+        private static void WhenAlarmForm(string name, string channel, decimal value, int gate = 0)
         {
             WhenShown(f => f is AlarmForm, f =>
             {
@@ -18,6 +18,7 @@ namespace DVRConfig.Tests
                 if (channel != null)
                     Get<ComboBox>(f, "uxChannel").SelectedItem = channel;
                 Get<NumericUpDown>(f, "uxValue").Value = value;
+                Get<ComboBox>(f, "uxGate").SelectedIndex = gate;
                 Press(f, "OK");
             });
         }
@@ -36,6 +37,25 @@ namespace DVRConfig.Tests
                 form = SaveAndReopen(form, recorder);
                 Alarm alarm = Get<AlarmList>(form, "alarmList").Single();
                 Assert.Equal(new object[] { "Alarm1", "LAT_G (DVR)", 1.5 }, new object[] { alarm.Name, alarm.ChName, alarm.Value });
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void AGateNamesTheSameAlarmAfterSaveAndLoad()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabAlarms");
+                WhenAlarmForm("OVERSPD", null, 1m);
+                Get<Button>(form, "uxNewAlarm").PerformClick();
+                // Gated by OVERSPD, the only other alarm; written first, as the alarms go by name.
+                WhenAlarmForm("HARDBRK", null, 2m, 1);
+                Get<Button>(form, "uxNewAlarm").PerformClick();
+
+                form = SaveAndReopen(form, recorder);
+                Assert.Equal("OVERSPD", Get<AlarmList>(form, "alarmList").Single(a => a.Name == "HARDBRK").GateName);
                 Close(form);
             }
         }

@@ -127,6 +127,27 @@ namespace DVRConfig.Tests
         }
 
         [Fact]
+        public void ASourceWithErrorsLeavesTheSourceInForceBefore()
+        {
+            string good = WriteSource(Source);
+            string bad = WriteSource("SCALING WSPD-KPH AX+B 0 65535 2 0 0 1000\n");
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                SetRecorderConfig(recorder, "sk_feature_flags", "8");
+                Form1 form = ConnectedForm(recorder);
+                EnableCAN(form);
+                ComboBox sources = Get<ComboBox>(form, "uxCANSource");
+                Pick(form, sources, good);
+                WhenShown(IsMessageBox, box => Press(box, "OK"));
+                Pick(form, sources, bad);
+
+                Assert.Equal(good, sources.Text);
+                Assert.Equal(good, Device(form).CfgFile.Params["pc_can_source"]);
+                Close(form);
+            }
+        }
+
+        [Fact]
         public void ConfigurableReadsTheRecordersDefinitionFile()
         {
             using (StandInRecorder recorder = new StandInRecorder())
@@ -307,6 +328,26 @@ namespace DVRConfig.Tests
                 Assert.Equal(new[] { "BRAKE" }, Get<EthernetChannelList>(form, "ethernetChannels").Values.Select(c => c.ChName));
                 Assert.Contains("BRAKE", GridChannels(form));
                 Assert.DoesNotContain("FLAP", GridChannels(form));
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void CancelInTheEthernetChannelEditorKeepsTheChannelsAsTheyWere()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                File.AppendAllText(Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt"), "pc_ethernet_channel_cnt = 1\npc_ethernet_channel_0 = 356,BRAKE,2,1\n");
+                Form1 form = ConnectedForm(recorder);
+                ShowTab(form, "tabInterfaces");
+                WhenShown(f => f is EthernetChannelForm, f =>
+                {
+                    Get<DataGridView>(f, "uxEthChannels").Rows[0].Cells[1].Value = "4";
+                    Press(f, "Cancel");
+                });
+                Get<Button>(form, "uxEthChEditor").PerformClick();
+
+                Assert.Equal(2, Get<EthernetChannelList>(form, "ethernetChannels").Values.Single().Width);
                 Close(form);
             }
         }
