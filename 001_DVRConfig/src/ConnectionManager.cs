@@ -484,24 +484,32 @@ namespace DVRConfig
         }
 
         /// <summary>
-        /// A DVR that stops answering is marked disconnected and shut down.
+        /// A DVR that stops answering, or whose connection was shut down while it reboots, is marked
+        /// disconnected and shut down. The address stays pinged, and when it answers again and the
+        /// user still wants it connected, it is connected again.
         /// </summary>
         private void ConnectionMonitor_SocketPingResult(object sender, SocketPingResultEventArgs e)
         {
             DVRConnection dvr = null;
+            bool found = FindConnectionByIPAddress(e.IPAddress, ref dvr);
+            bool reconnect;
 
-            if (e.Success || !FindConnectionByIPAddress(e.IPAddress, ref dvr))
+            if (e.Success && found && dvr.CommsOK)
                 return;
 
             lock (ipList)
-                if (ipList.ContainsKey(e.IPAddress))
-                {
-                    ipList[e.IPAddress].state = ConnectionState.TimedOut | ConnectionState.Disconnected;
-                    ipList[e.IPAddress].connect = false;
-                }
+            {
+                // A connect or disconnect under way is left to finish.
+                if (!ipList.ContainsKey(e.IPAddress) || (ipList[e.IPAddress].state & (ConnectionState.Connecting | ConnectionState.Disconnecting)) != 0)
+                    return;
+                ipList[e.IPAddress].state = ConnectionState.TimedOut | ConnectionState.Disconnected;
+                reconnect = e.Success && ipList[e.IPAddress].connect;
+            }
 
-            conMonitor.Remove(e.IPAddress);
-            Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+            if (found)
+                Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+            if (reconnect)
+                Connect(e.IPAddress);
         }
 
         private void Import()

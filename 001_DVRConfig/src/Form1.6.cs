@@ -735,9 +735,11 @@ namespace DVRConfig
                     CfgModified = false;
                     UpdateSaveIndicator();
                     uxResetCounter.Checked = false;
+                    // The recorder reboots and comes back on its address, where the connection
+                    // manager connects it again.
                     if (dVRConnection.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
                     {
-                        conManager.Disconnect(dVRConnection.EthernetConnectionInfo.IPAddr);
+                        bootingIP = dVRConnection.EthernetConnectionInfo.IPAddr;
                     }
                     if (!flag2)
                     {

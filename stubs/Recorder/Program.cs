@@ -9,6 +9,9 @@
 //   card/                 the card: a file starts at its last-write time and lasts its size at
 //                         sk_record_quality Mbit/s (dvr.log and non-video files last 0 s)
 //   upgrade.bin, firmware.bin  firmware package being received / installed
+// It reports the address it listens on as its sk_static_ip. After a firmware install, a factory reset
+// or the reload that ends a save of the config it reboots: drops every connection and answers nothing
+// for a few seconds.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -34,6 +37,8 @@ namespace Recorder
             "in_x_start", "in_x_end", "in_y_start", "in_y_end", "out_x_start", "out_x_end", "out_y_start", "out_y_end",
             "hue", "saturation", "contrast", "brightness" };
         private static readonly string[] VideoExtensions = { ".mpg", ".mp2", ".m2v", ".m2p" };
+        private static readonly int[] RebootCommands = { 11, 12, 14, 36 };
+        private const int RebootTime = 3000;
 
         private static readonly object sync = new object();
         private static readonly Encoding ascii = Encoding.ASCII;
@@ -41,6 +46,9 @@ namespace Recorder
         private static Dictionary<string, string> settings;
         private static byte[] snapshot = new byte[0];
         private static uint upgradeTotal;
+        private static TcpListener server;
+        private static readonly List<TcpClient> clients = new List<TcpClient>();
+        private static readonly ManualResetEvent listening = new ManualResetEvent(true);
 
         private static int Main(string[] args)
         {
@@ -69,9 +77,21 @@ namespace Recorder
             TcpListener listener = new TcpListener(address, port);
             listener.Start();
             Console.WriteLine("Recorder listening on {0}, state {1}", listener.LocalEndpoint, stateDir);
+            server = listener;
             while (true)
             {
-                TcpClient client = listener.AcceptTcpClient();
+                listening.WaitOne();
+                TcpClient client;
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (Exception) when (!listening.WaitOne(0))
+                {
+                    continue;   // stopped for a reboot
+                }
+                lock (clients)
+                    clients.Add(client);
                 Thread thread = new Thread(() => Serve(client));
                 thread.IsBackground = true;
                 thread.Start();
@@ -112,6 +132,11 @@ namespace Recorder
                         msg.Status = status;
                         byte[] frame = packetizer.GetBytes(msg);
                         stream.Write(frame, 0, frame.Length);
+                        if (status == 0 && RebootCommands.Contains(request.Command))
+                        {
+                            Reboot();
+                            return;
+                        }
                     }
                 }
                 catch (EndOfStreamException)
@@ -121,7 +146,27 @@ namespace Recorder
                 {
                     Console.WriteLine("connection closed: " + ex.Message);
                 }
+                finally
+                {
+                    lock (clients)
+                        clients.Remove(client);
+                }
             }
+        }
+
+        // Drops every connection, answers nothing for RebootTime, then listens again.
+        private static void Reboot()
+        {
+            Console.WriteLine("rebooting");
+            listening.Reset();
+            server.Stop();
+            lock (clients)
+                foreach (TcpClient c in clients)
+                    c.Close();
+            Thread.Sleep(RebootTime);
+            server.Start();
+            listening.Set();
+            Console.WriteLine("listening again on {0}", server.LocalEndpoint);
         }
 
         private static byte Handle(int command, byte[] data, ref byte[] reply)
@@ -132,12 +177,12 @@ namespace Recorder
                 case 1:     // identify
                     reply = ascii.GetBytes(settings["identity"]);
                     return 0;
-                case 2:     // get config, carrying this recorder's firmware version
-                    string versionLine = "sk_dvr_sw_version = " + settings["firmware"];
+                case 2:     // get config, carrying this recorder's firmware version and address
+                    string[] own = { "sk_dvr_sw_version = " + settings["firmware"],
+                        "sk_static_ip = " + ((IPEndPoint)server.LocalEndpoint).Address };
                     List<string> lines = File.ReadAllLines(StatePath("mpeg2_stack_cfg.txt"), ascii)
-                        .Select(l => Key(l) == "sk_dvr_sw_version" ? versionLine : l).ToList();
-                    if (!lines.Contains(versionLine))
-                        lines.Add(versionLine);
+                        .Select(l => own.FirstOrDefault(o => Key(o) == Key(l)) ?? l).ToList();
+                    lines.AddRange(own.Except(lines));
                     reply = ascii.GetBytes(string.Join("\n", lines) + "\n");
                     return reply.Length <= ushort.MaxValue ? (byte)0 : Failed;
                 case 3:     // set config

@@ -43,12 +43,13 @@ namespace DVRConfig.Tests
             written.ForEach(File.Delete);
         }
 
-        /// <summary>Save, as the Save button does, then a fresh start and load from the recorder.</summary>
+        /// <summary>Save, as the Save button does, then a fresh start and load from the recorder once it is back from its reboot.</summary>
         internal static Form1 SaveAndReopen(Form1 form, StandInRecorder recorder)
         {
+            DVRConnection before = Device(form);
             Get<Button>(form, "uxSave").PerformClick();
-            ProgressForm.Stop();
-            Close(form);
+            Assert.True(WaitFor(() => Device(form) != null && Device(form) != before, 20000));
+            RecorderConnectionTests.Close(form, recorder);
             return ConnectedForm(recorder);
         }
 

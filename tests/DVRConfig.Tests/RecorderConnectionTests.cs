@@ -133,13 +133,14 @@ namespace DVRConfig.Tests
             using (StandInRecorder recorder = new StandInRecorder())
             {
                 Form1 form = ConnectedForm(recorder);
+                DVRConnection before = Device(form);
                 Get<RadioButton>(form, "uxRecQuality3").Checked = true;
                 Get<RadioButton>(form, "uxChannels1").Checked = true;
                 Get<TextBox>(form, "uxVideoFilePrefix").Text = "CAMREC";
                 Get<CheckBox>(form, "uxResetCounter").Checked = true;
                 Get<NumericUpDown>(form, "uxFileCounterStart").Value = 5;
                 Call(form, "uxSave_Click", null, EventArgs.Empty);
-                ProgressForm.Stop();
+                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is ProgressForm);
 
                 string config = recorder.ReadState("mpeg2_stack_cfg.txt");
                 Assert.Equal("4", Setting(config, "sk_record_quality"));
@@ -147,11 +148,10 @@ namespace DVRConfig.Tests
                 Assert.Equal("CAMREC", Setting(config, "sk_file_name"));
                 Assert.Equal("4", Setting(recorder.ReadState("recorder.txt"), "file_counter"));
 
-                // The recorder's static IP is not its address, so the save dropped the link.
-                ComboBox devices = Get<ComboBox>(form, "uxDevice");
-                Assert.True(WaitFor(() => devices.Items.Count == 0, 5000));
-                Get<ConnectionManager>(form, "conManager").Connect(recorder.Address);
-                Assert.True(WaitFor(() => devices.Items.Count == 1, 15000));
+                // The recorder reboots to take the configuration; when it is back it is connected
+                // and loaded again by itself, and "Rebooting DVR ..." closes.
+                Assert.True(WaitFor(() => Device(form) != null && Device(form) != before && !Application.OpenForms.Cast<Form>().Any(f => f is ProgressForm), 20000));
+                Assert.Equal("4", Device(form).CfgFile.Params["sk_record_quality"]);
                 Assert.True(Get<RadioButton>(form, "uxRecQuality3").Checked);
                 Assert.True(Get<RadioButton>(form, "uxChannels1").Checked);
                 Assert.Equal("CAMREC", Get<TextBox>(form, "uxVideoFilePrefix").Text);
