@@ -502,14 +502,15 @@ namespace DVRConfig
                 // A connect or disconnect under way is left to finish.
                 if (!ipList.ContainsKey(e.IPAddress) || (ipList[e.IPAddress].state & (ConnectionState.Connecting | ConnectionState.Disconnecting)) != 0)
                     return;
-                ipList[e.IPAddress].state = ConnectionState.TimedOut | ConnectionState.Disconnected;
                 reconnect = e.Success && ipList[e.IPAddress].connect;
+                ipList[e.IPAddress].state = reconnect ? ConnectionState.Connecting : ConnectionState.TimedOut | ConnectionState.Disconnected;
             }
 
             if (found)
                 Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+            // Queued as Connect does, after the old connection is gone.
             if (reconnect)
-                Connect(e.IPAddress);
+                ThreadPool.QueueUserWorkItem(new WaitCallback(ConnectThreadProc), e.IPAddress);
         }
 
         private void Import()
