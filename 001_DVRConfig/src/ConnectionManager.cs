@@ -167,8 +167,8 @@ namespace DVRConfig
                     // Start keeping track of network connection via ping
                     lock (conMonitor)
                     {
-                        // Ping monitoring starts only after the DVR is stored, so a ping result
-                        // never arrives for an address without a stored connection.
+                        // Ping monitoring starts only after the DVR is stored, and goes on until
+                        // the address is disconnected or removed.
                         conMonitor.Add(ipAddress);
                     }
                 }

@@ -37,7 +37,7 @@ namespace Recorder
             "in_x_start", "in_x_end", "in_y_start", "in_y_end", "out_x_start", "out_x_end", "out_y_start", "out_y_end",
             "hue", "saturation", "contrast", "brightness" };
         private static readonly string[] VideoExtensions = { ".mpg", ".mp2", ".m2v", ".m2p" };
-        private static readonly int[] RebootCommands = { 11, 12, 14, 36 };
+        private static readonly int[] RebootCommands = { 11, 12, 14, 36 };     // firmware installs, factory reset, reload after a save
         private const int RebootTime = 3000;
 
         private static readonly object sync = new object();
@@ -98,7 +98,7 @@ namespace Recorder
             }
         }
 
-        // Answers one connection until the client closes it or sends a malformed frame.
+        // Answers one connection until the client closes it, sends a malformed frame or the recorder reboots.
         private static void Serve(TcpClient client)
         {
             DVR2Packetizer packetizer = new DVR2Packetizer();
