@@ -167,8 +167,8 @@ namespace DVRConfig
                     // Start keeping track of network connection via ping
                     lock (conMonitor)
                     {
-                        // Ping monitoring starts only after the DVR is stored, so a ping result
-                        // never arrives for an address without a stored connection.
+                        // Ping monitoring starts only after the DVR is stored, and goes on until
+                        // the address is disconnected or removed.
                         conMonitor.Add(ipAddress);
                     }
                 }
@@ -484,24 +484,33 @@ namespace DVRConfig
         }
 
         /// <summary>
-        /// A DVR that stops answering is marked disconnected and shut down.
+        /// A DVR that stops answering, or whose connection was shut down while it reboots, is marked
+        /// disconnected and shut down. The address stays pinged, and when it answers again and the
+        /// user still wants it connected, it is connected again.
         /// </summary>
         private void ConnectionMonitor_SocketPingResult(object sender, SocketPingResultEventArgs e)
         {
             DVRConnection dvr = null;
+            bool found = FindConnectionByIPAddress(e.IPAddress, ref dvr);
+            bool reconnect;
 
-            if (e.Success || !FindConnectionByIPAddress(e.IPAddress, ref dvr))
+            if (e.Success && found && dvr.CommsOK)
                 return;
 
             lock (ipList)
-                if (ipList.ContainsKey(e.IPAddress))
-                {
-                    ipList[e.IPAddress].state = ConnectionState.TimedOut | ConnectionState.Disconnected;
-                    ipList[e.IPAddress].connect = false;
-                }
+            {
+                // A connect or disconnect under way is left to finish.
+                if (!ipList.ContainsKey(e.IPAddress) || (ipList[e.IPAddress].state & (ConnectionState.Connecting | ConnectionState.Disconnecting)) != 0)
+                    return;
+                reconnect = e.Success && ipList[e.IPAddress].connect;
+                ipList[e.IPAddress].state = reconnect ? ConnectionState.Connecting : ConnectionState.TimedOut | ConnectionState.Disconnected;
+            }
 
-            conMonitor.Remove(e.IPAddress);
-            Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+            if (found)
+                Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+            // Queued as Connect does, after the old connection is gone.
+            if (reconnect)
+                ThreadPool.QueueUserWorkItem(new WaitCallback(ConnectThreadProc), e.IPAddress);
         }
 
         private void Import()
