@@ -447,6 +447,9 @@ namespace DVRConfig
     new object[] { true }
     );
 
+            // The pincode is checked against this serial number: it is edited in factory mode only.
+            uxDVRSerialNo.ReadOnly = !Factory;
+
             InitRecorderGrid();
 
             InitAlarmGrid();

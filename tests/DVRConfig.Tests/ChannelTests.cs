@@ -110,6 +110,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source.Replace("OILT", "FUEL"));
             using (StandInRecorder recorder = new StandInRecorder())
             {
+                SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
@@ -134,6 +135,7 @@ namespace DVRConfig.Tests
                 recorder.Stop();
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "GEAR"));
                 recorder.Start();
+                SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), "Configurable");
@@ -153,6 +155,7 @@ namespace DVRConfig.Tests
                 recorder.Stop();
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "BRAKEP"));
                 recorder.Start();
+                SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 online = ConnectedForm(recorder);
                 EnableCAN(online);
                 Pick(online, Get<ComboBox>(online, "uxCANSource"), "Configurable");
@@ -186,6 +189,7 @@ namespace DVRConfig.Tests
             string gateway = WriteSource(Source.Replace("OILT", "BOOST"), true);
             using (StandInRecorder recorder = new StandInRecorder())
             {
+                SetRecorderConfig(recorder, "sk_feature_flags", "2008");
                 SetRecorderConfig(recorder, "sk_can_enable", "1");
                 SetRecorderConfig(recorder, "sk_can_protocol", "3");
                 File.AppendAllText(Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt"), "pc_can_source = " + gateway + "\n");
@@ -237,6 +241,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source);
             using (StandInRecorder recorder = new StandInRecorder())
             {
+                SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
@@ -256,6 +261,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source);
             using (StandInRecorder recorder = new StandInRecorder())
             {
+                SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);

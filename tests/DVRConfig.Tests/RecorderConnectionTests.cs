@@ -160,6 +160,35 @@ namespace DVRConfig.Tests
         }
 
         [Fact]
+        public void TheSerialNumberIsEditedInFactoryModeOnlyAndSavedIntoTheRecordersId()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                Form1 form = ConnectedForm(recorder);
+                Assert.True(Get<TextBox>(form, "uxDVRSerialNo").ReadOnly);
+                Close(form, recorder);
+
+                Form1.Factory = true;
+                try
+                {
+                    form = ConnectedForm(recorder);
+                    TextBox serial = Get<TextBox>(form, "uxDVRSerialNo");
+                    Assert.False(serial.ReadOnly);
+                    serial.Text = "123456";
+                    Get<Button>(form, "uxSave").PerformClick();
+                    ProgressForm.Stop();
+                    Close(form, recorder);
+                }
+                finally
+                {
+                    Form1.Factory = false;
+                }
+                string config = recorder.ReadState("mpeg2_stack_cfg.txt");
+                Assert.Equal(new[] { "0000", "0012", "3456" }, new[] { "sk_id_2", "sk_id_1", "sk_id_0" }.Select(k => Setting(config, k)));
+            }
+        }
+
+        [Fact]
         public void AnInvalidPincodeIsRefusedWithItsMessage()
         {
             Form1 form = new Form1();
