@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using StackLtd.Windows.Forms;
 using Xunit;
@@ -16,37 +17,39 @@ namespace DVRConfig.Tests
         // Fields of a "camN" line in the stand-in's recorder.txt.
         const int Enable = 0, Priority = 1, Border = 2, Mirror = 3, Flip = 4, OutLeft = 9, OutRight = 10, OutTop = 11, OutBottom = 12, Brightness = 16;
 
-        /// <summary>Connects as the LAN window does and makes the layout window as uxFourOne does, for four cameras.</summary>
-        static Four2OneCfgForm Connect(StandInRecorder recorder, bool autoCapture, out DVRConnection dvr)
+        /// <summary>
+        /// Opens the layout window from the Video tab's Camera Layout button and, once it has read
+        /// the cameras, runs act in it; then closes it, answering No to "Layout Changed" if asked.
+        /// What act throws is thrown again once the window is closed.
+        /// </summary>
+        static void Layout(Form1 main, Action<Four2OneCfgForm> act, bool autoCapture = false)
         {
-            dvr = new DVRConnection(recorder.Address);
-            dvr.Initialize();
-            Assert.True(dvr.Load());
-            Assert.True(dvr.Controller.Open());
-            // As Form1 does with a recorder connected that has the stand-in's firmware.
-            Globals.Mode.Set(OperationModes.Normal);
-            Globals.AddVersionFeature(VersionFeature.PictureColor);
             Globals.Settings.AutoCapture = autoCapture;
-            return new Four2OneCfgForm(dvr, 4);
-        }
-
-        static Four2OneCfgForm Open(StandInRecorder recorder, out DVRConnection dvr, bool autoCapture = false)
-        {
-            Four2OneCfgForm form = Connect(recorder, autoCapture, out dvr);
-            form.Show();
-            Assert.True(WaitFor(() => form.UndoBufferEnabled, 15000));
-            return form;
-        }
-
-        static void Close(Four2OneCfgForm form, DVRConnection dvr)
-        {
-            using (Answer(new List<string>(), "No"))
+            ShowTab(main, "tabVideoSetup");
+            ExceptionDispatchInfo failed = null;
+            DateTime end = DateTime.Now.AddSeconds(15);
+            WhenShown(f => f is Four2OneCfgForm && (((Four2OneCfgForm)f).UndoBufferEnabled || DateTime.Now > end), f =>
             {
-                form.Close();
-                Pump(200);
-            }
-            dvr.Controller.Close();
-            dvr.Shutdown();
+                try
+                {
+                    Assert.True(((Four2OneCfgForm)f).UndoBufferEnabled);
+                    act((Four2OneCfgForm)f);
+                }
+                catch (Exception e)
+                {
+                    failed = ExceptionDispatchInfo.Capture(e);
+                }
+                if (f.Visible)
+                {
+                    using (WhenShown(IsMessageBox, box => Press(box, "No")))
+                    {
+                        f.Close();
+                        Pump(200);
+                    }
+                }
+            });
+            Get<Button>(main, "uxFourOne").PerformClick();
+            failed?.Throw();
         }
 
         static int[] Camera(StandInRecorder recorder, int id)
@@ -80,41 +83,25 @@ namespace DVRConfig.Tests
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
 
-        /// <summary>Answers the message boxes that open with the given buttons in turn, noting each box's title.</summary>
-        static Timer Answer(List<string> asked, params string[] buttons)
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && IsMessageBox(f));
-                if (box != null && asked.Count < buttons.Length)
-                {
-                    asked.Add(box.Text);
-                    Press(box, buttons[asked.Count - 1]);
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
         [Fact]
         public void OpeningCapturesEachCamerasPictureAndLeavesTheRecordersLayout()
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
+                Form1 main = ConnectedForm(recorder);
                 string before = recorder.ReadState("recorder.txt");
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr, true);
-
-                Image[] captures = Get<CameraControls[]>(form, "_controls").Select(c => c.Capture).ToArray();
-                Assert.All(captures, c => Assert.Equal(new Size(720, 576), c.Size));
-                // Each picture is its camera alone, filling the frame, and no two are alike.
-                Point[] quarters = { new Point(180, 144), new Point(540, 144), new Point(180, 432), new Point(540, 432) };
-                Color[][] samples = captures.Select(c => quarters.Select(p => ((Bitmap)c).GetPixel(p.X, p.Y)).ToArray()).ToArray();
-                Assert.All(samples, s => Assert.Single(s.Distinct()));
-                Assert.Equal(4, samples.Select(s => s[0]).Distinct().Count());
-                Assert.Equal(before, recorder.ReadState("recorder.txt"));
-                Close(form, dvr);
+                Layout(main, form =>
+                {
+                    Image[] captures = Get<CameraControls[]>(form, "_controls").Select(c => c.Capture).ToArray();
+                    Assert.All(captures, c => Assert.Equal(new Size(720, 576), c.Size));
+                    // Each picture is its camera alone, filling the frame, and no two are alike.
+                    Point[] quarters = { new Point(180, 144), new Point(540, 144), new Point(180, 432), new Point(540, 432) };
+                    Color[][] samples = captures.Select(c => quarters.Select(p => ((Bitmap)c).GetPixel(p.X, p.Y)).ToArray()).ToArray();
+                    Assert.All(samples, s => Assert.Single(s.Distinct()));
+                    Assert.Equal(4, samples.Select(s => s[0]).Distinct().Count());
+                    Assert.Equal(before, recorder.ReadState("recorder.txt"));
+                }, true);
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -127,15 +114,16 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr);
-                CheckBox check = Find<CheckBox>(form, 2, box);
-
-                check.Checked = !check.Checked;
-                Assert.Equal(check.Checked ? 1 : 0, Camera(recorder, 1)[field]);
-                check.Checked = !check.Checked;
-                Assert.Equal(check.Checked ? 1 : 0, Camera(recorder, 1)[field]);
-                Close(form, dvr);
+                Form1 main = ConnectedForm(recorder);
+                Layout(main, form =>
+                {
+                    CheckBox check = Find<CheckBox>(form, 2, box);
+                    check.Checked = !check.Checked;
+                    Assert.Equal(check.Checked ? 1 : 0, Camera(recorder, 1)[field]);
+                    check.Checked = !check.Checked;
+                    Assert.Equal(check.Checked ? 1 : 0, Camera(recorder, 1)[field]);
+                });
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -144,16 +132,17 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr);
-                Control window = Window(form, 0);
-
-                // The window shows the 720 x 576 output at half size.
-                Drag(window, new Point(90, 72), 40, 30);
-                Assert.Equal(new[] { 80, 440, 60, 348 }, Camera(recorder, 0).Skip(OutLeft).Take(4));
-                Drag(window, new Point(window.Width - 3, window.Height - 3), -40, -30);
-                Assert.Equal(new[] { 80, 360, 60, 288 }, Camera(recorder, 0).Skip(OutLeft).Take(4));
-                Close(form, dvr);
+                Form1 main = ConnectedForm(recorder);
+                Layout(main, form =>
+                {
+                    Control window = Window(form, 0);
+                    // The window shows the 720 x 576 output at half size.
+                    Drag(window, new Point(90, 72), 40, 30);
+                    Assert.Equal(new[] { 80, 440, 60, 348 }, Camera(recorder, 0).Skip(OutLeft).Take(4));
+                    Drag(window, new Point(window.Width - 3, window.Height - 3), -40, -30);
+                    Assert.Equal(new[] { 80, 360, 60, 288 }, Camera(recorder, 0).Skip(OutLeft).Take(4));
+                });
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -162,19 +151,21 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr);
-                Func<int[]> stacking = () => Enumerable.Range(0, 4).Select(i => Window(form, i).Parent.Controls.GetChildIndex(Window(form, i))).ToArray();
-                Func<int[]> priorities = () => Enumerable.Range(0, 4).Select(i => Camera(recorder, i)[Priority]).ToArray();
+                Form1 main = ConnectedForm(recorder);
+                Layout(main, form =>
+                {
+                    Func<int[]> stacking = () => Enumerable.Range(0, 4).Select(i => Window(form, i).Parent.Controls.GetChildIndex(Window(form, i))).ToArray();
+                    Func<int[]> priorities = () => Enumerable.Range(0, 4).Select(i => Camera(recorder, i)[Priority]).ToArray();
 
-                Find<Button>(form, 4, "Front").PerformClick();
-                Assert.Equal(new[] { 1, 2, 3, 0 }, priorities());
-                Assert.Equal(priorities(), stacking());
+                    Find<Button>(form, 4, "Front").PerformClick();
+                    Assert.Equal(new[] { 1, 2, 3, 0 }, priorities());
+                    Assert.Equal(priorities(), stacking());
 
-                Find<Button>(form, 1, "Back").PerformClick();
-                Assert.Equal(new[] { 3, 1, 2, 0 }, priorities());
-                Assert.Equal(priorities(), stacking());
-                Close(form, dvr);
+                    Find<Button>(form, 1, "Back").PerformClick();
+                    Assert.Equal(new[] { 3, 1, 2, 0 }, priorities());
+                    Assert.Equal(priorities(), stacking());
+                });
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -183,26 +174,28 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr);
-                int live = 0;
-                Action<int, string> adjust = (level, button) => WhenShown(f => f is ColorForm, colour =>
+                Form1 main = ConnectedForm(recorder);
+                Layout(main, form =>
                 {
-                    colour.Controls.OfType<TrackBar>().Last().Value = level;
-                    live = Camera(recorder, 0)[Brightness];
-                    colour.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    int live = 0;
+                    Action<int, string> adjust = (level, button) => WhenShown(f => f is ColorForm, colour =>
+                    {
+                        colour.Controls.OfType<TrackBar>().Last().Value = level;
+                        live = Camera(recorder, 0)[Brightness];
+                        colour.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    });
+
+                    adjust(200, "Cancel");
+                    Find<Button>(form, 1, "Colour").PerformClick();
+                    Assert.Equal(200, live);
+                    Assert.Equal(128, Camera(recorder, 0)[Brightness]);
+
+                    adjust(60, "OK");
+                    Find<Button>(form, 1, "Colour").PerformClick();
+                    Assert.Equal(60, Camera(recorder, 0)[Brightness]);
+                    Assert.Equal(60, ColorForm.PictureColorLevels[0].Brightness);
                 });
-
-                adjust(200, "Cancel");
-                Find<Button>(form, 1, "Colour").PerformClick();
-                Assert.Equal(200, live);
-                Assert.Equal(128, Camera(recorder, 0)[Brightness]);
-
-                adjust(60, "OK");
-                Find<Button>(form, 1, "Colour").PerformClick();
-                Assert.Equal(60, Camera(recorder, 0)[Brightness]);
-                Assert.Equal(60, ColorForm.PictureColorLevels[0].Brightness);
-                Close(form, dvr);
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -211,28 +204,18 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Connect(recorder, false, out dvr);
+                Form1 main = ConnectedForm(recorder);
                 List<string> asked = new List<string>();
-                Timer script = new Timer { Interval = 50 };
-                script.Tick += (s, e) =>
-                {
-                    if (!form.UndoBufferEnabled)
-                        return;
-                    script.Dispose();
-                    Find<CheckBox>(form, 1, "Border").Checked = false;
-                    form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                };
-                script.Start();
-
-                using (Answer(asked, "No"))
-                    Assert.Equal(DialogResult.OK, form.ShowDialog());
+                using (WhenShown(IsMessageBox, box => { asked.Add(box.Text); Press(box, "No"); }))
+                    Layout(main, form =>
+                    {
+                        Find<CheckBox>(form, 1, "Border").Checked = false;
+                        form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                    });
                 Assert.Empty(asked);
-                Assert.Equal("0", dvr.CfgFile.Params["sk_cam_0_bound"]);
-                Assert.True(dvr.CfgFile.IsModified);
-                form.Dispose();
-                dvr.Controller.Close();
-                dvr.Shutdown();
+                Assert.Equal("0", Device(main).CfgFile.Params["sk_cam_0_bound"]);
+                Assert.Equal(Form1.rmStrings.GetString("uxSaveIndicator.Text1"), Get<ToolStripStatusLabel>(main, "uxSaveIndicator").Text);
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -241,28 +224,26 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr);
+                Form1 main = ConnectedForm(recorder);
                 List<string> asked = new List<string>();
-                Drag(Window(form, 0), new Point(90, 72), 40, 30);
-                Find<CheckBox>(form, 1, "Border").Checked = false;
-
-                using (Answer(asked, "Cancel", "No"))
+                Layout(main, form =>
                 {
-                    form.Close();
-                    Pump(200);
-                    Assert.True(form.Visible);
-                    form.Close();
-                    Pump(200);
-                }
+                    Drag(Window(form, 0), new Point(90, 72), 40, 30);
+                    Find<CheckBox>(form, 1, "Border").Checked = false;
+                    foreach (string answer in new[] { "Cancel", "No" })
+                    {
+                        WhenShown(IsMessageBox, box => { asked.Add(box.Text); Press(box, answer); });
+                        form.Close();
+                        Pump(200);
+                        Assert.Equal(answer == "Cancel", form.Visible);
+                    }
+                });
                 Assert.Equal(new[] { "Layout Changed", "Layout Changed" }, asked);
-                Assert.False(form.Visible);
                 int[] camera = Camera(recorder, 0);
                 Assert.Equal(new[] { 0, 360, 0, 288 }, camera.Skip(OutLeft).Take(4));
                 Assert.Equal(1, camera[Border]);
-                Assert.Equal("1", dvr.CfgFile.Params["sk_cam_0_bound"]);
-                dvr.Controller.Close();
-                dvr.Shutdown();
+                Assert.Equal("1", Device(main).CfgFile.Params["sk_cam_0_bound"]);
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 
@@ -275,16 +256,14 @@ namespace DVRConfig.Tests
             File.Delete(file);
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                DVRConnection dvr;
-                Four2OneCfgForm form = Open(recorder, out dvr);
-
-                form.Controls.OfType<Button>().First(b => b.Text == "Snapshot").PerformClick();
+                Form1 main = ConnectedForm(recorder);
+                Layout(main, form => form.Controls.OfType<Button>().First(b => b.Text == "Snapshot").PerformClick());
                 using (Image snapshot = Image.FromFile(file))
                     Assert.Equal(new Size(720, 576), snapshot.Size);
                 Assert.Equal(file, Globals.Settings.CustomBackdrop);
                 // The capture became the overlay backdrop; other tests expect the saved settings.
                 Globals.Settings.Reload();
-                Close(form, dvr);
+                RecorderConnectionTests.Close(main, recorder);
             }
         }
 

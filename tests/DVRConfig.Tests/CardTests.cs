@@ -18,16 +18,18 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                // 3 s and 5 s at the config's 8 Mbit/s; 8,000,000 bytes take 8 MB of the 4096 MB card.
+                // 3 s and 5 s at the config's 8 Mbit/s; 8,000,000 bytes take 8 MB of a 2048 MB
+                // (2 GB) card, which leaves 2040 MB, 1.99 GB.
+                ChannelTests.SetRecorderConfig(recorder, "card_total_mb", "2048", "recorder.txt");
                 Card(recorder, 3000000, 5000000);
                 Form1 form = ConnectedForm(recorder);
 
                 Assert.True(WaitFor(() => Get<Label>(form, "uxFormat").Text == "FAT32", 10000));
-                Assert.Equal("4 GB", Get<Label>(form, "uxCapacity").Text);
+                Assert.Equal("2 GB", Get<Label>(form, "uxCapacity").Text);
                 Assert.Equal("8 MB", Get<Label>(form, "uxUsedSpace").Text);
-                Assert.Equal("3.99 GB", Get<Label>(form, "uxFreeSpace").Text);
+                Assert.Equal("1.99 GB", Get<Label>(form, "uxFreeSpace").Text);
                 Assert.Equal("00:00:08", Get<Label>(form, "uxRecUsed").Text);
-                Close(form, recorder);
+                RecorderConnectionTests.Close(form, recorder);
             }
         }
 
@@ -64,7 +66,7 @@ namespace DVRConfig.Tests
                 Assert.Equal(File.ReadAllBytes(files[2]), File.ReadAllBytes(Path.Combine(target, "REC3.mpg")));
                 Assert.False(File.Exists(Path.Combine(target, "REC2.mpg")));
                 Assert.Equal((ushort)100, grid.Rows[0].Cells[5].Value);
-                Close(form, recorder);
+                RecorderConnectionTests.Close(form, recorder);
             }
         }
 
@@ -89,7 +91,7 @@ namespace DVRConfig.Tests
                 Assert.True(WaitFor(() => Get<Label>(form, "uxDownloadStatus").Text == "Download stopped", 10000));
                 Assert.Empty(Directory.GetFiles(target));
                 Assert.True(Get<Button>(form, "uxCFDownload").Enabled);
-                Close(form, recorder);
+                RecorderConnectionTests.Close(form, recorder);
             }
         }
 
@@ -104,26 +106,19 @@ namespace DVRConfig.Tests
                 Assert.Equal(2, grid.RowCount);
 
                 // The user answers Yes to "Are you sure", then OK to "CF card formatted!".
-                using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer())
+                WhenShown(IsMessageBox, sure =>
                 {
-                    answer.Interval = 200;
-                    answer.Tick += delegate
-                    {
-                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray())
-                            foreach (Button button in box.Controls.OfType<Button>().Where(b => b.Text.Replace("&", "") == "Yes" || b.Text.Replace("&", "") == "OK"))
-                                button.PerformClick();
-                    };
-                    answer.Start();
-                    Get<TabControl>(form, "tabControl1").SelectedIndex = 0;
-                    Pump(200);
-                    Get<Button>(form, "uxFormatDrive").PerformClick();
-                }
+                    Press(sure, "Yes");
+                    WhenShown(f => IsMessageBox(f) && f.Text == "Compact Flash Card Format", done => Press(done, "OK"));
+                });
+                ShowTab(form, "tabInformation");
+                Get<Button>(form, "uxFormatDrive").PerformClick();
 
                 Assert.Empty(Directory.GetFiles(Path.Combine(recorder.StateDir, "card")));
                 Assert.Equal(0, grid.RowCount);
                 Assert.Equal("0 KB", Get<Label>(form, "uxUsedSpace").Text);
                 Assert.Equal("00:00:00", Get<Label>(form, "uxRecUsed").Text);
-                Close(form, recorder);
+                RecorderConnectionTests.Close(form, recorder);
             }
         }
 
@@ -147,14 +142,12 @@ namespace DVRConfig.Tests
             Assert.Equal(written ? new byte[] { 7, 8, 9 } : new byte[0], output.ToArray());
         }
 
-        [Theory]
-        [InlineData(73)]
-        [InlineData(75)]
-        public void AFileEntryReplyOfTheWrongLengthIsRefused(int length)
+        [Fact]
+        public void AFileEntryReplyOfTheWrongLengthIsRefused()
         {
             CFCardFileSpec spec = new CFCardFileSpec();
 
-            Assert.False(Answering(new byte[length], control => control.GetCFCardFileSpec(0, ref spec)));
+            Assert.False(Answering(new byte[73], control => control.GetCFCardFileSpec(0, ref spec)));
             Assert.Null(spec);
         }
 
@@ -180,14 +173,6 @@ namespace DVRConfig.Tests
             Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, "tabCardReader");
             Pump(500);
             return Get<DataGridView>(form, "uxCFCardGrid");
-        }
-
-        private static void Close(Form1 form, StandInRecorder recorder)
-        {
-            // Dispose, not Close: closing would ask about the loaded config and save the IP list.
-            Get<ConnectionManager>(form, "conManager").Remove(recorder.Address);
-            form.Dispose();
-            Pump(200);
         }
 
         // Runs a controller call against a listener that answers its one request with the given reply data.

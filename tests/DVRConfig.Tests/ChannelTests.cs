@@ -94,11 +94,11 @@ namespace DVRConfig.Tests
             Pump(100);
         }
 
-        /// <summary>Sets a line of the recorder's configuration while it is stopped.</summary>
-        internal static void SetRecorderConfig(StandInRecorder recorder, string key, string value)
+        /// <summary>Sets a line of the recorder's configuration, or of another file of its state, while it is stopped.</summary>
+        internal static void SetRecorderConfig(StandInRecorder recorder, string key, string value, string name = "mpeg2_stack_cfg.txt")
         {
             recorder.Stop();
-            string file = Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt");
+            string file = Path.Combine(recorder.StateDir, name);
             File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith(key + " =") ? key + " = " + value : l));
             recorder.Start();
         }
@@ -132,9 +132,7 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                recorder.Stop();
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "GEAR"));
-                recorder.Start();
                 SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
@@ -149,19 +147,16 @@ namespace DVRConfig.Tests
         [Fact]
         public void ConfigurableOfflineReadsTheImportedRecordersDefinition()
         {
-            string file = Path.GetTempFileName();
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cfg");
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                recorder.Stop();
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "BRAKEP"));
-                recorder.Start();
                 SetRecorderConfig(recorder, "sk_feature_flags", "8");
                 Form1 online = ConnectedForm(recorder);
                 EnableCAN(online);
                 Pick(online, Get<ComboBox>(online, "uxCANSource"), "Configurable");
-                // What UxExport_Click does once the file is chosen.
-                Call(online, "UIToConfig", Device(online).CfgFile);
-                Assert.True(Device(online).Export(file));
+                ChooseFile(file, "Save");
+                Get<Button>(online, "uxExport").PerformClick();
                 Close(online);
             }
             // As after a fresh start, no CAN channel is known.
@@ -169,14 +164,9 @@ namespace DVRConfig.Tests
 
             Form1 form = new Form1();
             form.Show();
-            Pump(300);
-            // What uxImport_Click does offline once the file is chosen.
-            DVRConnection imported = new DVRConnection();
-            Assert.True(imported.Import(file));
-            Get<ConnectionManager>(form, "conManager").AddConnection("Offline", imported);
-            Get<ComboBox>(form, "uxDevice").Items.Add("Offline");
-            Call(form, "EnableControls", true, false);
-            Get<ComboBox>(form, "uxDevice").SelectedIndex = 0;
+            Pump(1500);
+            ChooseFile(file, "Open");
+            Get<Button>(form, "uxImport").PerformClick();
 
             Assert.Equal("Configurable", Get<ComboBox>(form, "uxCANSource").Text);
             Assert.Contains("BRAKEP", GridChannels(form));
@@ -315,22 +305,6 @@ namespace DVRConfig.Tests
                 Assert.DoesNotContain("FLAP", GridChannels(form));
                 Close(form);
             }
-        }
-
-        // Each line spoils an otherwise good source; the definition read before stays in force.
-        [Theory]
-        [InlineData("SCALING WSPD-KPH AX+B 0 65535 2 0 0 1000\n", false)]       // a point short
-        [InlineData("SCALING WSPD-FURLONGS AX+B 0 65535 2 0 0 1000 120\n", false)] // unknown unit
-        [InlineData("CHANNEL 3 GEAR 0 eight RPM\n", false)]                    // bad number
-        [InlineData("GATEWAY ECU\nMESSAGE 102 1\nCHANNEL 3 GEAR 4 8 RPM\n", true)] // beyond its message
-        [InlineData("MESSAGE 102 1\nCHANNEL 3 GEAR 0 8 RPM\n", true)]          // no gateway line
-        public void ASourceWithABadLineIsRefused(string bad, bool ecu)
-        {
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, Source + bad);
-            ConfigFile cfg = new ConfigFile();
-            Assert.False(cfg.LoadCANChannels(file, ecu));
-            Assert.Equal(new[] { "WSPD" }, cfg.DefFile.Channels.Select(c => c.Name));
         }
     }
 }

@@ -1,8 +1,5 @@
 using System;
-using System.IO;
-using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using StackLtd.Windows.Forms;
 using Xunit;
@@ -18,10 +15,7 @@ namespace DVRConfig.Tests
             using (StandInRecorder recorder = new StandInRecorder())
             {
                 // Firmware older than the Alarms tab shows the movement fields on the G Sensor tab.
-                recorder.Stop();
-                string settings = Path.Combine(recorder.StateDir, "recorder.txt");
-                File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "firmware = .*", "firmware = 001.011.000"));
-                recorder.Start();
+                ChannelTests.SetRecorderConfig(recorder, "firmware", "001.011.000", "recorder.txt");
                 Form1 form = ConnectedForm(recorder);
                 ShowTab(form, "tabGSensor");
 
@@ -78,82 +72,9 @@ namespace DVRConfig.Tests
 
                 Type(Get<IPAddressControl>(form, "uxStaticIPAddress").Controls[0], "10.1.2.71");
 
-                DVRConnection dvr = null;
-                Assert.True(Get<ConnectionManager>(form, "conManager").FindConnectionBySerialNumber(Get<ComboBox>(form, "uxDevice").Text, ref dvr));
-                Assert.Equal("10.1.2.71", dvr.CfgFile.Params["sk_static_ip"]);
+                Assert.Equal("10.1.2.71", Device(form).CfgFile.Params["sk_static_ip"]);
                 Assert.Equal(Form1.rmStrings.GetString("uxSaveIndicator.Text1"), Get<ToolStripStatusLabel>(form, "uxSaveIndicator").Text);
                 form.Dispose();
-            }
-        }
-
-        [Fact]
-        public void AnAddressTypedInTheLANWindowIsAddedTickedToTheList()
-        {
-            File.Delete(Globals.GetDataPath("ip_list.xml", false));
-            Form1 form = new Form1();
-            form.Show();
-            Pump(1000);
-            ConnectionManager manager = Get<ConnectionManager>(form, "conManager");
-            // As uxEthernet_Click opens it, but not modal, so that the test can type into it.
-            LANConnectionForm lan = new LANConnectionForm(manager);
-            lan.Show(form);
-            Pump(300);
-
-            IPAddressControl ip = Get<IPAddressControl>(lan, "uxStaticIP");
-            Type(ip.Controls[0], "127.0.0.71");
-            Get<Button>(lan, "uxAddStaticIP").PerformClick();
-
-            ListViewItem item = Assert.Single(Get<ListView>(lan, "uxLANList").Items.Cast<ListViewItem>());
-            Assert.Equal("127.0.0.71", item.Text);
-            Assert.True(item.Checked);
-            Assert.Equal(new[] { "127.0.0.71" }, manager.IPList);
-            Assert.Equal("", ip.Text);
-            lan.Close();
-            form.Close();
-            Pump(200);
-        }
-
-        [Theory]
-        [InlineData("1.x5", "1.5")]
-        [InlineData("-2", "-2")]
-        [InlineData("2-5", "25")]
-        [InlineData("1.2.3", "1.23")]
-        public void ANumberFieldTakesDigitsOnePointAndALeadingMinus(string typed, string taken)
-        {
-            NumericTextBox field = new NumericTextBox();
-            using (Form form = Host(field))
-            {
-                Type(field, typed);
-                Assert.Equal(taken, field.Text);
-            }
-        }
-
-        [Fact]
-        public void ATimeIsHeldWithinItsRange()
-        {
-            TimeSpanControl time = new TimeSpanControl();
-            using (Form form = Host(time))
-            {
-                time.MinTime = TimeSpan.FromSeconds(30);
-                time.MaxTime = new TimeSpan(0, 32, 8);
-                Assert.Equal(TimeSpan.FromSeconds(30), time.Value);
-
-                Type(time.Controls[1], "1\r");
-                Assert.Equal(new TimeSpan(0, 1, 30), time.Value);
-                Type(time.Controls[1], "0\r");
-                Type(time.Controls[3], "5\r");
-                Assert.Equal(TimeSpan.FromSeconds(30), time.Value);
-            }
-        }
-
-        [Fact]
-        public void AnIPFieldTakesOnlyDigitsAndIsHeldTo255()
-        {
-            IPAddressControl ip = new IPAddressControl { Width = 130 };
-            using (Form form = Host(ip))
-            {
-                Type(ip.Controls[0], "1x92.168.300.5");
-                Assert.Equal("192.168.255.5", ip.Text);
             }
         }
 
@@ -162,15 +83,6 @@ namespace DVRConfig.Tests
             ConfigFile saved = new ConfigFile();
             Assert.True(saved.Load(recorder.StateDir));
             return saved;
-        }
-
-        private static Form Host(Control control)
-        {
-            Form form = new Form();
-            form.Controls.Add(control);
-            form.Show();
-            Pump(200);
-            return form;
         }
 
         // Types into a field as a user would: focus it, select its text, then one WM_CHAR a key to

@@ -100,5 +100,16 @@ namespace DVRConfig.Tests
         {
             f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
         }
+
+        /// <summary>Types path as the file name in the next Open or Save dialog and presses its button (Open or Save).</summary>
+        public static Timer ChooseFile(string path, string button)
+        {
+            return WhenShown(f => f.GetType().Name == "DialogForm", f =>
+            {
+                // Mono's file dialog: the file name box is the plain drop-down combo box.
+                f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Press(f, button);
+            });
+        }
     }
 }

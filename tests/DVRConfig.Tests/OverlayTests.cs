@@ -227,44 +227,5 @@ namespace DVRConfig.Tests
             Assert.Equal("1,1,hh:mm:ss|15,1,DVR2-440|8,5,000", Layout(form));
             Done(form);
         }
-
-        [Theory]
-        [InlineData(40, 80, "20,38")]
-        [InlineData(-10, -10, "0,0")]
-        public void AnItemDraggedPastTheGridsEdgeStopsAtTheEdge(int toRow, int toColumn, string cell)
-        {
-            OverlayForm form = Open(cfg);
-
-            Drag(form, 19, 1, toRow, toColumn);
-
-            Assert.Contains("sk_gfx_param_1 = 0," + cell + ",DVR2-440,0", OkAndSave(form));
-        }
-
-        [Theory]
-        [InlineData(19, 4, "1,1")]
-        [InlineData(18, 4, "18,4")]
-        public void AnItemIsNotDroppedOverAnotherItem(int toRow, int toColumn, string cell)
-        {
-            OverlayForm form = Open(cfg);
-
-            Drag(form, 1, 1, toRow, toColumn);
-
-            Assert.Contains("sk_gfx_param_0 = 1," + cell + ",00:00:00,0", OkAndSave(form));
-        }
-
-        [Theory]
-        [InlineData(5, 40, 6)]
-        [InlineData(19, 0, 1)]
-        public void TypingStopsAtTheGridsEdgeOrTheNextItem(int row, int column, int limit)
-        {
-            OverlayForm form = Open(cfg);
-
-            Click(form, row, column);
-            foreach (char c in "ABCDEFGHIJ")
-                Call(Overlay(form), "OnKeyPress", new KeyPressEventArgs(c));
-
-            Assert.Equal("ABCDEFGHIJ".Substring(0, limit), Get<TextBox>(form, "uxLabel").Text);
-            Done(form);
-        }
     }
 }

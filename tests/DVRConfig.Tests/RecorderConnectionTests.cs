@@ -18,21 +18,6 @@ namespace DVRConfig.Tests
     public class RecorderConnectionTests
     {
         [Fact]
-        public void ConnectsOverEthernetAndLoadsTheRecordersConfiguration()
-        {
-            using (StandInRecorder recorder = new StandInRecorder())
-            {
-                DVRConnection dvr = new DVRConnection(recorder.Address);
-                dvr.Initialize();
-                Assert.True(dvr.CommsOK);
-                Assert.True(dvr.Load());
-                Assert.Equal(recorder.Address, dvr.EthernetConnectionInfo.IPAddr);
-                Assert.False(string.IsNullOrEmpty(dvr.CfgFile.Params["sk_dvr_sw_version"]));
-                dvr.Shutdown();
-            }
-        }
-
-        [Fact]
         public void LanWindowConnectsShowsTheSerialNumberThenDisconnectsAndRemoves()
         {
             using (StandInRecorder recorder = new StandInRecorder())
@@ -77,17 +62,6 @@ namespace DVRConfig.Tests
             Assert.DoesNotContain(Get<ListView>(lan, "uxLANList").Items.Cast<ListViewItem>(), i => i.Text == "");
             Assert.Throws<ArgumentException>(() => manager.Connect("300.1.2.3"));
             lan.Close();
-        }
-
-        [Fact]
-        public void TheAddressListIsKeptAcrossARestart()
-        {
-            ConnectionManager manager = new ConnectionManager();
-            manager.Add("127.0.0.201");
-            manager.Export();
-            Assert.Contains("127.0.0.201", new ConnectionManager().IPList);
-            manager.Remove("127.0.0.201");
-            manager.Export();
         }
 
         [Fact]
@@ -206,10 +180,7 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                recorder.Stop();
-                string path = Path.Combine(recorder.StateDir, "recorder.txt");
-                File.WriteAllText(path, File.ReadAllText(path).Replace("clock_offset_s = 0", "clock_offset_s = -3600"));
-                recorder.Start();
+                ChannelTests.SetRecorderConfig(recorder, "clock_offset_s", "-3600", "recorder.txt");
                 Form1 form = ConnectedForm(recorder);
                 TabControl tabs = Get<TabControl>(form, "tabControl1");
                 tabs.SelectedTab = Get<TabPage>(form, "tabTime");

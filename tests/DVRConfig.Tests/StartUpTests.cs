@@ -1,4 +1,3 @@
-using System.IO;
 using System.Windows.Forms;
 using Xunit;
 using static DVRConfig.Tests.FormDriver;
@@ -10,8 +9,8 @@ namespace DVRConfig.Tests
         [Fact]
         public void WithNoRecorderTheProgramStartsOfflineAndClosingSavesTheIPList()
         {
-            string ipList = Globals.GetDataPath("ip_list.xml", false);
-            File.Delete(ipList);
+            // As a recorder connected before leaves it.
+            Globals.Mode.Set(OperationModes.Normal);
 
             Form1 form = new Form1();
             form.Show();
@@ -25,9 +24,13 @@ namespace DVRConfig.Tests
             Assert.True(Get<Button>(form, "uxEthernet").Enabled);
             Assert.Equal(Form1.rmStrings.GetString("uxProgramStatus.Text1"), Get<ToolStripStatusLabel>(form, "uxProgramStatus").Text);
 
+            ConnectionManager addresses = Get<ConnectionManager>(form, "conManager");
+            addresses.Add("127.0.0.201");
             form.Close();
-            Pump(200);
-            Assert.True(File.Exists(ipList));
+            ConnectionManager restarted = new ConnectionManager();
+            Assert.Contains("127.0.0.201", restarted.IPList);
+            restarted.Remove("127.0.0.201");
+            restarted.Export();
         }
     }
 }

@@ -32,33 +32,33 @@ namespace DVRConfig.Tests
         }
 
         [Fact]
-        public void CommandsAreWrittenToTheConfigDrive()
+        public void SavingAUSBDiskRecorderWritesItsConfigDriveAndTheCommandsForItsNextStart()
         {
             string drive = NewFolder();
-            DVRCommand command = new DVRCommand();
-            command.SetDrive(drive);
+            string file = Path.Combine(drive, "mpeg2_stack_cfg.txt");
+            File.WriteAllText(file, "# recorder settings\nsk_record_quality = 4\nsk_video_input = 1\n");
+            DVRConnection dvr = new DVRConnection(Recorder(drive, NewFolder()));
+            Assert.Equal("4", dvr.CfgFile.Params["sk_record_quality"]);
+            Assert.False(dvr.CfgFile.IsModified);
 
-            // As DVRConnection.Save and the Time tab ask a USB-disk recorder: a date set, a save
-            // resetting the counter to start at 42, a factory reset, then an upgrade.
-            Assert.True(command.SetDate());
-            command.ResetFileCounter(true, 42 - 1);
-            command.FactoryReset(false);
-            Assert.True(command.SetDate());
-            command.ResetFileCounter(true, unchecked((ushort)(0 - 1)));
-            command.FactoryReset(true);
-            Assert.True(command.SetDate());
-            Assert.True(command.Upgrade("dvr2_fw.pkg"));
+            // A save resetting the counter to start at 42, the Time tab's Set, a factory reset, an upgrade.
+            dvr.CfgFile.Params["sk_record_quality"] = "8";
+            Assert.True(dvr.CfgFile.IsModified);
+            Assert.True(dvr.Save(true, 42, false));
+            Assert.True(dvr.Command.SetDate());
+            Assert.True(dvr.Save(false, 42, true));
+            Assert.True(dvr.Upgrade(Path.Combine(NewFolder(), "dvr2_fw.pkg"), false));
 
+            Assert.Equal(new[] { "# recorder settings", "sk_record_quality = 8", "sk_video_input = 1" }, File.ReadAllLines(file));
             string[] lines = File.ReadAllLines(Path.Combine(drive, "dvr_cmd.txt"));
             string date = @"^DVR_SETDATE \d\d:\d\d:\d\d-\d\d/\d\d/\d{4}$";
-            Assert.Equal(7, lines.Length);
-            Assert.Matches(date, lines[0]);
-            Assert.Equal("DVR_RESETCOUNTER 41", lines[1]);
+            Assert.Equal(6, lines.Length);
+            Assert.Equal("DVR_RESETCOUNTER 41", lines[0]);
+            Assert.Matches(date, lines[1]);
             Assert.Matches(date, lines[2]);
-            Assert.Equal("DVR_RESETCOUNTER 65535", lines[3]);
-            Assert.Equal("DVR_FACTORYRESET", lines[4]);
-            Assert.Matches(date, lines[5]);
-            Assert.Equal("DVR_UPGRADE dvr2_fw.pkg", lines[6]);
+            Assert.Equal("DVR_FACTORYRESET", lines[3]);
+            Assert.Matches(date, lines[4]);
+            Assert.Equal("DVR_UPGRADE dvr2_fw.pkg", lines[5]);
         }
 
         [Fact]
@@ -98,18 +98,7 @@ namespace DVRConfig.Tests
         {
             string drive = NewFolder();
             File.WriteAllText(Path.Combine(drive, "mpeg2_stack_cfg.txt"), "sk_dvr_sw_version = 001.022.003\nsk_record_quality = 4\n");
-            USBDevice device = new USBDevice
-            {
-                VendorID = 0x1FBD,
-                ProductID = 4,
-                SerialNumber = "0016000012040517",
-                InstanceID = @"USB\VID_1FBD&PID_0004\0016000012040517",
-                Status = true,
-                Port = new USBPort { PortNumber = 2, Hub = new USBHub { Controller = new USBController() } }
-            };
-            // As ShowConnectedDevices makes it; its config drive is read as the connection reads it.
-            DVRConnection dvr = new DVRConnection(device);
-            Assert.True(dvr.CfgFile.Load(drive));
+            DVRConnection dvr = new DVRConnection(Recorder(drive));
             string file = Path.Combine(drive, "recorder.cfg");
             Assert.True(dvr.Export(file));
 
@@ -147,6 +136,24 @@ namespace DVRConfig.Tests
                 header.CopyTo(data, i * PackSize);
             }
             return data;
+        }
+
+        /// <summary>A recorder on USB as ShowConnectedDevices makes it, its disks (config drive first) being the folders given.</summary>
+        private static USBDevice Recorder(params string[] disks)
+        {
+            USBDevice device = new USBDevice
+            {
+                VendorID = 0x1FBD,
+                ProductID = 4,
+                SerialNumber = "0016000012040517",
+                InstanceID = @"USB\VID_1FBD&PID_0004\0016000012040517",
+                Status = true,
+                Port = new USBPort { PortNumber = 2, Hub = new USBHub { Controller = new USBController() } }
+            };
+            // Mono's public DriveInfo constructor takes the mount point; its (path, format) one keeps the folder.
+            foreach (string disk in disks)
+                device.Disks.Add((DriveInfo)Activator.CreateInstance(typeof(DriveInfo), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { disk, "FAT" }, null));
+            return device;
         }
 
         private static string NewFolder()
