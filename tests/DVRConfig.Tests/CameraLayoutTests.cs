@@ -27,9 +27,11 @@ namespace DVRConfig.Tests
             Globals.Settings.AutoCapture = autoCapture;
             ShowTab(main, "tabVideoSetup");
             ExceptionDispatchInfo failed = null;
+            bool shown = false;
             DateTime end = DateTime.Now.AddSeconds(15);
-            WhenShown(f => f is Four2OneCfgForm && (((Four2OneCfgForm)f).UndoBufferEnabled || DateTime.Now > end), f =>
+            Timer opened = WhenShown(f => f is Four2OneCfgForm && (((Four2OneCfgForm)f).UndoBufferEnabled || DateTime.Now > end), f =>
             {
+                shown = true;
                 try
                 {
                     Assert.True(((Four2OneCfgForm)f).UndoBufferEnabled);
@@ -49,6 +51,8 @@ namespace DVRConfig.Tests
                 }
             });
             Get<Button>(main, "uxFourOne").PerformClick();
+            opened.Dispose();
+            Assert.True(shown);
             failed?.Throw();
         }
 

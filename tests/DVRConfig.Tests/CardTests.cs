@@ -106,13 +106,13 @@ namespace DVRConfig.Tests
                 Assert.Equal(2, grid.RowCount);
 
                 // The user answers Yes to "Are you sure", then OK to "CF card formatted!".
-                WhenShown(IsMessageBox, sure =>
+                ShowTab(form, "tabInformation");
+                using (WhenShown(IsMessageBox, sure =>
                 {
                     Press(sure, "Yes");
                     WhenShown(f => IsMessageBox(f) && f.Text == "Compact Flash Card Format", done => Press(done, "OK"));
-                });
-                ShowTab(form, "tabInformation");
-                Get<Button>(form, "uxFormatDrive").PerformClick();
+                }))
+                    Get<Button>(form, "uxFormatDrive").PerformClick();
 
                 Assert.Empty(Directory.GetFiles(Path.Combine(recorder.StateDir, "card")));
                 Assert.Equal(0, grid.RowCount);

@@ -155,8 +155,9 @@ namespace DVRConfig.Tests
                 Form1 online = ConnectedForm(recorder);
                 EnableCAN(online);
                 Pick(online, Get<ComboBox>(online, "uxCANSource"), "Configurable");
-                ChooseFile(file, "Save");
-                Get<Button>(online, "uxExport").PerformClick();
+                using (ChooseFile(file, "Save"))
+                    Get<Button>(online, "uxExport").PerformClick();
+                Assert.True(File.Exists(file));
                 Close(online);
             }
             // As after a fresh start, no CAN channel is known.
@@ -165,8 +166,8 @@ namespace DVRConfig.Tests
             Form1 form = new Form1();
             form.Show();
             Pump(1500);
-            ChooseFile(file, "Open");
-            Get<Button>(form, "uxImport").PerformClick();
+            using (ChooseFile(file, "Open"))
+                Get<Button>(form, "uxImport").PerformClick();
 
             Assert.Equal("Configurable", Get<ComboBox>(form, "uxCANSource").Text);
             Assert.Contains("BRAKEP", GridChannels(form));

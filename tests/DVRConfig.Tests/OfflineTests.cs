@@ -19,16 +19,17 @@ namespace DVRConfig.Tests
                 Form1 online = ConnectedForm(recorder);
                 Get<RadioButton>(online, "uxRecQuality3").Checked = true;
                 serial = Device(online).CfgFile.SerialNumber;
-                ChooseFile(first, "Save");
-                Get<Button>(online, "uxExport").PerformClick();
+                using (ChooseFile(first, "Save"))
+                    Get<Button>(online, "uxExport").PerformClick();
+                Assert.True(File.Exists(first));
                 RecorderConnectionTests.Close(online, recorder);
             }
 
             Form1 form = new Form1();
             form.Show();
             Pump(1500);
-            ChooseFile(first, "Open");
-            Get<Button>(form, "uxImport").PerformClick();
+            using (ChooseFile(first, "Open"))
+                Get<Button>(form, "uxImport").PerformClick();
             DVRConnection imported = Device(form);
             Assert.Equal("Offline", Get<ComboBox>(form, "uxDevice").Text);
             Assert.True(imported.Controller.Simulate);
@@ -36,8 +37,8 @@ namespace DVRConfig.Tests
             Assert.True(Get<RadioButton>(form, "uxRecQuality3").Checked);
 
             Get<RadioButton>(form, "uxRecQuality5").Checked = true;
-            ChooseFile(second, "Save");
-            Get<Button>(form, "uxExport").PerformClick();
+            using (ChooseFile(second, "Save"))
+                Get<Button>(form, "uxExport").PerformClick();
             DVRConnection reread = new DVRConnection();
             Assert.True(reread.Import(second));
             Assert.Equal("6", reread.CfgFile.Params["sk_record_quality"]);
