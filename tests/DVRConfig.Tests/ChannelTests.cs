@@ -223,6 +223,7 @@ namespace DVRConfig.Tests
             {
                 // GPS, CAN and a 14-channel data recorder; 3 G, 9 GPS and 3 CAN channels are on offer.
                 SetRecorderConfig(recorder, "sk_feature_flags", "4A");
+                SetRecorderConfig(recorder, "sk_gps_enable", "1");
                 Form1 form = ConnectedForm(recorder);
                 EnableCAN(form);
                 Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
