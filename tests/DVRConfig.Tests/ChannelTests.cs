@@ -55,6 +55,10 @@ namespace DVRConfig.Tests
 
         internal static void Close(Form1 form)
         {
+            // The address goes first, so that closing leaves it out of the machine's address list.
+            DVRConnection dvr = Device(form);
+            if (dvr != null && dvr.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
+                Get<ConnectionManager>(form, "conManager").Remove(dvr.EthernetConnectionInfo.IPAddr);
             Timer answer = WhenShown(IsMessageBox, box => Press(box, "No"));
             form.Close();
             Pump(300);
