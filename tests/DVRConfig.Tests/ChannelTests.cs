@@ -93,10 +93,15 @@ namespace DVRConfig.Tests
             return Get<MetaChannelList>(form, "metaChannels").Select(c => c.ChName).ToArray();
         }
 
-        internal static void EnableCAN(Form1 form)
+        /// <summary>Licenses CAN in the recorder's own state, connects, ticks Enable CAN bus and picks the source.</summary>
+        internal static Form1 CANForm(StandInRecorder recorder, string source, string features = "8")
         {
+            SetRecorderConfig(recorder, "sk_feature_flags", features);
+            Form1 form = ConnectedForm(recorder);
             Get<CheckBox>(form, "uxEnableCAN").Checked = true;
             Pump(100);
+            Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+            return form;
         }
 
         /// <summary>Sets a line of the recorder's configuration, or of another file of its state, while it is stopped.</summary>
@@ -115,10 +120,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source.Replace("OILT", "FUEL"));
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                SetRecorderConfig(recorder, "sk_feature_flags", "8");
-                Form1 form = ConnectedForm(recorder);
-                EnableCAN(form);
-                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                Form1 form = CANForm(recorder, source);
 
                 Assert.Empty(new[] { "WSPD", "RPM", "FUEL" }.Except(GridChannels(form)));
                 Assert.Equal("2000", Get<TextBox>(form, "uxWheelCircum").Text);
@@ -139,11 +141,8 @@ namespace DVRConfig.Tests
             string bad = WriteSource("SCALING WSPD-KPH AX+B 0 65535 2 0 0 1000\n");
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                SetRecorderConfig(recorder, "sk_feature_flags", "8");
-                Form1 form = ConnectedForm(recorder);
-                EnableCAN(form);
+                Form1 form = CANForm(recorder, good);
                 ComboBox sources = Get<ComboBox>(form, "uxCANSource");
-                Pick(form, sources, good);
                 WhenShown(IsMessageBox, box => Press(box, "OK"));
                 Pick(form, sources, bad);
 
@@ -159,10 +158,7 @@ namespace DVRConfig.Tests
             using (StandInRecorder recorder = new StandInRecorder())
             {
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "GEAR"));
-                SetRecorderConfig(recorder, "sk_feature_flags", "8");
-                Form1 form = ConnectedForm(recorder);
-                EnableCAN(form);
-                Pick(form, Get<ComboBox>(form, "uxCANSource"), "Configurable");
+                Form1 form = CANForm(recorder, "Configurable");
 
                 Assert.Contains("GEAR", GridChannels(form));
                 Assert.False(Get<TextBox>(form, "uxWheelCircum").Enabled);
@@ -177,10 +173,7 @@ namespace DVRConfig.Tests
             using (StandInRecorder recorder = new StandInRecorder())
             {
                 File.WriteAllText(Path.Combine(recorder.StateDir, "dvr.def"), Source.Replace("OILT", "BRAKEP"));
-                SetRecorderConfig(recorder, "sk_feature_flags", "8");
-                Form1 online = ConnectedForm(recorder);
-                EnableCAN(online);
-                Pick(online, Get<ComboBox>(online, "uxCANSource"), "Configurable");
+                Form1 online = CANForm(recorder, "Configurable");
                 using (ChooseFile(file, "Save"))
                     Get<Button>(online, "uxExport").PerformClick();
                 Assert.True(File.Exists(file));
@@ -226,11 +219,8 @@ namespace DVRConfig.Tests
             using (StandInRecorder recorder = new StandInRecorder())
             {
                 // GPS, CAN and a 14-channel data recorder; 3 G, 9 GPS and 3 CAN channels are on offer.
-                SetRecorderConfig(recorder, "sk_feature_flags", "4A");
                 SetRecorderConfig(recorder, "sk_gps_enable", "1");
-                Form1 form = ConnectedForm(recorder);
-                EnableCAN(form);
-                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                Form1 form = CANForm(recorder, source, "4A");
                 ShowTab(form, "tabRecorder");
                 DataGridView grid = Get<DataGridView>(form, "uxRecorderGrid");
                 Get<TextBox>(form, "uxFindChannel").Text = "OIL";
@@ -259,10 +249,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source);
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                SetRecorderConfig(recorder, "sk_feature_flags", "8");
-                Form1 form = ConnectedForm(recorder);
-                EnableCAN(form);
-                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                Form1 form = CANForm(recorder, source);
                 Get<TextBox>(form, "uxWheelCircum").Text = "1800";
 
                 form = SaveAndReopen(form, recorder);
@@ -279,10 +266,7 @@ namespace DVRConfig.Tests
             string source = WriteSource(Source);
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                SetRecorderConfig(recorder, "sk_feature_flags", "8");
-                Form1 form = ConnectedForm(recorder);
-                EnableCAN(form);
-                Pick(form, Get<ComboBox>(form, "uxCANSource"), source);
+                Form1 form = CANForm(recorder, source);
                 Get<RadioButton>(form, "uxLapMarkerCanbus").Checked = true;
                 Get<ComboBox>(form, "uxLapChannel").SelectedItem = "RPM";
                 Get<ComboBox>(form, "uxLapCondition").SelectedIndex = 1;
