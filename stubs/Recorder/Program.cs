@@ -72,17 +72,16 @@ namespace Recorder
             sampleDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample");
             Seed();
 
-            TcpListener listener = new TcpListener(address, port);
-            listener.Start();
-            Console.WriteLine("Recorder listening on {0}, state {1}", listener.LocalEndpoint, stateDir);
-            server = listener;
+            server = new TcpListener(address, port);
+            server.Start();
+            Console.WriteLine("Recorder listening on {0}, state {1}", server.LocalEndpoint, stateDir);
             while (true)
             {
                 listening.WaitOne();
                 TcpClient client;
                 try
                 {
-                    client = listener.AcceptTcpClient();
+                    client = server.AcceptTcpClient();
                 }
                 catch (Exception) when (!listening.WaitOne(0))
                 {
