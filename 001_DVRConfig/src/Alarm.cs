@@ -218,8 +218,8 @@ namespace DVRConfig
 
                     // Channels numbered below 100 are written as raw values with scaling "NONE";
                     // Parse applies the matching Scale on read, so BackScale and Scale must stay
-                    // inverse.
-                    if (info.ChanNo < 100)
+                    // inverse. A channel without scaling already has its raw value.
+                    if (info.ChanNo < 100 && info.Scaling != null)
                     {
                         thresholdValue = Info.Scaling.BackScale(_value);
                         scalingName = "NONE";
@@ -292,14 +292,15 @@ namespace DVRConfig
             // 100 means "no channel number", so the threshold is not scaled when field 0 is
             // missing or unreadable.
             i = 100;
+            if( !String.IsNullOrEmpty( tokens[0] ) && !UInt16.TryParse( tokens[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out i ) )
+                i = 100;
             // Channel numbers below 100 take precedence over the name in field 1.
-            if( !String.IsNullOrEmpty( tokens[0] ) && UInt16.TryParse( tokens[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out i ) )
-                if( i < 100 )
-                {
-                    info = GFXParamInfoCollection.Find( i );
-                    if( info != null )
-                    _chName = info.Name;
-                }
+            if( i < 100 )
+            {
+                info = GFXParamInfoCollection.Find( i );
+                if( info != null )
+                _chName = info.Name;
+            }
 
             double d = 0;
             if( String.IsNullOrEmpty( tokens[3] ) ||
@@ -308,7 +309,7 @@ namespace DVRConfig
 
             _value = d;
             // Inverse of the BackScale in ToString: the stored value is in display units.
-            if( i < 100 && Info.Scaling != null )
+            if( i < 100 && Info != null && Info.Scaling != null )
             {
                 double value = _value;
                 _value = Info.Scaling.Scale( value );

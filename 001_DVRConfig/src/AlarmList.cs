@@ -8,7 +8,7 @@ namespace DVRConfig
     internal class AlarmList : ConfigObjectList<Alarm>, IChannelList
     {
         /// <summary>
-        /// Walks from the end; an alarm whose channel is unknown has a null Info.
+        /// Walks from the end; an alarm whose channel is unknown has a null Info and is skipped.
         /// </summary>
         public virtual Boolean CategoryUsed(String category)
         {
@@ -16,7 +16,7 @@ namespace DVRConfig
             for (int i = Count - 1; i >= 0; i--)
             {
                 Alarm alarm = this.Items[i];
-                if (alarm.Info.IsCategory(category))
+                if (alarm.Info != null && alarm.Info.IsCategory(category))
                     return true;
             }
 
@@ -73,7 +73,7 @@ namespace DVRConfig
         }   // GetAlarmNames
 
         /// <summary>
-        /// Removes the named alarm and clears GateName in alarms that gated on it; the reverse loop
+        /// Removes the named alarm and clears the gate of alarms that gated on it; the reverse loop
         /// keeps indexes valid while removing.
         /// </summary>
         public void DeleteAlarm(String name)
@@ -85,7 +85,10 @@ namespace DVRConfig
                         if( this[i].Name.Equals( name ) )
                             this.RemoveAt( i );
                         else if( !String.IsNullOrEmpty( this[i].GateName ) && this[i].GateName.Equals( name ) )
+                        {
                             this[i].GateName = String.Empty;
+                            this[i].GateNo = -1;
+                        }
                     }
         }   // DeleteAlarm
 

@@ -229,18 +229,21 @@ namespace DVRConfig
             {                
                 // The writer is opened before Save(ref) runs, so the file is already truncated if
                 // building the lines throws. Lines use "\n" endings regardless of platform.
-                StreamWriter file = new StreamWriter(configFile, false, new ASCIIEncoding());
-                file.NewLine = "\n";
+                // It is closed on every path, so a failed write leaves no handle on the file.
+                using (StreamWriter file = new StreamWriter(configFile, false, new ASCIIEncoding()))
+                {
+                    file.NewLine = "\n";
 
-				// Commit new values to the config file lines formerly loaded
-                string[] lines = null;
-				Save(ref lines);
-				foreach(string l in Lines)
-					file.WriteLine(l);			
+					// Commit new values to the config file lines formerly loaded
+                    string[] lines = null;
+					Save(ref lines);
+					foreach(string l in Lines)
+						file.WriteLine(l);			
 
-                // Flush the buffer and close the file
-				file.Flush();
-				file.Close();
+                    // Flush the buffer and close the file
+					file.Flush();
+					file.Close();
+                }
 
                 // We were successful
                 success = true;
@@ -516,8 +519,8 @@ namespace DVRConfig
 			bool success = false;
 			try
 			{
-				StreamReader reader = new StreamReader(sourceFile);
-				success = LoadCANChannels(reader, ecu);
+				using (StreamReader reader = new StreamReader(sourceFile))
+					success = LoadCANChannels(reader, ecu);
 			}
 			catch(System.IO.IOException)
 			{

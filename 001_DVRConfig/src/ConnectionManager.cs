@@ -104,8 +104,13 @@ namespace DVRConfig
             DVRConnection dvr = null;
             string ipAddress = data as string;
 
-            // Does nothing at all when a connection for this address already exists: no state
-            // change and no event, so the cached state stays Connecting.
+            // A connection for this address whose comms are down is shut down first, so that the
+            // attempt starts afresh.
+            if (FindConnectionByIPAddress(ipAddress, ref dvr) && !dvr.CommsOK)
+                Shutdown(dvr, dvr.EthernetConnectionInfo.SerialNo.ToString());
+
+            // Does nothing at all when a working connection for this address already exists: no
+            // state change and no event, so the cached state stays Connecting.
             if (!FindConnectionByIPAddress(ipAddress, ref dvr))
             {
                 dvr = new DVRConnection(ipAddress);
@@ -123,10 +128,15 @@ namespace DVRConfig
                     // reached through two addresses maps to a single entry.
                     string key = (dvr.EthernetConnectionInfo.SerialNo).ToString();
 
-                    // Is this already an active connection?
+                    // Is this already an active connection? If not, the DVR is stored at once, so
+                    // that another address of the same device connecting meanwhile finds it.
                     bool exists;
                     lock (dvrList)
+                    {
                         exists = dvrList.ContainsKey(key);
+                        if (!exists)
+                            dvrList.Add(key, dvr);
+                    }
 
                     // The same device is already held under its serial number, so the new
                     // connection is torn down and the caller is told AlreadyConnected.
@@ -139,10 +149,12 @@ namespace DVRConfig
 
                         lock (ipList)
                         {
-                            // ipList is indexed directly, so an address removed while the attempt
-                            // was running makes this throw on the pool thread.
-                            ipList[ipAddress].state = ConnectionState.Disconnected;
-                            ipList[ipAddress].connect = false;
+                            // An address removed while the attempt was running has no entry left.
+                            if (ipList.ContainsKey(ipAddress))
+                            {
+                                ipList[ipAddress].state = ConnectionState.Disconnected;
+                                ipList[ipAddress].connect = false;
+                            }
                         }
 
                         EthernetDVRConnectionEventArgs ed1 = new EthernetDVRConnectionEventArgs(ethInfo, ConnectionState.AlreadyConnected);
@@ -159,10 +171,6 @@ namespace DVRConfig
                         // and LoadFailed is added alongside Connected.
                         state |= ConnectionState.LoadFailed;
                     }
-
-                    // Store the DVR for future use
-                    lock (dvrList)
-                        dvrList.Add(key, dvr);
 
                     // Start keeping track of network connection via ping
                     lock (conMonitor)
@@ -188,7 +196,8 @@ namespace DVRConfig
                 // Connecting and Disconnecting are cleared from the new state just before it
                 // replaces the cached one; a later Connect or Disconnect can set them again.
                 lock (ipList)
-                    ipList[ipAddress].state = state;
+                    if (ipList.ContainsKey(ipAddress))
+                        ipList[ipAddress].state = state;
 
                 // ethInfo holds only the address on failure and the device's full details on
                 // success.
@@ -220,13 +229,15 @@ namespace DVRConfig
             if (!IsValidIPAddress(ipAddress))
                 throw new ArgumentException("Invalid IP address");
 
-            if (!ipList.ContainsKey(ipAddress))
-            {
-                ConnectionStateCache csc = new ConnectionStateCache();
-                csc.state = ConnectionState.Unknown;
-                csc.connect = false;
-                ipList.Add(ipAddress, csc);
-            }
+            // ipList is also written under its own lock by the connect attempts on the pool.
+            lock (ipList)
+                if (!ipList.ContainsKey(ipAddress))
+                {
+                    ConnectionStateCache csc = new ConnectionStateCache();
+                    csc.state = ConnectionState.Unknown;
+                    csc.connect = false;
+                    ipList.Add(ipAddress, csc);
+                }
         }
 
         /// <summary>
@@ -245,8 +256,9 @@ namespace DVRConfig
             // address no longer in ipList.
             conMonitor.Remove(ipAddress);
 
-            if (ipList.ContainsKey(ipAddress))
-                ipList.Remove(ipAddress);
+            lock (ipList)
+                if (ipList.ContainsKey(ipAddress))
+                    ipList.Remove(ipAddress);
         }
 
         /// <summary>
@@ -281,7 +293,8 @@ namespace DVRConfig
         [MethodImpl(MethodImplOptions.Synchronized)]
         public bool FindConnectionBySerialNumber(string serialNumber, ref DVRConnection dvr)
         {
-            return(dvrList.TryGetValue(serialNumber, out dvr));
+            lock (dvrList)
+                return(dvrList.TryGetValue(serialNumber, out dvr));
         }
 
         /// <summary>
@@ -292,12 +305,18 @@ namespace DVRConfig
         [MethodImpl(MethodImplOptions.Synchronized)]
         public bool RemoveConnectionBySerialNumber(string serialNumber)
         {
-            if (!dvrList.ContainsKey(serialNumber))
-                return false;
+            DVRConnection dvr;
 
-            DVRConnection dvr = dvrList[serialNumber];
+            // dvrList is also written under its own lock by the connect attempts on the pool.
+            lock (dvrList)
+            {
+                if (!dvrList.ContainsKey(serialNumber))
+                    return false;
 
-            dvrList.Remove(serialNumber);
+                dvr = dvrList[serialNumber];
+
+                dvrList.Remove(serialNumber);
+            }
 
             if (dvr is IDisposable)
                 (dvr as IDisposable).Dispose();
@@ -316,7 +335,8 @@ namespace DVRConfig
         {
             // Throws on a duplicate key, the same key ConnectThreadProc uses for the serial
             // number.
-            dvrList.Add(serialNumber, dvr);
+            lock (dvrList)
+                dvrList.Add(serialNumber, dvr);
         }
 
         /// <summary>
@@ -449,18 +469,19 @@ namespace DVRConfig
         [MethodImpl(MethodImplOptions.Synchronized)]
         public bool RemoveConnectionByDriveName(string driveName, ref string driveNameRemoved)
         {
-            foreach (KeyValuePair<string, DVRConnection> entry in dvrList)
-            {
-                DVRConnection dvr = entry.Value;
-                foreach (DriveInfo drive in new DriveInfo[] { dvr.CfgDrive, dvr.CFCard })
+            lock (dvrList)
+                foreach (KeyValuePair<string, DVRConnection> entry in dvrList)
                 {
-                    if (drive != null && !string.IsNullOrEmpty(drive.Name) && char.ToUpper(drive.Name[0]) == char.ToUpper(driveName[0]))
+                    DVRConnection dvr = entry.Value;
+                    foreach (DriveInfo drive in new DriveInfo[] { dvr.CfgDrive, dvr.CFCard })
                     {
-                        driveNameRemoved = drive.Name;
-                        return RemoveConnectionBySerialNumber(entry.Key);
+                        if (drive != null && !string.IsNullOrEmpty(drive.Name) && char.ToUpper(drive.Name[0]) == char.ToUpper(driveName[0]))
+                        {
+                            driveNameRemoved = drive.Name;
+                            return RemoveConnectionBySerialNumber(entry.Key);
+                        }
                     }
                 }
-            }
             return false;
         }
 
@@ -470,16 +491,17 @@ namespace DVRConfig
         [MethodImpl(MethodImplOptions.Synchronized)]
         public bool RemoveConnectionByDeviceName(string deviceName, ref string driveNameRemoved)
         {
-            foreach (KeyValuePair<string, DVRConnection> entry in dvrList)
-            {
-                DVRConnection dvr = entry.Value;
-                if (dvr.Device != null && !string.IsNullOrEmpty(dvr.Device.InstanceID) && deviceName.IndexOf(dvr.Device.InstanceID) > -1)
+            lock (dvrList)
+                foreach (KeyValuePair<string, DVRConnection> entry in dvrList)
                 {
-                    if (dvr.CfgDrive != null)
-                        driveNameRemoved = dvr.CfgDrive.Name;
-                    return RemoveConnectionBySerialNumber(entry.Key);
+                    DVRConnection dvr = entry.Value;
+                    if (dvr.Device != null && !string.IsNullOrEmpty(dvr.Device.InstanceID) && deviceName.IndexOf(dvr.Device.InstanceID) > -1)
+                    {
+                        if (dvr.CfgDrive != null)
+                            driveNameRemoved = dvr.CfgDrive.Name;
+                        return RemoveConnectionBySerialNumber(entry.Key);
+                    }
                 }
-            }
             return false;
         }
 

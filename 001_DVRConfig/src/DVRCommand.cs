@@ -37,7 +37,7 @@ namespace DVRConfig
             // The recorder's time format, as dvrController.SetDateTime sends it.
             string lines = (counterStart < 0 ? "" : DVRCommandMneumonic.DVR_RESETCOUNTER + " " + counterStart + "\n") +
                 (factoryReset ? DVRCommandMneumonic.DVR_FACTORYRESET + "\n" : "") +
-                DVRCommandMneumonic.DVR_SETDATE + " " + DateTime.Now.ToString("HH:mm:ss-dd/MM/yyyy") + "\n";
+                DVRCommandMneumonic.DVR_SETDATE + " " + DateTime.Now.ToString("HH:mm:ss-dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "\n";
             // The resets are asked for once.
             counterStart = -1;
             factoryReset = false;

@@ -652,45 +652,50 @@ namespace DVRConfig
           progress.Value = 2;
           Thread.Sleep(100);
 
-          // Initiate a capture from the unit
-          int num = 0;
-          if (!control.TakeCameraSnapshot(overlayText, ref num))
-            return false;
-
-          progress.Value = 6;
-          Thread.Sleep(100);
-
-          // Now download the image
-          stream = new MemoryStream();
-          packet = null;
-
-          for (i = 0; i < num; i++)
+          try
           {
-            if (!control.GetCameraSnapshotPacket((ushort)i, ref packet))
+            // Initiate a capture from the unit
+            int num = 0;
+            if (!control.TakeCameraSnapshot(overlayText, ref num))
               return false;
 
-            stream.Write(packet, 0, packet.Length);
-          }
+            progress.Value = 6;
+            Thread.Sleep(100);
 
-          progress.Value = 7;
-          Thread.Sleep(100);
+            // Now download the image
+            stream = new MemoryStream();
+            packet = null;
 
-          capture = new Bitmap(stream);
-
-          // Turn the display back on
-          for (i = 0; i < 4; i++)
-          {
-            // Revert all the properties back to what they were
-            control.EnableCamera(i, settings[i].Enable);
-
-            if (i == camID)
+            for (i = 0; i < num; i++)
             {
-              Rectangle outPut = settings[i].OutRect;
-              Rectangle inPut = settings[i].InRect;
+              if (!control.GetCameraSnapshotPacket((ushort)i, ref packet))
+                return false;
 
-              control.SetCameraWindowCoordinates(i, inPut, outPut);
-              control.SetCameraWindowBorder(i, settings[i].Border);
-              control.SetCameraRotation(i, settings[i].Mirror, settings[i].Flip);
+              stream.Write(packet, 0, packet.Length);
+            }
+
+            progress.Value = 7;
+            Thread.Sleep(100);
+
+            capture = new Bitmap(stream);
+          }
+          finally
+          {
+            // Turn the display back on
+            for (i = 0; i < 4; i++)
+            {
+              // Revert all the properties back to what they were
+              control.EnableCamera(i, settings[i].Enable);
+
+              if (i == camID)
+              {
+                Rectangle outPut = settings[i].OutRect;
+                Rectangle inPut = settings[i].InRect;
+
+                control.SetCameraWindowCoordinates(i, inPut, outPut);
+                control.SetCameraWindowBorder(i, settings[i].Border);
+                control.SetCameraRotation(i, settings[i].Mirror, settings[i].Flip);
+              }
             }
           }
 
@@ -836,8 +841,8 @@ namespace DVRConfig
 
       if ((IsConnectionType(ConnectionType.USBCom) || IsConnectionType(ConnectionType.Ethernet))
           && commsOK
-          && control.Open()
-          && !cfDownloading)
+          && !cfDownloading
+          && control.Open())
       {
         StreamReader defFile = null;
 
@@ -919,6 +924,8 @@ namespace DVRConfig
       try
       {
         BinaryFormatter formatter = new BinaryFormatter();
+        // Only the types of an exported configuration are made, whatever else the file names.
+        formatter.Binder = new ImportBinder();
 
         obj = formatter.Deserialize(fs);
 
@@ -1350,19 +1357,24 @@ namespace DVRConfig
           {
             this.cfDownloading = true;
 
-            for (fileNo = 0; fileNo < this.cfFileCache.Count && !downloadThread.CancellationPending; fileNo++)
+            try
             {
-              if (this.cfFileCache[fileNo].Download == true)
+              for (fileNo = 0; fileNo < this.cfFileCache.Count && !downloadThread.CancellationPending; fileNo++)
               {
-                if (!DownloadCFCardFile(fileNo))
-                  break;
+                if (this.cfFileCache[fileNo].Download == true)
+                {
+                  if (!DownloadCFCardFile(fileNo))
+                    break;
+                }
               }
+
+              result = (fileNo == this.cfFileCache.Count);
             }
-
-            result = (fileNo == this.cfFileCache.Count);
-
-            control.Close();
-            this.cfDownloading = false;
+            finally
+            {
+              control.Close();
+              this.cfDownloading = false;
+            }
           }
         }
       }
@@ -1373,6 +1385,35 @@ namespace DVRConfig
 
       cfDownloadResult = result;
       e.Result = e.Argument;
+    }
+
+    /// <summary>
+    /// Binds only the types an exported file holds: the program's own, from its three assemblies,
+    /// and the framework's collections they are kept in. Any other type stops the import.
+    /// </summary>
+    private sealed class ImportBinder : SerializationBinder
+    {
+      static readonly Type[] frameworkTypes = { typeof(NameValueCollection), typeof(System.Collections.ArrayList),
+        typeof(System.Collections.CaseInsensitiveComparer), typeof(System.Collections.CaseInsensitiveHashCodeProvider),
+        typeof(System.Globalization.CompareInfo), typeof(System.Globalization.SortVersion), typeof(List<>) };
+
+      public override Type BindToType(string assemblyName, string typeName)
+      {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (type == null || !IsExported(type))
+          throw new SerializationException(string.Format("{0} is not part of an exported configuration.", typeName));
+        return type;
+      }
+
+      static bool IsExported(Type type)
+      {
+        if (type.IsArray)
+          return IsExported(type.GetElementType());
+        if (type.IsGenericType)
+          return Array.IndexOf(frameworkTypes, type.GetGenericTypeDefinition()) > -1 && Array.TrueForAll(type.GetGenericArguments(), IsExported);
+        return type.Assembly == typeof(DVRConnection).Assembly || type.Assembly == typeof(USBDevice).Assembly ||
+          type.Assembly == typeof(ApplicationLog).Assembly || Array.IndexOf(frameworkTypes, type) > -1;
+      }
     }
   }
 }

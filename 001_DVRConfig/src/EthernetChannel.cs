@@ -110,11 +110,10 @@ namespace DVRConfig
             if (string.IsNullOrEmpty(strFields[2]))
                 return false;
 
-            if (!UInt16.TryParse(strFields[2], out tmp))
+            // A width above 255 does not fit the byte it is kept in.
+            if (!UInt16.TryParse(strFields[2], out tmp) || tmp > Byte.MaxValue)
                 return false;
 
-            // The width is parsed as UInt16; Convert.ToByte throws OverflowException above 255
-            // instead of returning false.
             this.width = Convert.ToByte(tmp);
 
             // enabled field

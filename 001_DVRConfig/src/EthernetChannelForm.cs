@@ -198,6 +198,7 @@ namespace DVRConfig
                 };
                 int num2 = rowIndex;
                 e.Graphics.DrawString(num2.ToString(), this.uxEthChannels.Font, brush, layoutRectangle, format);
+                format.Dispose();
             }
         }
 
@@ -343,7 +344,8 @@ namespace DVRConfig
                 }
                 if (0 == e.ColumnIndex)
                 {
-                    channel.ChName = (string) e.Value;
+                    // A cleared name comes as DBNull and leaves the channel without a name.
+                    channel.ChName = e.Value as string;
                 }
                 else if (1 == e.ColumnIndex)
                 {

@@ -26,9 +26,9 @@ namespace DVRConfig
         public virtual bool CategoryUsed(string category)
         {
             foreach (EthernetChannel ech in this.Values) {
-                // Info is null for channels whose name is not in the parameter collection, so this
-                // call throws for them; disabled channels count too.
-                if (ech.Info.IsCategory(category)) {
+                // Info is null for channels whose name is not in the parameter collection, and they
+                // are skipped; disabled channels count too.
+                if (ech.Info != null && ech.Info.IsCategory(category)) {
                     return true;
                 }
             }

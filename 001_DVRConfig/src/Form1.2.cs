@@ -49,9 +49,10 @@ namespace DVRConfig
                                     {
                                         DriveInfo drInfo = new DriveInfo(driveName);
 
-                                        // Arrivals are handled only when the volume reports itself
-                                        // as Fixed. Any other drive type is ignored on arrival.
-                                        if (drInfo.DriveType == DriveType.Fixed)
+                                        // Arrivals are handled when the volume reports itself as
+                                        // Fixed, or as Removable as a card reader does. Any other
+                                        // drive type is ignored on arrival.
+                                        if (drInfo.DriveType == DriveType.Fixed || drInfo.DriveType == DriveType.Removable)
                                         {
                                             Trace.TraceInformation("Drive arrival {0}", driveName);
 
@@ -170,182 +171,187 @@ namespace DVRConfig
                 Module1.fo = true;
                 this.Cursor = Cursors.WaitCursor;
 
-                if (!Globals.IsState(OperationState.WaitingForCFCardReader))
-                {
-                    if (connected)
-                    {
-                        uxProgramStatus.Text = "Reading Configuration...";
-                        // This forces the status text to repaint before the possibly slow device
-                        // scan.
-                        Application.DoEvents();
-                    }
-                }
-
-                // The current selection is remembered so it can be restored after the list is
-                // rebuilt, unless a newer device claims the selection below.
-                sSelectedDVR = uxDevice.Text;
-                DVR = null;
-                driveNameRemoved = string.Empty;
-
-                // Remove specified Drive/Device from the connectionlist
-                if (Removal)
-                {
-                    if (!string.IsNullOrEmpty(DriveName))
-                        conManager.RemoveConnectionByDriveName(DriveName, ref driveNameRemoved);
-                    else if (!string.IsNullOrEmpty(DeviceName))
-                        conManager.RemoveConnectionByDeviceName(DeviceName, ref driveNameRemoved);
-                }
-
-
-                Devices = USB.GetConnectedDevices();
-
-                // Offline mode is entered only when there are no known connections and no USB
-                // recorders at all.
-                if ((conManager.Connections.Count == 0) && (Devices.Count == 0))
-                {
-                    Globals.Mode.Set(OperationModes.Offline);
-                }
-                else
-                {
-                    // remove the loaded configuration from the connection list before setting a new mode
-                    if (CfgModified && Globals.Mode.Equals(OperationModes.Offline))
-                    {
-                        if (conManager.FindConnectionBySerialNumber("Offline", ref DVR))
-                        {
-                            // If no device connected, ask user to save config
-                            if(Globals.Mode.Equals (OperationModes.Offline))
-                                ExportConfiguration(false);
-                        }
-                    }
-
-                    // Once any device is present, the "Offline" pseudo-connection is always
-                    // removed and the mode becomes Normal.
-                    conManager.RemoveConnectionBySerialNumber("Offline");
-                    DVR = null;
-
-                    Globals.Mode.Set(OperationModes.Normal);
-                }
-
-                bProgressStarted = false;
-
-                foreach (USBDevice usbDev in Devices)
-                {
-                    ushort usModelNumber = 0;
-
-                    // Only devices whose serial number decodes are treated as recorders; any
-                    // others are skipped.
-                    if (Globals.DecodeSerialNumber(usbDev.SerialNumber, ref usModelNumber, ref SerialNumber))
-                    {
-                        connected = true;
-
-                        // Serial number connection already exists
-                        if (conManager.FindConnectionBySerialNumber(SerialNumber, ref DVR))
-                        {
-                            // Skip removals and Ethernet connections
-                            if (Removal || DVR.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
-                            {
-                                continue; // loop back
-                            }
-
-                            DVR.Device = usbDev;
-                            CheckLoadConfiguration(DVR, true, SerialNumber);
-                        }
-                        else
-                        {
-                            // Create new serial number
-                            if (!Globals.IsState(OperationState.WaitingForCFCardReader))
-                            {
-                                uxProgramStatus.Text = "Reading Configuration...";
-                                Application.DoEvents();
-                            }
-                            DVR = new DVRConnection(usbDev);
-                            conManager.AddConnection(SerialNumber, DVR);
-
-                            // Skip if the configuration could not be loaded or the device is being removed
-                            if ((!Globals.IsState(OperationState.WaitingForCFCardReader) &&
-                                !CheckLoadConfiguration(DVR, false, SerialNumber)) || Removal)
-                            {
-                                continue; // loop back
-
-                            }
-                        }
-
-                        // Select last drive card was detected on
-                        if (!string.IsNullOrEmpty(DriveName) && (usbDev.Disks.Count > 0))
-                        {
-                            if ((DVR.CfgDrive != null) && !string.IsNullOrEmpty(DVR.CfgDrive.Name) &&
-                                (DVR.CfgDrive.Name[0] == DriveName[0]))
-                            {
-                                sSelectedDVR = SerialNumber;
-                            }
-                            else if ((usbDev.Disks.Count == 1) &&
-                                !string.IsNullOrEmpty(DVR.CFCard.Name) &&
-                                DVR.CFCard.Name[0] == DriveName[0])
-                            {
-                                sSelectedDVR = SerialNumber;
-                            }
-                        }
-                        // Select last device card was detected on
-                        else if (!string.IsNullOrEmpty(DeviceName) && (DeviceName.IndexOf(DVR.Device.InstanceID) > -1))
-                        {
-                            sSelectedDVR = SerialNumber;
-                        }
-                    }
-                }
-
-                // Update device list panel in a threadsafe way
-                Monitor.Enter(conManager.Connections);
-                string[] arr = new string[conManager.Connections.Count];
-                conManager.Connections.Keys.CopyTo(arr, 0);
-                int iCount = conManager.Connections.Count;
-                Monitor.Exit(conManager.Connections);
-
-                // Clearing selDevice lets the next selection be treated as a change even if it has
-                // the same text as before.
-                if (iCount == 0)
-                    selDevice = string.Empty;
-
-                uxDevice.Items.Clear();
-                uxDevice.Items.AddRange(arr);
-
-                if (!Globals.IsState(OperationState.WaitingForCFCardReader))
-                {
-                    EnableControls(uxDevice.Items.Count > 0, true);
-                }
-
-                if (uxDevice.Items.Count > 0)
+                try
                 {
                     if (!Globals.IsState(OperationState.WaitingForCFCardReader))
                     {
-                        uxProgramStatus.Text = rmStrings.GetString("uxProgramStatus.Text2");
-
-                        bProgressStarted = true;
+                        if (connected)
+                        {
+                            uxProgramStatus.Text = "Reading Configuration...";
+                            // This forces the status text to repaint before the possibly slow device
+                            // scan.
+                            Application.DoEvents();
+                        }
                     }
 
-                    // The remembered serial is reselected only if it is still listed; otherwise
-                    // the first entry is used. Setting the selection fires
-                    // uxDevice_SelectedIndexChanged, which loads the UI for that device.
-                    if (!string.IsNullOrEmpty(sSelectedDVR) && (-1 != uxDevice.FindStringExact(sSelectedDVR)))
-                        uxDevice.SelectedItem = sSelectedDVR;
+                    // The current selection is remembered so it can be restored after the list is
+                    // rebuilt, unless a newer device claims the selection below.
+                    sSelectedDVR = uxDevice.Text;
+                    DVR = null;
+                    driveNameRemoved = string.Empty;
+
+                    // Remove specified Drive/Device from the connectionlist
+                    if (Removal)
+                    {
+                        if (!string.IsNullOrEmpty(DriveName))
+                            conManager.RemoveConnectionByDriveName(DriveName, ref driveNameRemoved);
+                        else if (!string.IsNullOrEmpty(DeviceName))
+                            conManager.RemoveConnectionByDeviceName(DeviceName, ref driveNameRemoved);
+                    }
+
+
+                    Devices = USB.GetConnectedDevices();
+
+                    // Offline mode is entered only when there are no known connections and no USB
+                    // recorders at all.
+                    if ((conManager.Connections.Count == 0) && (Devices.Count == 0))
+                    {
+                        Globals.Mode.Set(OperationModes.Offline);
+                    }
                     else
-                        uxDevice.SelectedIndex = 0;
+                    {
+                        // remove the loaded configuration from the connection list before setting a new mode
+                        if (CfgModified && Globals.Mode.Equals(OperationModes.Offline))
+                        {
+                            if (conManager.FindConnectionBySerialNumber("Offline", ref DVR))
+                            {
+                                // If no device connected, ask user to save config
+                                if(Globals.Mode.Equals (OperationModes.Offline))
+                                    ExportConfiguration(false);
+                            }
+                        }
 
-                    EnableControls(GetSelectedDevice(ref DVR), false);
+                        // Once any device is present, the "Offline" pseudo-connection is always
+                        // removed and the mode becomes Normal.
+                        conManager.RemoveConnectionBySerialNumber("Offline");
+                        DVR = null;
+
+                        Globals.Mode.Set(OperationModes.Normal);
+                    }
+
+                    bProgressStarted = false;
+
+                    foreach (USBDevice usbDev in Devices)
+                    {
+                        ushort usModelNumber = 0;
+
+                        // Only devices whose serial number decodes are treated as recorders; any
+                        // others are skipped.
+                        if (Globals.DecodeSerialNumber(usbDev.SerialNumber, ref usModelNumber, ref SerialNumber))
+                        {
+                            connected = true;
+
+                            // Serial number connection already exists
+                            if (conManager.FindConnectionBySerialNumber(SerialNumber, ref DVR))
+                            {
+                                // Skip removals and Ethernet connections
+                                if (Removal || DVR.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
+                                {
+                                    continue; // loop back
+                                }
+
+                                DVR.Device = usbDev;
+                                CheckLoadConfiguration(DVR, true, SerialNumber);
+                            }
+                            else
+                            {
+                                // Create new serial number
+                                if (!Globals.IsState(OperationState.WaitingForCFCardReader))
+                                {
+                                    uxProgramStatus.Text = "Reading Configuration...";
+                                    Application.DoEvents();
+                                }
+                                DVR = new DVRConnection(usbDev);
+                                conManager.AddConnection(SerialNumber, DVR);
+
+                                // Skip if the configuration could not be loaded or the device is being removed
+                                if ((!Globals.IsState(OperationState.WaitingForCFCardReader) &&
+                                    !CheckLoadConfiguration(DVR, false, SerialNumber)) || Removal)
+                                {
+                                    continue; // loop back
+
+                                }
+                            }
+
+                            // Select last drive card was detected on
+                            if (!string.IsNullOrEmpty(DriveName) && (usbDev.Disks.Count > 0))
+                            {
+                                if ((DVR.CfgDrive != null) && !string.IsNullOrEmpty(DVR.CfgDrive.Name) &&
+                                    (DVR.CfgDrive.Name[0] == DriveName[0]))
+                                {
+                                    sSelectedDVR = SerialNumber;
+                                }
+                                else if ((usbDev.Disks.Count == 1) &&
+                                    !string.IsNullOrEmpty(DVR.CFCard.Name) &&
+                                    DVR.CFCard.Name[0] == DriveName[0])
+                                {
+                                    sSelectedDVR = SerialNumber;
+                                }
+                            }
+                            // Select last device card was detected on
+                            else if (!string.IsNullOrEmpty(DeviceName) && (DeviceName.IndexOf(DVR.Device.InstanceID) > -1))
+                            {
+                                sSelectedDVR = SerialNumber;
+                            }
+                        }
+                    }
+
+                    // Update device list panel in a threadsafe way
+                    Monitor.Enter(conManager.Connections);
+                    string[] arr = new string[conManager.Connections.Count];
+                    conManager.Connections.Keys.CopyTo(arr, 0);
+                    int iCount = conManager.Connections.Count;
+                    Monitor.Exit(conManager.Connections);
+
+                    // Clearing selDevice lets the next selection be treated as a change even if it has
+                    // the same text as before.
+                    if (iCount == 0)
+                        selDevice = string.Empty;
+
+                    uxDevice.Items.Clear();
+                    uxDevice.Items.AddRange(arr);
+
+                    if (!Globals.IsState(OperationState.WaitingForCFCardReader))
+                    {
+                        EnableControls(uxDevice.Items.Count > 0, true);
+                    }
+
+                    if (uxDevice.Items.Count > 0)
+                    {
+                        if (!Globals.IsState(OperationState.WaitingForCFCardReader))
+                        {
+                            uxProgramStatus.Text = rmStrings.GetString("uxProgramStatus.Text2");
+
+                            bProgressStarted = true;
+                        }
+
+                        // The remembered serial is reselected only if it is still listed; otherwise
+                        // the first entry is used. Setting the selection fires
+                        // uxDevice_SelectedIndexChanged, which loads the UI for that device.
+                        if (!string.IsNullOrEmpty(sSelectedDVR) && (-1 != uxDevice.FindStringExact(sSelectedDVR)))
+                            uxDevice.SelectedItem = sSelectedDVR;
+                        else
+                            uxDevice.SelectedIndex = 0;
+
+                        EnableControls(GetSelectedDevice(ref DVR), false);
+                    }
+
+                    // A device whose configuration failed to load is left with only load and factory
+                    // reset available.
+                    if (GetSelectedDevice(ref DVR) && DVR.LoadConfigFailed)
+                    {
+                        SetRepairMode();
+                    }
+
+                    if (bProgressStarted)
+                        ProgressForm.Stop();
                 }
-
-                this.Cursor = Cursors.Default;
-
-                // A device whose configuration failed to load is left with only load and factory
-                // reset available.
-                if (GetSelectedDevice(ref DVR) && DVR.LoadConfigFailed)
+                finally
                 {
-                    SetRepairMode();
+                    // Every exit path ends here, so a scan that throws leaves later scans free to run.
+                    this.Cursor = Cursors.Default;
+                    Module1.fo = false; // clear the bit set above
                 }
-
-                if (bProgressStarted)
-                    ProgressForm.Stop();
-
-                Module1.fo = false; // clear the bit set above
             }
         }
 

@@ -322,10 +322,8 @@ namespace DVRConfig
                             SetLapConditions(true, 0);
                         }
                     }
-                    else
+                    else if (dVRConnection != null)
                     {
-                        // dVRConnection may be null here if no device is selected, since this
-                        // branch does not check it.
                         UpdateLapMarkerChannels(dVRConnection.CfgFile);
                     }
 

@@ -377,6 +377,8 @@ namespace DVRConfig
                     PowerForm.ShowDialog(this);
                     PowerForm.Dispose();
                 }
+                else
+                    Application.UseWaitCursor = false;
             }
         }
 
@@ -458,6 +460,8 @@ namespace DVRConfig
                                     }
                                 }
                             }
+                            else
+                                Application.UseWaitCursor = false;
                         }
                     }
                 }
@@ -530,12 +534,11 @@ namespace DVRConfig
                     // configure device
                     if (!DVR.Export(uxSaveFileDialog.FileName))
                         MessageBox.Show(this, rmStrings.GetString("MessageBox12.Text1"), rmStrings.GetString("MessageBox12.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-
                     // indicate that edits have been saved
-                    if (Globals.Mode.Equals(OperationModes.Offline))
+                    else if (Globals.Mode.Equals(OperationModes.Offline))
                     {
-                        // The saved indicator is cleared only in offline mode, and even when the
-                        // export above failed.
+                        // The saved indicator is cleared only in offline mode, and only when the
+                        // export above succeeded.
                         CfgModified = false;
                         UpdateSaveIndicator();
                     }
@@ -702,6 +705,7 @@ namespace DVRConfig
                 Cursor = Cursors.WaitCursor;
                 // switch device to mass storage mode
                 if (DVR.SwitchToCardReaderMode()) Close();      // we're switching to mass storage mode so quit the app
+                else Cursor = Cursors.Default;
             }
         }
 

@@ -51,6 +51,8 @@ namespace DVRConfig
 			this.Label = string.Empty;
 			this.Format = string.Empty;
 			this.UnitString = string.Empty;
+			this.Unit = 0;
+			this.ScalingName = string.Empty;
 			if (info.ChanNo != 0)
 			{
 				if (!string.IsNullOrEmpty(info.ShortName))

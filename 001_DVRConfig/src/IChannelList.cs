@@ -43,8 +43,8 @@ namespace DVRConfig
             }
 
             /// <summary>
-            /// Values must implement IComparable; descending order compares y with x rather than
-            /// negating the result.
+            /// Values must implement IComparable, and a null value sorts first; descending order
+            /// compares y with x rather than negating the result.
             /// </summary>
             public virtual int Compare( T x, T y )
             {
@@ -71,9 +71,9 @@ namespace DVRConfig
                 comparer2 = yValue as IComparable;
 
                 if (_direction == ListSortDirection.Ascending)
-                    return comparer.CompareTo(yValue);
+                    return System.Collections.Comparer.Default.Compare(comparer, yValue);
                 else
-                    return comparer2.CompareTo(xValue);
+                    return System.Collections.Comparer.Default.Compare(comparer2, xValue);
             }
         }
 
@@ -159,7 +159,8 @@ namespace DVRConfig
         }
 
         /// <summary>
-        /// Handles only a ListFindInfo key on a string property; anything else gives -1.
+        /// Handles only a ListFindInfo key on a string property; anything else gives -1. Rows whose
+        /// value is null are passed over.
         /// </summary>
         protected override int FindCore( PropertyDescriptor prop, object key )
         {
@@ -175,7 +176,7 @@ namespace DVRConfig
                         info.start = 0;
 
                     for(int index = info.start; index < count; ++index )
-                        if( (prop.GetValue(Items[index]) as String).IndexOf(info.text) > -1 )
+                        if( (prop.GetValue(Items[index]) as String) != null && (prop.GetValue(Items[index]) as String).IndexOf(info.text) > -1 )
                             return index;
 
                     return -1;

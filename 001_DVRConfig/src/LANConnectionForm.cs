@@ -316,7 +316,7 @@ namespace DVRConfig {
 						OnDVRConnection(connection.EthernetConnectionInfo, state);
 					}
 					else {
-						ListViewItem item = uxLANList.FindItemWithText(ip, false, 0);
+						ListViewItem item = uxLANList.FindItemWithText(ip, false, 0, false);
 
 						DisplayState(item, state);
 					}
@@ -329,8 +329,11 @@ namespace DVRConfig {
 		/// always exist for the display methods.
 		/// </summary>
 		private void AddIPAddress(string ipAddr, [MarshalAs(UnmanagedType.U1)]bool @checked) {
-			// The manager refuses a malformed address before a row is made for it.
+			// The manager refuses a malformed address before a row is made for it, and an address
+			// already listed keeps its one row.
 			conManager.Add(ipAddr);
+			if (uxLANList.Items.Count > 0 && uxLANList.FindItemWithText(ipAddr, false, 0, false) != null)
+				return;
 
 			ListViewItem item = uxLANList.Items.Add(ipAddr);
 			// Without this, the per-column colours set on the status cell would be ignored.
@@ -379,9 +382,8 @@ namespace DVRConfig {
 				return null;
 			}
 
-			// Looks the row up by its address text, so two rows with the same address resolve to
-			// the first one.
-			ListViewItem lvItem = uxLANList.FindItemWithText(info.IPAddr, false, 0);
+			// Looks the row up by its whole address text, so 10.0.0.1 does not find 10.0.0.12.
+			ListViewItem lvItem = uxLANList.FindItemWithText(info.IPAddr, false, 0, false);
 
 			if (lvItem == null) {
 				return null;

@@ -75,6 +75,10 @@ namespace DVRConfig
             if( !String.IsNullOrEmpty( items[3] ) && UInt16.TryParse( items[3], out t ) && t > 0 )
                 _sampleRate = Convert.ToUInt16( 1.0 / ((double)t/1000.0)); 
 
+            // A missing or zero period, or one of 2000 ms or more, gives no rate to write back.
+            if( _sampleRate == 0 )
+                return false;
+
             // A channel number below 100 overrides the name in field 1.
             if( !String.IsNullOrEmpty( items[0] ) && UInt16.TryParse( items[0], out t ) && t < 100 )
             {
@@ -104,8 +108,8 @@ namespace DVRConfig
             if( item.Scaling != null )
                 scalingName = item.Scaling.AssembleScalingName();
 
-            // Writes the rate back as a period: 20 per second gives 50 ms; a rate of 0 makes the
-            // division infinite and Convert throws.
+            // Writes the rate back as a period: 20 per second gives 50 ms; Parse refuses a rate of
+            // 0, which would make the division infinite.
             Object[] items = {item.ChanNo, _chName.Replace(" (DVR)", ""), scalingName, Convert.ToUInt16( 1.0/(double)_sampleRate * 1000.0 ), item.Bits}; 
 
             return( String.Format("{0},{1},{2},{3},{4}", items ) );

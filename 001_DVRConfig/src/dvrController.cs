@@ -183,11 +183,10 @@ namespace DVRConfig
                     byteDataCount = rxMsg.Length;
                     if (byteDataCount > 0)
                     {
-                        // success is true even when parsing fails. In that case rtc is
+                        // success is false when parsing fails. In that case rtc is
                         // DateTime.MinValue.
-                        DateTime.TryParseExact(encoding.GetString(rxMsg, 0, byteDataCount), "HH:mm:ss-dd/MM/yyyy",
+                        success = DateTime.TryParseExact(encoding.GetString(rxMsg, 0, byteDataCount), "HH:mm:ss-dd/MM/yyyy",
                             System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out rtc);
-                        success = true;
                     }
                 }
             }
@@ -202,7 +201,7 @@ namespace DVRConfig
 
             // The recorder's time format. The same pattern is used by the simulator and when file
             // start times are parsed.
-            strTime = DateTime.Now.ToString("HH:mm:ss-dd/MM/yyyy");
+            strTime = DateTime.Now.ToString("HH:mm:ss-dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             txMsg = new byte[encoding.GetByteCount(strTime)];
             
             encoding.GetBytes(strTime, 0, strTime.Length, txMsg, 0);
@@ -1051,7 +1050,7 @@ namespace DVRConfig
                     msg.Length = 0;
                     break;
                 case 4:
-                    string strTime = rtc.ToString("HH:mm:ss-dd/MM/yyyy");
+                    string strTime = rtc.ToString("HH:mm:ss-dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     msg.Length = (ushort)encoding.GetByteCount(strTime);
                     msg.Data = new byte[msg.Length];
                     encoding.GetBytes(strTime, 0, strTime.Length, msg.Data, 0);
@@ -1076,9 +1075,7 @@ namespace DVRConfig
                     msg.Length = 8;
                     msg.Data = new byte[msg.Length];
                     msg.Data[0] = 1; // card inserted
-                    // Value 2 reads back as false, because GetCFCardStatus treats only a byte
-                    // equal to 1 as true.
-                    msg.Data[2] = 2; // DMA supported
+                    msg.Data[2] = 1; // DMA supported
                     // The plain status reply carries only 16-bit sizes: 4096 total and 3072 free.
                     Array.Copy(BitConverter.GetBytes((ushort)4096), 0, msg.Data, 4, 2);
                     Array.Copy(BitConverter.GetBytes((ushort)3072), 0, msg.Data, 6, 2);
@@ -1135,9 +1132,7 @@ namespace DVRConfig
                     msg.Length = 12;
                     msg.Data = new byte[msg.Length];
                     msg.Data[0] = 1; // card inserted
-                    // Value 2 reads back as false, because GetCFCardStatusEx treats only a byte
-                    // equal to 1 as true.
-                    msg.Data[2] = 2; // DMA supported
+                    msg.Data[2] = 1; // DMA supported
                     // Sizes are shifted left by 10, so 128u << 10 = 131072 total and 118u << 10 =
                     // 120832 free, each written as four bytes. They fit the 12-byte extended
                     // status reply.
