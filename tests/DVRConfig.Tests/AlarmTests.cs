@@ -56,6 +56,29 @@ namespace DVRConfig.Tests
 
                 form = SaveAndReopen(form, recorder);
                 Assert.Equal("OVERSPD", Get<AlarmList>(form, "alarmList").Single(a => a.Name == "HARDBRK").GateName);
+
+                // Deleting the gate leaves HARDBRK without one, not gated on the alarm now first.
+                ShowTab(form, "tabAlarms");
+                DataGridView grid = Get<DataGridView>(form, "uxAlarmGrid");
+                grid.ClearSelection();
+                grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "OVERSPD").Selected = true;
+                WhenShown(IsMessageBox, box => Press(box, "Yes"));
+                Get<Button>(form, "uxDeleteAlarm").PerformClick();
+                form = SaveAndReopen(form, recorder);
+                Assert.True(string.IsNullOrEmpty(Get<AlarmList>(form, "alarmList").Single().GateName));
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void AnAlarmLineOfAnUnknownChannelIsLeftOut()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                SetRecorderConfig(recorder, "sk_alarm_cnt", "2\nsk_alarm_0 = 13,LAT_G,ABOVE,1.5,NONE,0,STOP_LOG,-1,TURN\n" +
+                    "sk_alarm_1 = 50,GONE,ABOVE,1,NONE,0,STOP_LOG,-1,LOST");
+                Form1 form = ConnectedForm(recorder);
+                Assert.Equal("TURN", Get<AlarmList>(form, "alarmList").Single().Name);
                 Close(form);
             }
         }

@@ -52,6 +52,17 @@ namespace DVRConfig.Tests
                 Assert.Equal("00:00:03", grid.Rows[0].Cells[3].Value);
                 Assert.Equal("2.86 MB", grid.Rows[0].Cells[4].Value);
 
+                // A folder of the file's name in the way stops the download, and leaves the tabs free.
+                Directory.CreateDirectory(Path.Combine(target, "REC1.mpg"));
+                Get<TextBox>(form, "uxSaveTo").Text = target;
+                grid.Rows[0].Cells[0].Value = true;
+                download.PerformClick();
+                Assert.True(WaitFor(() => Get<Label>(form, "uxDownloadStatus").Text == "Download stopped", 10000));
+                ShowTab(form, "tabInformation");
+                CardFilesTab(form);
+                Assert.True(Get<Button>(form, "uxLoad").Enabled);
+                Directory.Delete(Path.Combine(target, "REC1.mpg"));
+
                 // No folder: a checked file leaves Download off; with the folder the next check turns it on.
                 Get<TextBox>(form, "uxSaveTo").Text = "";
                 grid.Rows[0].Cells[0].Value = true;
@@ -176,7 +187,7 @@ namespace DVRConfig.Tests
         }
 
         // Runs a controller call against a listener that answers its one request with the given reply data.
-        private static bool Answering(byte[] reply, Func<dvrController, bool> call)
+        internal static bool Answering(byte[] reply, Func<dvrController, bool> call)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

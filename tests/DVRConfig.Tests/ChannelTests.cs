@@ -290,16 +290,21 @@ namespace DVRConfig.Tests
                 WhenShown(f => f is EthernetChannelForm, f =>
                 {
                     DataGridView g = Get<DataGridView>(f, "uxEthChannels");
-                    foreach (int row in new[] { 0, 1 })
+                    foreach (int row in new[] { 0, 1, 2 })
                     {
-                        g.Rows[row].Cells[0].Value = row == 0 ? "BRAKE" : "FLAP";
+                        g.Rows[row].Cells[0].Value = new[] { "BRAKE", "FLAP", "TEMP" }[row];
                         g.Rows[row].Cells[1].Value = "2";
                         g.Rows[row].Cells[2].Value = true;
                     }
+                    // A name cleared in its cell, which the grid commits as DBNull, leaves that row
+                    // out once it is not enabled.
+                    g.Rows[2].Cells[0].Value = DBNull.Value;
+                    g.Rows[2].Cells[2].Value = false;
                     Press(f, "OK");
                 });
                 Get<Button>(form, "uxEthChEditor").PerformClick();
                 Assert.Contains("FLAP", GridChannels(form));
+                Assert.DoesNotContain("TEMP", GridChannels(form));
                 System.Collections.Specialized.StringCollection alarmChannels = null;
                 Device(form).CfgFile.GetAlarmChannelList(ref alarmChannels);
                 Assert.Contains("BRAKE", alarmChannels.Cast<string>());
@@ -315,6 +320,24 @@ namespace DVRConfig.Tests
                 Assert.Equal(new[] { "BRAKE" }, Get<EthernetChannelList>(form, "ethernetChannels").Values.Select(c => c.ChName));
                 Assert.Contains("BRAKE", GridChannels(form));
                 Assert.DoesNotContain("FLAP", GridChannels(form));
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void ChannelLinesThatCannotBeKeptAreLeftOutAndTheRestIsSaved()
+        {
+            using (StandInRecorder recorder = new StandInRecorder())
+            {
+                // LAT_G recorded with no period, and an Ethernet channel 300 bits wide.
+                SetRecorderConfig(recorder, "sk_can_meta_channel_0", "13,LAT_G,LAT_G-0.001G,0,16");
+                File.AppendAllText(Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt"),
+                    "pc_ethernet_channel_cnt = 2\npc_ethernet_channel_0 = 356,BRAKE,2,1\npc_ethernet_channel_1 = 357,FLAP,300,1\n");
+                Form1 form = ConnectedForm(recorder);
+                Assert.Equal(new[] { "BRAKE" }, Get<EthernetChannelList>(form, "ethernetChannels").Values.Select(c => c.ChName));
+
+                form = SaveAndReopen(form, recorder);
+                Assert.Equal(new[] { "LONG_G (DVR)" }, Get<MetaChannelList>(form, "metaChannels").Where(c => c.Recorded).Select(c => c.ChName));
                 Close(form);
             }
         }

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -204,11 +207,62 @@ namespace DVRConfig.Tests
                 tabs.SelectedTab = Get<TabPage>(form, "tabTime");
                 Assert.True(WaitFor(() => Math.Abs((DateTime.Now - ShownDVRTime(form)).TotalMinutes - 60) < 1, 5000));
 
-                Call(form, "uxSetDateTime_Click", null, EventArgs.Empty);
+                // A culture that writes dates as 15.12.2026 still sends the recorder its own format.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Call(form, "uxSetDateTime_Click", null, EventArgs.Empty);
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
                 Assert.InRange(int.Parse(Setting(recorder.ReadState("recorder.txt"), "clock_offset_s")), -2, 2);
                 Assert.True(WaitFor(() => Math.Abs((DateTime.Now - ShownDVRTime(form)).TotalSeconds) < 5, 5000));
                 tabs.SelectedIndex = 0;
                 Close(form, recorder);
+            }
+        }
+
+        [Fact]
+        public void TheRecordersClockIsReadInItsOwnFormatOnly()
+        {
+            DateTime rtc = DateTime.MinValue;
+            Assert.True(CardTests.Answering(Encoding.ASCII.GetBytes("08:09:10-13/05/2026"), control => control.GetDateTime(ref rtc)));
+            Assert.Equal(new DateTime(2026, 5, 13, 8, 9, 10), rtc);
+            Assert.False(CardTests.Answering(Encoding.ASCII.GetBytes("13/05/2026 08:09"), control => control.GetDateTime(ref rtc)));
+        }
+
+        [Fact]
+        public void ARecorderAtTwoAddressesIsConnectedOnceAndAnAddressRemovedWhileConnectingIsLetGo()
+        {
+            // Both stand-ins start from the same sample, so they are one recorder by its serial number.
+            using (StandInRecorder first = new StandInRecorder())
+            using (StandInRecorder second = new StandInRecorder())
+            {
+                ConnectionManager manager = new ConnectionManager();
+                List<ConnectionState> states = new List<ConnectionState>();
+                manager.EthernetDVRConnection += (s, e) => { lock (states) states.Add(e.State); };
+                manager.Add(first.Address);
+                manager.Add(second.Address);
+                manager.Connect(first.Address);
+                manager.Connect(second.Address);
+                Assert.True(WaitFor(() => { lock (states) return states.Count == 2; }, 15000));
+                Assert.Contains(ConnectionState.AlreadyConnected, states);
+                Assert.Single(manager.Connections);
+                manager.Remove(first.Address);
+                manager.Remove(second.Address);
+
+                lock (states)
+                    states.Clear();
+                manager.Add(first.Address);
+                manager.Connect(first.Address);
+                manager.Remove(first.Address);
+                Assert.True(WaitFor(() => { lock (states) return states.Count == 1; }, 15000));
+                Assert.DoesNotContain(first.Address, manager.IPList);
+                manager.Remove(first.Address);
+                Assert.Empty(manager.Connections);
             }
         }
 

@@ -24,6 +24,10 @@ namespace DVRConfig.Tests
             Assert.True(Get<Button>(form, "uxEthernet").Enabled);
             Assert.Equal(Form1.rmStrings.GetString("uxProgramStatus.Text1"), Get<ToolStripStatusLabel>(form, "uxProgramStatus").Text);
 
+            // With no recorder selected, a ticked box is taken and the next change still counts.
+            Get<CheckBox>(form, "uxEnableCAN").Checked = true;
+            Assert.False(Get<bool>(form, "handlingChange"));
+
             ConnectionManager addresses = Get<ConnectionManager>(form, "conManager");
             addresses.Add("127.0.0.201");
             form.Close();

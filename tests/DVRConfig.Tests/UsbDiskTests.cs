@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using USBLib;
 using Xunit;
@@ -111,6 +113,12 @@ namespace DVRConfig.Tests
             Assert.True(imported.IsConnectionType(DVRConnection.ConnectionType.USBDisk));
             Assert.Equal("4", imported.CfgFile.Params["sk_record_quality"]);
             Assert.Equal("12040517", imported.CfgFile.SerialNumber);
+
+            // A file holding anything but an exported configuration is refused.
+            string other = Path.Combine(drive, "other.cfg");
+            using (FileStream stream = File.Create(other))
+                new BinaryFormatter().Serialize(stream, new Hashtable());
+            Assert.False(new DVRConnection().Import(other));
         }
 
         private const int PackSize = 40000;
