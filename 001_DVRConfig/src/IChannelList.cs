@@ -43,8 +43,8 @@ namespace DVRConfig
             }
 
             /// <summary>
-            /// Values must implement IComparable, and a null value sorts first; descending order
-            /// compares y with x rather than negating the result.
+            /// Values must implement IComparable, and null counts as less than any value; descending
+            /// order compares y with x rather than negating the result.
             /// </summary>
             public virtual int Compare( T x, T y )
             {

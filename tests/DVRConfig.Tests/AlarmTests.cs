@@ -57,15 +57,19 @@ namespace DVRConfig.Tests
                 form = SaveAndReopen(form, recorder);
                 Assert.Equal("OVERSPD", Get<AlarmList>(form, "alarmList").Single(a => a.Name == "HARDBRK").GateName);
 
-                // Deleting the gate leaves HARDBRK without one, not gated on the alarm now first.
+                // TURN, gated by HARDBRK (the gates list the others from the last), loses its gate
+                // with HARDBRK and is not gated on OVERSPD, now in HARDBRK's place.
                 ShowTab(form, "tabAlarms");
+                WhenAlarmForm("TURN", null, 3m, 2);
+                Get<Button>(form, "uxNewAlarm").PerformClick();
+                Assert.Equal("HARDBRK", Get<AlarmList>(form, "alarmList").Single(a => a.Name == "TURN").GateName);
                 DataGridView grid = Get<DataGridView>(form, "uxAlarmGrid");
                 grid.ClearSelection();
-                grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "OVERSPD").Selected = true;
+                grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "HARDBRK").Selected = true;
                 WhenShown(IsMessageBox, box => Press(box, "Yes"));
                 Get<Button>(form, "uxDeleteAlarm").PerformClick();
                 form = SaveAndReopen(form, recorder);
-                Assert.True(string.IsNullOrEmpty(Get<AlarmList>(form, "alarmList").Single().GateName));
+                Assert.True(string.IsNullOrEmpty(Get<AlarmList>(form, "alarmList").Single(a => a.Name == "TURN").GateName));
                 Close(form);
             }
         }

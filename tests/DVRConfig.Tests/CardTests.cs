@@ -59,8 +59,9 @@ namespace DVRConfig.Tests
                 download.PerformClick();
                 Assert.True(WaitFor(() => Get<Label>(form, "uxDownloadStatus").Text == "Download stopped", 10000));
                 ShowTab(form, "tabInformation");
-                CardFilesTab(form);
+                Get<Button>(form, "uxRefresh").PerformClick();
                 Assert.True(Get<Button>(form, "uxLoad").Enabled);
+                CardFilesTab(form);
                 Directory.Delete(Path.Combine(target, "REC1.mpg"));
 
                 // No folder: a checked file leaves Download off; with the folder the next check turns it on.
