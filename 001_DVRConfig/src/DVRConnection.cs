@@ -1395,7 +1395,8 @@ namespace DVRConfig
     {
       static readonly Type[] frameworkTypes = { typeof(NameValueCollection), typeof(System.Collections.ArrayList),
         typeof(System.Collections.CaseInsensitiveComparer), typeof(System.Collections.CaseInsensitiveHashCodeProvider),
-        typeof(System.Globalization.CompareInfo), typeof(System.Globalization.SortVersion), typeof(List<>) };
+        typeof(System.Globalization.CompareInfo), typeof(System.Globalization.SortVersion), typeof(System.Globalization.TextInfo),
+        typeof(Guid), typeof(List<>) };
 
       public override Type BindToType(string assemblyName, string typeName)
       {
