@@ -176,8 +176,11 @@ namespace DVRConfig
                         info.start = 0;
 
                     for(int index = info.start; index < count; ++index )
-                        if( (prop.GetValue(Items[index]) as String) != null && (prop.GetValue(Items[index]) as String).IndexOf(info.text) > -1 )
+                    {
+                        String value = prop.GetValue(Items[index]) as String;
+                        if( value != null && value.IndexOf(info.text) > -1 )
                             return index;
+                    }
 
                     return -1;
                 }
