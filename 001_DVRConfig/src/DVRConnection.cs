@@ -884,13 +884,14 @@ namespace DVRConfig
 
     public bool Export(string FilePath)
     {
-      FileStream fs = new FileStream(FilePath, FileMode.Create);
+      FileStream fs = null;
       bool result = false;
 
       // Construct a BinaryFormatter and use it to serialize the data to the stream.
       BinaryFormatter formatter = new BinaryFormatter();
       try
       {
+        fs = new FileStream(FilePath, FileMode.Create);
         formatter.Serialize(fs, this);
         result = true;
       }
@@ -898,9 +899,17 @@ namespace DVRConfig
       {
         ApplicationLog.WriteError(ex);
       }
+      catch (IOException ex)
+      {
+        ApplicationLog.WriteError(ex);
+      }
+      catch (UnauthorizedAccessException ex)
+      {
+        ApplicationLog.WriteError(ex);
+      }
       finally
       {
-        fs.Close();
+        if (fs != null) fs.Close();
       }
 
       return result;
@@ -917,7 +926,7 @@ namespace DVRConfig
 
       SerializationException ex = null;
 
-      FileStream fs = new FileStream(FilePath, FileMode.Open);
+      FileStream fs = new FileStream(FilePath, FileMode.Open, FileAccess.Read);
       bool result = false;
 
       // Construct a BinaryFormatter and use it to deserialize the data from the stream.

@@ -103,6 +103,8 @@ namespace DVRConfig.Tests
             DVRConnection dvr = new DVRConnection(Recorder(drive));
             string file = Path.Combine(drive, "recorder.cfg");
             Assert.True(dvr.Export(file));
+            // A file that cannot be written is a failed export, not an exception.
+            Assert.False(dvr.Export(Path.Combine(drive, "missing", "recorder.cfg")));
 
             Globals.Mode.Set(OperationModes.Offline);
             DVRConnection imported = new DVRConnection();
