@@ -109,12 +109,8 @@ namespace DVRConfig.Tests
         {
             using (StandInRecorder recorder = new StandInRecorder())
             {
-                recorder.Stop();
-                string settings = Path.Combine(recorder.StateDir, "recorder.txt");
-                File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "model = .*", "model = 35"));
-                string config = Path.Combine(recorder.StateDir, "mpeg2_stack_cfg.txt");
-                File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "sk_record_quality = .*", "sk_record_quality = 20"));
-                recorder.Start();
+                ChannelTests.SetRecorderConfig(recorder, "model", "35", "recorder.txt");
+                ChannelTests.SetRecorderConfig(recorder, "sk_record_quality", "20");
                 Form1 form = ConnectedForm(recorder);
                 Assert.True(Get<RadioButton>(form, "uxRecQuality10").Checked);
                 Assert.Equal(Form1.rmStrings.GetString("uxSaveIndicator.Text2"), Get<ToolStripStatusLabel>(form, "uxSaveIndicator").Text);
