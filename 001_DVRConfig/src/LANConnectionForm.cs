@@ -342,7 +342,14 @@ namespace DVRConfig {
 			item.Checked = @checked;
 		}
 		private void uxAddStaticIP_Click(object sender, System.EventArgs e) {
-			AddIPAddress(uxStaticIP.Text, true);
+			// A blank or malformed address is refused by the manager; the field is kept to be corrected.
+			try {
+				AddIPAddress(uxStaticIP.Text, true);
+			}
+			catch (ArgumentException) {
+				MessageBox.Show(this, "Enter a valid IP address.", Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return;
+			}
 			uxStaticIP.ClearAddress();
 		}
 

@@ -60,8 +60,10 @@ namespace DVRConfig.Tests
             LANConnectionForm lan = new LANConnectionForm(manager);
             lan.Show();
             Get<IPAddressControl>(lan, "uxStaticIP").ClearAddress();
-            TargetInvocationException ex = Assert.Throws<TargetInvocationException>(() => Call(lan, "uxAddStaticIP_Click", null, EventArgs.Empty));
-            Assert.IsType<ArgumentException>(ex.InnerException);
+            int refused = 0;
+            using (WhenShown(IsMessageBox, box => { refused++; Press(box, "OK"); }))
+                Call(lan, "uxAddStaticIP_Click", null, EventArgs.Empty);
+            Assert.Equal(1, refused);
             Assert.DoesNotContain(Get<ListView>(lan, "uxLANList").Items.Cast<ListViewItem>(), i => i.Text == "");
             Assert.Throws<ArgumentException>(() => manager.Connect("300.1.2.3"));
             lan.Close();
