@@ -895,15 +895,7 @@ namespace DVRConfig
         formatter.Serialize(fs, this);
         result = true;
       }
-      catch (SerializationException ex)
-      {
-        ApplicationLog.WriteError(ex);
-      }
-      catch (IOException ex)
-      {
-        ApplicationLog.WriteError(ex);
-      }
-      catch (UnauthorizedAccessException ex)
+      catch (Exception ex) when (ex is SerializationException || ex is IOException || ex is UnauthorizedAccessException)
       {
         ApplicationLog.WriteError(ex);
       }
