@@ -123,9 +123,9 @@ namespace DVRConfig
             // the window is moved up.
             ushort height = (ushort)(end - start);
 
-            // Value 0 is the NTSC limit. The window is clamped to MAX_HEIGHT_NTSC and keeps its
-            // height if it fits; otherwise it starts at 0. Example: with an NTSC maximum of 480,
-            // start 100 and end 576 become start 4 and end 480.
+            // Value 0 is PAL, the input being left, so the window is fitted to NTSC: it is clamped
+            // to MAX_HEIGHT_NTSC and keeps its height if it fits; otherwise it starts at 0. Example:
+            // with an NTSC maximum of 480, start 100 and end 576 become start 4 and end 480.
             if (curVal == 0)
             {
                 if (end > MAX_HEIGHT_NTSC)
