@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 namespace USBLib
 {
@@ -195,7 +194,7 @@ namespace USBLib
             Status = ((USB.ConnectionStatus) BitConverter.ToInt32(info, 31)).ToString(),
             Speed = ((USB.DeviceSpeed) info[23]).ToString(),
             IsHub = info[24] != 0,
-            IsDeviceConnected = info[31] == 1
+            IsDeviceConnected = (USB.ConnectionStatus) info[31] == USB.ConnectionStatus.DeviceConnected
           };
       }
     }
@@ -326,7 +325,7 @@ namespace USBLib
         Port = this,
         VendorID = BitConverter.ToUInt16(info, 12),
         ProductID = BitConverter.ToUInt16(info, 14),
-        Status = info[31] == 1,
+        Status = (USB.ConnectionStatus) info[31] == USB.ConnectionStatus.DeviceConnected,
         SerialNumber = USB.GetString(this.hub.DevicePath, this.portNumber, info[20]),
         InstanceID = USB.GetInstanceID(USB.Str(key, 8))
       };
@@ -420,16 +419,8 @@ namespace USBLib
     public static List<USBDevice> GetConnectedDevices()
     {
       List<USBDevice> DevList = new List<USBDevice>();
-      IEnumerator<USBController> enumerator = USB.GetHostControllers().GetEnumerator();
-      try
-      {
-        while (enumerator.MoveNext())
-          USB.ListHub(enumerator.Current.GetRootHub(), DevList);
-      }
-      finally
-      {
-        enumerator?.Dispose();
-      }
+      foreach (USBController controller in USB.GetHostControllers())
+        USB.ListHub(controller.GetRootHub(), DevList);
       // Storage and serial details are added only after every controller has been walked, so they
       // apply to the filtered list alone.
       USB.AddMassStorageDetails(DevList);
@@ -451,57 +442,38 @@ namespace USBLib
 
     private static void ListHub(USBHub Hub, List<USBDevice> DevList)
     {
-      IEnumerator<USBPort> enumerator = Hub.GetPorts().GetEnumerator();
-      try
+      foreach (USBPort port in Hub.GetPorts())
       {
-        while (enumerator.MoveNext())
+        // Hub ports are walked recursively, so devices behind chained hubs are collected depth
+        // first in port order.
+        if (port.IsHub)
+          USB.ListHub(port.GetHub(), DevList);
+        else if (port.IsDeviceConnected)
         {
-          USBPort current = enumerator.Current;
-          // Hub ports are walked recursively, so devices behind chained hubs are collected depth
-          // first in port order.
-          if (current.IsHub)
-            USB.ListHub(current.GetHub(), DevList);
-          else if (current.IsDeviceConnected)
-          {
-            USBDevice device = current.GetDevice();
-            // Keeps a working device only if no filter is set (Vid is 0 and Pid is empty) or if
-            // its vendor equals Vid and its product ID is in Pid. Setting only Pid while leaving
-            // Vid at 0 rejects every device, because the second branch then requires a vendor ID
-            // of 0.
-            if (device != null && device.Status && (!((int) USB.vendorId != 0) && USB.Pid.Count <= 0 || (int) USB.vendorId == (int) device.VendorID && USB.Pid.IndexOf(device.ProductID) > -1))
-              DevList.Add(device);
-          }
+          USBDevice device = port.GetDevice();
+          // Keeps a working device only if no filter is set (Vid is 0 and Pid is empty) or if
+          // its vendor equals Vid and its product ID is in Pid. Setting only Pid while leaving
+          // Vid at 0 rejects every device, because the second branch then requires a vendor ID
+          // of 0.
+          if (device != null && device.Status && (USB.vendorId == 0 && USB.Pid.Count <= 0 || USB.vendorId == device.VendorID && USB.Pid.IndexOf(device.ProductID) > -1))
+            DevList.Add(device);
         }
       }
-      finally
-      {
-        enumerator?.Dispose();
-      }
     }
-    [return: MarshalAs(UnmanagedType.U1)]
 
     private static bool FindDeviceByInstanceID(string InstanceID, List<USBDevice> DevList, ref USBDevice Device)
     {
-      List<USBDevice>.Enumerator enumerator = DevList.GetEnumerator();
-      if (enumerator.MoveNext())
+      foreach (USBDevice device in DevList)
       {
-        do
-        {
-          USBDevice current = enumerator.Current;
-          // Device is overwritten on every element, so after a false return it holds the last list
-          // entry rather than being left as passed in.
-          Device = current;
-          if (current != null && current.InstanceID == InstanceID)
-            return true;
-        }
-        while (enumerator.MoveNext());
+        // Device is overwritten on every element, so after a false return it holds the last list
+        // entry rather than being left as passed in.
+        Device = device;
+        if (device != null && device.InstanceID == InstanceID)
+          return true;
       }
       return false;
     }
 
-    public USB()
-    {
-    }
     /// <summary>
     /// Product IDs accepted when Vid is nonzero. This list is static and shared, so changes affect
     /// every later call.
