@@ -314,27 +314,27 @@ namespace DVRConfig
 
             // Determine the maximum number of GFX parameters, continuing if required
             string value = Params[KEY1];
-            UInt16 num;
+            UInt16 count;
             // A missing, unparseable or zero count leaves @params untouched, so callers passing
             // null get null back.
-            if (!string.IsNullOrEmpty(value) && UInt16.TryParse(value, out num) && num != 0)
+            if (!string.IsNullOrEmpty(value) && UInt16.TryParse(value, out count) && count != 0)
             {
                 @params = new GFXParamList();
 
                 // Parse parameters
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < count; i++)
                 {
                     // Get the config parameter
                     string key = string.Format("{0}{1}", KEY2, i);
                     string second = null;
-                    string link = Params[key];
+                    string first = Params[key];
 
                     string key2 = string.Format("{0}{1}", KEY3, i);
-                    string temp = Params[key2];
-                    if (!string.IsNullOrEmpty(temp))
+                    string linkText = Params[key2];
+                    if (!string.IsNullOrEmpty(linkText))
                     {
                         UInt16 index;
-                        if (UInt16.TryParse(temp, out index))
+                        if (UInt16.TryParse(linkText, out index))
                         {
                             // A parameter linked to an earlier one has already been
                             // read in as its complement, otherwise read the complement now
@@ -350,7 +350,7 @@ namespace DVRConfig
                     }
 
                     // Convert it into a useful format
-                    GFXParamEx g = new GFXParamEx(link, second);
+                    GFXParamEx g = new GFXParamEx(first, second);
                     if (g.Valid)
                     {
                         // Store it in a list, in file order
@@ -444,29 +444,24 @@ namespace DVRConfig
 
             // Determine the maximum number of GFX parameters, continuing if required
             string value = Params[KEY1];
-            UInt16 num;
-            if (!string.IsNullOrEmpty(value) && UInt16.TryParse(value, out num) && num != 0)
+            UInt16 count;
+            if (!string.IsNullOrEmpty(value) && UInt16.TryParse(value, out count) && count != 0)
             {
                 int found = -1;
 
                 // Parse parameters
-                int i = 0;
-                int count = (int)num;
-
-                while (i < count)
+                for (int i = 0; i < count; i++)
                 {
                     // Get the config parameter
                     string key = string.Format("{0}{1}", KEY2, i);
-                    string link = Params[key];
+                    string setting = Params[key];
 
                     // Convert it into a useful format
-                    UInt16 row = new GFXParam(link).X;
+                    UInt16 row = new GFXParam(setting).X;
                     // A missing parameter still goes through GFXParam, so the result depends on
                     // how it handles null; -1 is returned only when the count is absent or zero.
                     if (row > found)
                         found = row;
-
-                    i++;
                 }
                 return found;
             }
@@ -582,25 +577,25 @@ namespace DVRConfig
                     DefFile.Scalings.Remove(sTemp);
             }
 
-            foreach (DataPro.BaseItem obj in DefFile.Channels)
+            foreach (DataPro.BaseItem item in DefFile.Channels)
             {
 
-                if(obj.GetType() == typeof(DataPro.ChannelItem)) 
+                if(item.GetType() == typeof(DataPro.ChannelItem)) 
                 {
                     // Exclude self-generated internal channels
-                    if(obj.Name.StartsWith("<D") && obj.Name.EndsWith(">"))
+                    if(item.Name.StartsWith("<D") && item.Name.EndsWith(">"))
                         continue;
 
                     // Existing entries keep their earlier info; only names not yet in the shared
                     // collection are added.
-                    if(!GFXParamInfoCollection.Items.TryGetValue(obj.Name, out g))
+                    if(!GFXParamInfoCollection.Items.TryGetValue(item.Name, out g))
                     {
-                        DataPro.ScalingItem s = DefFile.GetScaling(obj.Name);
+                        DataPro.ScalingItem s = DefFile.GetScaling(item.Name);
                         if(s != null)
                         {
                             // Clone it so we can make local adjustments and not mess with what came out of the defintion object.
                             s = (DataPro.ScalingItem)s.Clone();
-                            GFXParamInfoCollection.Items.Add(obj.Name, new GFXParamInfo((DataPro.ChannelItem)obj, s));
+                            GFXParamInfoCollection.Items.Add(item.Name, new GFXParamInfo((DataPro.ChannelItem)item, s));
                         }
                     }
                 }
@@ -630,20 +625,20 @@ namespace DVRConfig
                 string skKey = string.Format(key, i);
                 string skSetting = Params[skKey];
 
-                MetaChannel tmp = new MetaChannel();
-                if (tmp.Parse(skSetting))
-                    parsed.Add(tmp);
+                MetaChannel channel = new MetaChannel();
+                if (channel.Parse(skSetting))
+                    parsed.Add(channel);
             }
 
             // Find & Sort through all possible channels
             StringCollection all = null;
-            int num = GetChannelList(ref all, false);
-            for (int i = 0; i < num; i++)
+            int channelCount = GetChannelList(ref all, false);
+            for (int i = 0; i < channelCount; i++)
             {
                 string name = all[i];
 
-                MetaChannel tmp = parsed.FindChannel(name);
-                if (tmp == null)
+                MetaChannel channel = parsed.FindChannel(name);
+                if (channel == null)
                 {
                     // Determine a sample rate
                     ushort sampleRate = 0;
@@ -651,16 +646,16 @@ namespace DVRConfig
                     {
                         // Channels not recorded yet take the user's last rate for that name, else
                         // 10.
-                        tmp = new MetaChannel(name, sampleRate, false);  // Not previously recorded (default 10)
+                        channel = new MetaChannel(name, sampleRate, false);  // Not previously recorded (default 10)
                     }
                     else
                     {
-                        tmp = new MetaChannel(name, 10, false);  // Not previously recorded (default 10)
+                        channel = new MetaChannel(name, 10, false);  // Not previously recorded (default 10)
                     }
                 }
 
                 // Add it to the list for evaluation
-                list.Add(tmp);
+                list.Add(channel);
             }
         }
 
@@ -679,12 +674,12 @@ namespace DVRConfig
             }
 
             // Order list by channel name
-            List<MetaChannel> l = new List<MetaChannel>(list);
-            l.Sort(new ConfigObjectList<MetaChannel>.ConfigObjectComparer("ChName", ListSortDirection.Ascending));
+            List<MetaChannel> sorted = new List<MetaChannel>(list);
+            sorted.Sort(new ConfigObjectList<MetaChannel>.ConfigObjectComparer("ChName", ListSortDirection.Ascending));
 
             // re-add
             int param = -1;
-            foreach (MetaChannel p in l)
+            foreach (MetaChannel p in sorted)
             {
                 // The sample rate is remembered for every listed channel, recorded or not, and
                 // written to disk on the next config save.
@@ -702,11 +697,11 @@ namespace DVRConfig
                     }
 
                     // Modify the Scaling (max/min)
-                    GFXParamInfo i = p.Info;
-                    if (i != null)
+                    GFXParamInfo info = p.Info;
+                    if (info != null)
                     {
                         // Fixed default parameter, do not save scaling overrides to meta configuration. Leave default scaling.
-                        ushort chanNo = i.ChanNo;
+                        ushort chanNo = info.ChanNo;
                         // Channel numbers 100 to 355 keep their default scaling; only others have
                         // their scaling copied into the definition file, replacing any of the same
                         // name.
@@ -715,7 +710,7 @@ namespace DVRConfig
 						if (adxlMeta == (byte)0)
 						{
 							// New Scaling
-							DataPro.ScalingItem s = i.Scaling;
+							DataPro.ScalingItem s = info.Scaling;
 
 							// Replace it
 							if (s != null)
@@ -803,8 +798,8 @@ namespace DVRConfig
         {
             // Get the channel list and add items which are missing.
             StringCollection channels = null;
-            int num = GetChannelList(ref channels, can, adxl, gps, ethernet, false);
-            for (int i = 0; i < num; i++)
+            int channelCount = GetChannelList(ref channels, can, adxl, gps, ethernet, false);
+            for (int i = 0; i < channelCount; i++)
             {
                 string name = channels[i];
                 if (list.FindChannel(name) == null)
@@ -842,7 +837,7 @@ namespace DVRConfig
 		{
             // Version, batch and id values identify the connected recorder, so they are carried
             // over from the old parameters rather than imported.
-            string curr = Params["sk_dvr_sw_version"];
+            string dvrVersion = Params["sk_dvr_sw_version"];
 			string batch = Params["sk_dvr_batch_number"];
 			string config = Params["sk_config_sw_version"];
 			string id0 = Params["sk_id_0"];
@@ -850,8 +845,8 @@ namespace DVRConfig
 			string id2 = Params["sk_id_2"];
 
 			Params = newParams;
-            if (!string.IsNullOrEmpty(curr))
-                Params["sk_dvr_sw_version"] = curr;
+            if (!string.IsNullOrEmpty(dvrVersion))
+                Params["sk_dvr_sw_version"] = dvrVersion;
 			if(!string.IsNullOrEmpty(batch))
 				Params["sk_dvr_batch_number"] = batch;
 			if(!string.IsNullOrEmpty(config))
@@ -1079,12 +1074,12 @@ namespace DVRConfig
 				string skKey = string.Format(key, i);
 				string skSetting = Params[skKey];
 
-				EthernetChannel tmp = new EthernetChannel();
-				if (tmp.Parse(skSetting))
+				EthernetChannel channel = new EthernetChannel();
+				if (channel.Parse(skSetting))
 				{
 					// Channels are keyed by ID, so duplicate IDs in the file are handled by the
 					// list's Add.
-					list.Add(tmp.ID, tmp);
+					list.Add(channel.ID, channel);
 				}
 			}
 		}
@@ -1180,22 +1175,22 @@ namespace DVRConfig
 		public void SyncEthernetChannels(EthernetChannelList list)
 		{
 			// Remove GFX parameters for anything that changed to off
-			GFXParamList l = null;
-			GetGFXParams(ref l);
-			if (l != null)
+			GFXParamList plist = null;
+			GetGFXParams(ref plist);
+			if (plist != null)
 			{
-				for (int i = l.Count - 1; i >= 0; i--)
+				for (int i = plist.Count - 1; i >= 0; i--)
 				{
-					if (l[i].Info.IsCategory("Ethernet"))
+					if (plist[i].Info.IsCategory("Ethernet"))
 					{
 						// If an ethernet channel & if disabled
-						if(!list.ChannelUsed(l[i].Chan))
-							l.RemoveAt(i);
+						if(!list.ChannelUsed(plist[i].Chan))
+							plist.RemoveAt(i);
 					}
 				}
 
 				// Save it
-				SetGFXParams(l);
+				SetGFXParams(plist);
 			}
 
 			// Reload Ethernet channels into data structure
@@ -1229,9 +1224,9 @@ namespace DVRConfig
                 // Its a canbus channel
                 if (val >= 100 && val < 356)
                 {
-                    GFXParamInfo i = GFXParamInfoCollection.Find(val);
-                    if (i != null)
-                        chName = i.Name;
+                    GFXParamInfo info = GFXParamInfoCollection.Find(val);
+                    if (info != null)
+                        chName = info.Name;
 
                     return LapMarkerSetting.CanbusChannel;
                 }
@@ -1249,7 +1244,7 @@ namespace DVRConfig
 
         public void SetLapMarkerSetting(LapMarkerSetting newValue, string chName)
         {
-            GFXParamInfo i = null;
+            GFXParamInfo info = null;
             const string LAPMARKER_PARAM = "sk_lapmarker_channel";
 
             // Unsupported versions must not carry the key at all.
@@ -1271,9 +1266,9 @@ namespace DVRConfig
 
                 case LapMarkerSetting.CanbusChannel:
                     // An unknown or empty channel name leaves the stored setting unchanged.
-                    if (!string.IsNullOrEmpty(chName) && GFXParamInfoCollection.Items.TryGetValue(chName, out i))
+                    if (!string.IsNullOrEmpty(chName) && GFXParamInfoCollection.Items.TryGetValue(chName, out info))
                     {
-                        UInt16 val = i.ChanNo;
+                        UInt16 val = info.ChanNo;
                         Params[LAPMARKER_PARAM] = val.ToString();
                     }
                     break;
