@@ -430,8 +430,7 @@ namespace DVRConfig
             // Update count
             if (param != -1)
             {
-                int tmp = param + 1;
-                Params["sk_gfx_param_cnt"] = tmp.ToString();
+                Params["sk_gfx_param_cnt"] = (param + 1).ToString();
             }
         }
 
@@ -707,7 +706,7 @@ namespace DVRConfig
                         // name.
                         byte adxlMeta = ((chanNo >= 100) && (chanNo < 356)) ? (byte)1 : (byte)0;
 
-						if (adxlMeta == (byte)0)
+						if (adxlMeta == 0)
 						{
 							// New Scaling
 							DataPro.ScalingItem s = info.Scaling;
@@ -715,7 +714,7 @@ namespace DVRConfig
 							// Replace it
 							if (s != null)
 							{
-								DataPro.ScalingItem olds = (DataPro.ScalingItem)DefFile.Scalings[s.Name];
+								DataPro.ScalingItem olds = DefFile.Scalings[s.Name];
 								if (olds != null)
 									DefFile.Scalings.Remove(olds);
 
@@ -727,8 +726,7 @@ namespace DVRConfig
             }
 
             // refigure count and save
-            int tmp = param + 1;
-            Params["sk_can_meta_channel_cnt"] = tmp.ToString();
+            Params["sk_can_meta_channel_cnt"] = (param + 1).ToString();
         }
 
         // Get the wheel circumference as (feet, inches, etc)
@@ -975,8 +973,7 @@ namespace DVRConfig
             }
 
             // refigure count and save
-            int tmp = param + 1;
-            Params["sk_alarm_cnt"] = tmp.ToString();
+            Params["sk_alarm_cnt"] = (param + 1).ToString();
         }
 
         // Re-sync a list with the available channels (call at DVR connect to get rid of stale channels)
@@ -1114,8 +1111,7 @@ namespace DVRConfig
 			// refigure count and save
 			if (param != -1)
 			{
-				int tmp = param + 1;
-				Params["pc_ethernet_channel_cnt"] = tmp.ToString();
+				Params["pc_ethernet_channel_cnt"] = (param + 1).ToString();
 			}
 		}
 
@@ -1200,8 +1196,7 @@ namespace DVRConfig
         // Load Lap Marker Channel List (only need incoming channel types since marking happens when pulses come in)
         public int GetLapMarkerChannelList(ref StringCollection list)
         {
-            int retVal = GetChannelList(ref list, true, false, false, false, false);
-            return retVal;
+            return GetChannelList(ref list, true, false, false, false, false);
         }
 
 
@@ -1213,7 +1208,6 @@ namespace DVRConfig
             if (!Globals.VersionSupports(VersionFeature.LapMarker))
                 return LapMarkerSetting.Disabled;
 
-            LapMarkerSetting retVal;
             const string LAPMARKER_PARAM = "sk_lapmarker_channel";
             
             // Get setting
@@ -1238,8 +1232,7 @@ namespace DVRConfig
                 }
             }
 
-            retVal = LapMarkerSetting.Disabled;
-            return retVal;
+            return LapMarkerSetting.Disabled;
         }
 
         public void SetLapMarkerSetting(LapMarkerSetting newValue, string chName)
