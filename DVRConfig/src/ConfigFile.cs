@@ -371,9 +371,8 @@ namespace DVRConfig
             // Keys are copied first because removing entries while enumerating the live collection
             // would break iteration.
             string[] keys = Params.AllKeys;
-            for (int i = 0; i < keys.Length; i++)
+            foreach (string key in keys)
             {
-                string key = keys[i];
                 if (key.StartsWith(KEY) || key.StartsWith(KEY3))
                     Params.Remove(key);
             }
@@ -665,9 +664,8 @@ namespace DVRConfig
 
             // Clear current for adding back all others (for now)
             string[] keys = Params.AllKeys;
-            for (int i = 0; i < keys.Length; i++)
+            foreach (string key in keys)
             {
-                string key = keys[i];
                 if (key.StartsWith(KEY))
                     Params.Remove(key);
             }
@@ -938,9 +936,8 @@ namespace DVRConfig
 
             // Clear current for adding back
             string[] keys = Params.AllKeys;
-            for (int i = 0; i < keys.Length; i++)
+            foreach (string key in keys)
             {
-                string key = keys[i];
                 if (key.StartsWith(KEY))
                     Params.Remove(key);
             }
@@ -986,8 +983,7 @@ namespace DVRConfig
 			channels.Add("RECLEN (DVR)");
 
             // loop
-            int i = list.Count - 1;
-            for (; i >= 0; i--)
+            for (int i = list.Count - 1; i >= 0; i--)
             {
                 Alarm a = list[i];
                 string ch = a.ChName;
@@ -1046,8 +1042,8 @@ namespace DVRConfig
 			string[] remove = { "SATSVIEW (DVR)", "GPSTIME (DVR)",
 								  "GPSDATE (DVR)", "GPSTATUS (DVR)",
 								  "MAGVAR (DVR)" };
-			for(int i = 0; i < remove.Length; i++)
-				list.Remove(remove[i]);
+			foreach(string name in remove)
+				list.Remove(name);
 
 			return list.Count;
 		}
@@ -1087,9 +1083,8 @@ namespace DVRConfig
 
 			// Clear current for adding back all others (for now)
 			string[] keys = Params.AllKeys;
-			for (int i = 0; i < keys.Length; i++)
+			foreach (string k in keys)
 			{
-				string k = keys[i];
 				if (k.StartsWith(key))
 					Params.Remove(k);
 			}
