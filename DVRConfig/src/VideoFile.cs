@@ -9,15 +9,14 @@ namespace DVRConfig
         public static bool IsMPEG2File(string FileName)
         {
             // The comparison is exact and the extension is lower-cased first, so ".MPG" matches.
-            string[] files = new string[] { ".mp2", ".m2v", ".mpg", ".m2p" };
+            string[] extensions = new string[] { ".mp2", ".m2v", ".mpg", ".m2p" };
 
             // An empty or invalid file name makes FileInfo throw instead of returning false.
             string ext = new FileInfo(FileName).Extension;
             ext = ext.ToLower();
-            for (int i = 0; i < files.Length; ++i)
+            foreach (string extension in extensions)
             {
-                string file = files[i];
-                if (ext == file)
+                if (ext == extension)
                 {
                     return true;
                 }
