@@ -77,9 +77,9 @@ namespace DVRConfig
                     // in a line is part of the value.
                     if (line[0] != '#')
                     {
-                        const string Seperator = "=";
+                        const string Separator = "=";
                         // Splitting into at most two parts keeps any further '=' inside the value.
-                        string[] pair = line.Split(Seperator.ToCharArray(), 2);
+                        string[] pair = line.Split(Separator.ToCharArray(), 2);
                         if (pair.Length == 2)
                         {
                             // NameValueCollection.Add appends to an existing key, so a key
@@ -139,8 +139,8 @@ namespace DVRConfig
         // Update the parameter list of configuration items
         public void Save(ref string[] lines)
         {
-            StringCollection used_keys = new StringCollection();
-			used_keys.AddRange(Params.AllKeys);
+            StringCollection keysToAppend = new StringCollection();
+			keysToAppend.AddRange(Params.AllKeys);
 
 			// Process existing configuration lines
 			for(int i = Lines.Count - 1; i >= 0; i--)
@@ -173,7 +173,7 @@ namespace DVRConfig
 					Lines[i] = prefix + "= " + val;
                     Current[key] = val;
 					// This key has been used
-					used_keys.Remove(key);
+					keysToAppend.Remove(key);
 				}
 				else
 				{	// Delete the line
@@ -183,12 +183,12 @@ namespace DVRConfig
 			}
 
 			// If there are new lines to be written that weren't in the config file, add them
-			if(used_keys.Count > 0)
+			if(keysToAppend.Count > 0)
 			{
-				// Keys still in used_keys were not matched by any existing line and are appended
+				// Keys still in keysToAppend were not matched by any existing line and are appended
 				// in Params key order. A key already present on an earlier line is only updated on
 				// that line.
-				foreach(string key in used_keys)
+				foreach(string key in keysToAppend)
 				{
 					string val = Params[key];
 					if(val != null)
@@ -570,9 +570,9 @@ namespace DVRConfig
             {
                 // Only the WSPD-CMS scaling is dropped, and only when more than one WSPD scaling
                 // exists.
-                DataPro.ScalingItem sTemp = DefFile.Scalings["WSPD-CMS"];
-                if(sTemp != null)
-                    DefFile.Scalings.Remove(sTemp);
+                DataPro.ScalingItem cmsScaling = DefFile.Scalings["WSPD-CMS"];
+                if(cmsScaling != null)
+                    DefFile.Scalings.Remove(cmsScaling);
             }
 
             foreach (DataPro.BaseItem item in DefFile.Channels)
