@@ -50,7 +50,6 @@ namespace DVRConfig
             get { return identifier; }
         }
         
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool Identify(ref string identity)
         {
             byte[] rxMsg = null;
@@ -73,7 +72,6 @@ namespace DVRConfig
 			return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetConfigFile(ref string [] lines)
         {
             string strLine;
@@ -108,7 +106,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SetConfigFile(string [] lines)
         {
             int i;
@@ -168,7 +165,6 @@ namespace DVRConfig
             return (SendMessage(3, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetDateTime(ref DateTime rtc)
         {
             byte[] rxMsg = null;
@@ -193,7 +189,6 @@ namespace DVRConfig
 			return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SetDateTime()
         {
             string strTime;
@@ -209,7 +204,6 @@ namespace DVRConfig
             return (SendMessage(5, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetVideoCounter(ref ushort value)
         {
             byte[] rxMsg = null;
@@ -224,7 +218,6 @@ namespace DVRConfig
 			return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SetVideoCounter(ushort value)
         {
             byte[] txMsg = new byte[2];
@@ -232,7 +225,6 @@ namespace DVRConfig
             return (SendMessage(7, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCFCardStatus(CFCardStatus status)
         {
             byte[] rxMsg = null;
@@ -253,7 +245,6 @@ namespace DVRConfig
             return success;
         }
             
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCFCardRecordingTime(ref uint rectime)
         {
             byte[] rxMsg = null;
@@ -268,7 +259,6 @@ namespace DVRConfig
 			return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SetUpgradeFilename(string filename)
         {
             byte[] txMsg = null;
@@ -279,7 +269,6 @@ namespace DVRConfig
             return (SendMessage(10, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool UpgradeFirmware()
         {
             byte[] txMsg = null;
@@ -287,7 +276,6 @@ namespace DVRConfig
             return (SendMessage(11, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool FactoryReset()
         {
             byte[] txMsg = null;
@@ -295,7 +283,6 @@ namespace DVRConfig
             return (SendMessage(12, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool CFCardReaderMode()
         {
             byte[] txMsg = null;
@@ -303,7 +290,6 @@ namespace DVRConfig
             return (SendMessage(13, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool ReloadConfig()
         {
             byte[] txMsg = null;
@@ -311,8 +297,7 @@ namespace DVRConfig
             return (SendMessage(14, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-		public bool EnableCamera(int cameraID, [MarshalAs(UnmanagedType.U1)] bool enable)
+		public bool EnableCamera(int cameraID, bool enable)
         {
             byte[] txMsg = null;
 
@@ -328,7 +313,6 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SetCameraWindowPriority(int cameraID, int priority)
         {
             byte[] txMsg = null;
@@ -345,7 +329,6 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SetCameraWindowCoordinates(int cameraID, Rectangle inRect, Rectangle outRect)
         {
             byte[] txMsg = null;
@@ -372,8 +355,7 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-		public bool SetCameraRotation(int cameraID, [MarshalAs(UnmanagedType.U1)] bool mirror, [MarshalAs(UnmanagedType.U1)] bool flip)
+		public bool SetCameraRotation(int cameraID, bool mirror, bool flip)
         {
             byte[] txMsg = null;
 
@@ -390,8 +372,7 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-		public bool SetCameraWindowBorder(int cameraID, [MarshalAs(UnmanagedType.U1)] bool border)
+		public bool SetCameraWindowBorder(int cameraID, bool border)
         {
             byte[] txMsg = null;
 
@@ -407,7 +388,6 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCameraSetup(int cameraID, ref CameraSetup setup)
         {
             byte[] rxMsg = null;
@@ -453,8 +433,7 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-		public bool TakeCameraSnapshot([MarshalAs(UnmanagedType.U1)] bool includeOverlay, ref int count)
+		public bool TakeCameraSnapshot(bool includeOverlay, ref int count)
         {
             byte[] txMsg = new byte[1];
             bool success = false;
@@ -470,7 +449,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCameraSnapshotPacket(UInt16 packetNo, ref byte[] packet)
         {
             byte[] txMsg = new byte[2];
@@ -498,7 +476,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool CalibrateADXLGSensor()
         {
             byte[] txMsg = null;
@@ -517,7 +494,6 @@ namespace DVRConfig
 		    MinusZ = 6
         };
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetVerticalGOrientation(ref GOrientation value)
         {
             byte[] rxMsg = null;
@@ -542,7 +518,6 @@ namespace DVRConfig
             Brightness = 3
         };
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool SetCameraColorAttribute(int cameraID, ColorAttribute attr, byte value)
         {
             byte[] txMsg = null;
@@ -560,7 +535,6 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool GetCameraColorAttribute(int cameraID, ColorAttribute attr, ref byte value)
         {
             byte[] txMsg = null;
@@ -585,7 +559,6 @@ namespace DVRConfig
                 throw new ArgumentOutOfRangeException();
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetDefinitionFile(ref StreamReader reader)
         {
             byte[] rxMsg = null;
@@ -613,7 +586,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool SetDefinitionFile(MemoryStream strm)
         {
             byte[] txMsg = null;
@@ -653,7 +625,6 @@ namespace DVRConfig
             return (SendMessage(28, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool FormatCFCard()
         {
             byte[] txMsg = null;
@@ -661,7 +632,6 @@ namespace DVRConfig
             return (SendMessage(29, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCFCardStatusEx(CFCardStatus status)
         {
             byte[] rxMsg = null;
@@ -682,7 +652,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool SendUpgradePackage(string filename)
         {
             FileStream fs = null;
@@ -772,7 +741,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool UpgradeFirmwareEx()
         {
             byte[] txMsg = null;
@@ -780,7 +748,6 @@ namespace DVRConfig
             return (SendMessage(36, ref txMsg, false) == 0 ? true : false);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetModelSerialNumbers(ref byte model, ref UInt32 serialNo, ref string fwVersion)
         {
             byte[] rxMsg = null;
@@ -799,7 +766,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool ExitConfigMode()
         {
             byte[] txMsg = null;
@@ -807,7 +773,6 @@ namespace DVRConfig
             return (SendMessage(241, ref txMsg, false) == 0 ? true : false);
         }
         
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool GetDVRStatus(ref DVRStatus status)
         {
             IntPtr buffer;
@@ -828,7 +793,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCFCardFileCount(ref uint value)
         {
             byte[] rxMsg = null;
@@ -843,7 +807,6 @@ namespace DVRConfig
 			return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool GetCFCardFileSpec(UInt32 fileNo, ref CFCardFileSpec filespec)
         {
             byte[] txMsg;
@@ -898,7 +861,6 @@ namespace DVRConfig
             return success;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
 		public bool DownloadCFCardFileChunk(string fileName, UInt32 offset, UInt32 size, BinaryWriter writer, ref uint count)
         {
             byte[] txMsg = new byte[40];
