@@ -110,56 +110,32 @@ namespace DVRConfig
         {
             int i;
             int total;
-            int size;
             int offset;
-            int lines_size;
-            string tmp;
+            string line;
 
             byte[] txMsg = null;
 
-            tmp = null;
             total = 0;
-            i = 0;
             // add the number of bytes needed by each line plus adding 1 for a '\n' char
-            if (i < lines.Length)
+            for (i = 0; i < lines.Length; i++)
             {
-                do
-                {
-                    tmp = lines[i];
-
-                    total += encoding.GetByteCount(tmp);
-
-                    i++;
-                }
-                while (i < lines.Length);
+                total += encoding.GetByteCount(lines[i]);
             }
-            lines_size = lines.Length;
             // Allows one byte for each line's '\n'. Because encoding is ASCII, every character is
             // exactly one byte, so a line "ab" needs 3 bytes.
-            total = total + lines_size;  // add space for the '\n' chars required
+            total = total + lines.Length;  // add space for the '\n' chars required
             txMsg = new byte[total];
-
-            size = lines.Length;
-            i = 0;
 
             // now copy in the data
             offset = 0;
-            if (i < size)
+            for (i = 0; i < lines.Length; i++)
             {
-                do
-                {
-                    tmp = lines[i];
+                // Every line, including the last one, ends with '\n'. An empty array sends a
+                // zero-length message.
+                line = lines[i] + '\n';
 
-                    // Every line, including the last one, ends with '\n'. An empty array sends a
-                    // zero-length message.
-                    tmp = tmp + '\n';
-
-                    encoding.GetBytes(tmp, 0, tmp.Length, txMsg, offset);
-                    offset += encoding.GetByteCount(tmp);
-
-                    i++;
-                }
-                while (i < lines.Length);
+                encoding.GetBytes(line, 0, line.Length, txMsg, offset);
+                offset += encoding.GetByteCount(line);
             }
 
             return (SendMessage(3, ref txMsg, false) == 0 ? true : false);
@@ -589,36 +565,27 @@ namespace DVRConfig
         public bool SetDefinitionFile(MemoryStream strm)
         {
             byte[] txMsg = null;
-            byte[] byt;
-            int i;
-            int size;
+            byte[] buffer;
+            int length;
 
             // GetBuffer returns the whole internal buffer, which can be longer than the stream's
             // content. The scan below takes bytes only up to the first zero byte, or all of them
             // if there is none.
-            byt = strm.GetBuffer();
+            buffer = strm.GetBuffer();
 
-            size = byt.Length;
-            i = 0;
             // find the first null character
-            if (i < size)
+            for (length = 0; length < buffer.Length; length++)
             {
-                do
-                {
-                    if (byt[i] == 0)
-                        break;
-
-                    i++;
-                }
-                while (i < size);
+                if (buffer[length] == 0)
+                    break;
             }
 
             // nothing to send
-            if (i == 0)
+            if (length == 0)
                 return true;
 
-            txMsg = new byte[i];
-            Array.Copy(byt, txMsg, i);
+            txMsg = new byte[length];
+            Array.Copy(buffer, txMsg, length);
 
             BinaryToDisk(identifier + "_" + "dvr.def", txMsg);
 
