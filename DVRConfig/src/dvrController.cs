@@ -77,7 +77,7 @@ namespace DVRConfig
             string strLine;
             byte[] rxMsg = null;
             List<string> dataLines;
-            StreamReader fs;
+            StreamReader reader;
             bool success = false;
 
             rxMsg = null;
@@ -87,17 +87,17 @@ namespace DVRConfig
                 // the lines are parsed.
                 BinaryToDisk(identifier + "_" + "mpeg2_stack_cfg.txt", rxMsg);
 
-                fs = new StreamReader(new MemoryStream(rxMsg, false), Encoding.ASCII);
+                reader = new StreamReader(new MemoryStream(rxMsg, false), Encoding.ASCII);
                 
                 dataLines = new List<string>();
 
                 // Read in config file and parse into lines string array
                 // ready to display to user
-                strLine = fs.ReadLine();
+                strLine = reader.ReadLine();
                 while (strLine != null)
                 {
                     dataLines.Add(strLine);
-                    strLine = fs.ReadLine();
+                    strLine = reader.ReadLine();
                 }
                 lines = dataLines.ToArray();
 
@@ -379,7 +379,7 @@ namespace DVRConfig
                 {
                     setup.CameraID = rxMsg[0];
                     setup.Enable = (rxMsg[1] == 1) ? true : false;
-                    setup.Priority = (int)rxMsg[2];
+                    setup.Priority = rxMsg[2];
                     setup.Border = (rxMsg[3] == 1) ? true : false;
                     setup.Mirror = (rxMsg[4] == 1) ? true : false;
                     setup.Flip = (rxMsg[5] == 1) ? true : false;
@@ -429,7 +429,6 @@ namespace DVRConfig
         {
             byte[] txMsg = new byte[2];
             bool success = false;
-            byte[] tmp;
             int size;
 
             Array.Copy(BitConverter.GetBytes(packetNo), 0, txMsg, 0, 2);
@@ -439,13 +438,10 @@ namespace DVRConfig
                 // Bytes 2 and 3 hold the total packet count, and data starts at byte 5.
                 if (BitConverter.ToUInt16(txMsg, 0) == packetNo)
                 {
-                    UInt16 packets = BitConverter.ToUInt16(txMsg, 2);
-
                     // skip 2 bytes packet no, 2 bytes packets total and 1 further byte
                     size = txMsg.Length - 5;
-                    tmp = new byte[size];
-                    packet = tmp;
-                    Array.Copy(txMsg, 5, tmp, 0, size);
+                    packet = new byte[size];
+                    Array.Copy(txMsg, 5, packet, 0, size);
                     success = true;
                 }
             }
@@ -622,8 +618,8 @@ namespace DVRConfig
 		public bool SendUpgradePackage(string filename)
         {
             FileStream fs = null;
-            int i;
-            byte[] byt = null;
+            int blockLength;
+            byte[] block = null;
             byte[] txMsg = null;
             UInt32 offset;
             ushort packetSize;
@@ -659,7 +655,7 @@ namespace DVRConfig
                     offset = 0;
                     reader = new BinaryReader(fs);
 
-                    byt = null;
+                    block = null;
                     txMsg = null;
 
                     // Each packet has an 8-byte header, a 4-byte offset and a 4-byte total length,
@@ -669,17 +665,17 @@ namespace DVRConfig
                     packetSize = 59984; // actual data block size + 8 = 60000
                     do
                     {
-                        byt = reader.ReadBytes(packetSize);
+                        block = reader.ReadBytes(packetSize);
 
-						i = byt.Length;
-                        if (i == 0)
+                        blockLength = block.Length;
+                        if (blockLength == 0)
                             break;
                         
-                        txMsg = new byte[i + 8];
+                        txMsg = new byte[blockLength + 8];
 
                         Array.Copy(BitConverter.GetBytes(offset), 0, txMsg, 0, 4);
                         Array.Copy(BitConverter.GetBytes(length), 0, txMsg, 4, 4);
-                        Array.Copy(byt, 0, txMsg, 8, byt.Length);
+                        Array.Copy(block, 0, txMsg, 8, block.Length);
 
                         // The first failed packet aborts the whole upgrade. The finally block
                         // still closes the file.
@@ -688,10 +684,9 @@ namespace DVRConfig
                             return false;
                         }
 
-                        i = byt.Length;
-                        offset += (uint)i;
+                        offset += (uint)blockLength;
                     }
-                    while (i == packetSize);
+                    while (blockLength == packetSize);
 
                     success = true;
                 }
@@ -820,8 +815,7 @@ namespace DVRConfig
                     System.Globalization.DateTimeStyles.None, out timeVal) == true && 
                     filespec.FileName.Equals("dvr.log", StringComparison.InvariantCultureIgnoreCase) == false)
                 {
-                    TimeSpan span = timeVal - filespec.StartDate;
-                    filespec.Duration = span;
+                    filespec.Duration = timeVal - filespec.StartDate;
                 }
                 success = true;
             }
@@ -846,7 +840,6 @@ namespace DVRConfig
 
             if (SendMessage(41, ref txMsg, false) == 0 && txMsg != null && txMsg.Length >= 40)
             {
-                UInt32 chunkSize;
                 string name;
                 UInt32 ofst;
 
@@ -864,10 +857,9 @@ namespace DVRConfig
                 if (fileName.Equals(name, StringComparison.InvariantCultureIgnoreCase) == true &&
                     offset == ofst)
                 {
-                    chunkSize = count;
-                    if (chunkSize > 0 && chunkSize <= (uint)(txMsg.Length - 40))
+                    if (count > 0 && count <= (uint)(txMsg.Length - 40))
                     {
-                        writer.Write(txMsg, 40, (int)chunkSize);
+                        writer.Write(txMsg, 40, (int)count);
                         writer.Flush();
                         success = true;
                     }
