@@ -447,7 +447,6 @@ namespace DVRConfig
     /// <returns>Whether the firmware package was downloaded successfully, and the firmware upgrade was activated.</returns>
     public bool Upgrade(string FileName, bool noCFCard)
     {
-      bool result = true;
       bool done = false;
 
       // If used extracts the fully qualified path
@@ -457,7 +456,7 @@ namespace DVRConfig
       {
         if (commsOK && control.Open())
         {
-          if (result == noCFCard)
+          if (noCFCard)
           {
             if ((control.SendUpgradePackage(FileName)) && (control.UpgradeFirmwareEx()))
               done = true;
@@ -628,8 +627,7 @@ namespace DVRConfig
           {
             control.GetCameraSetup(i, ref settings[i]);
 
-            bool enable = (i == camID);
-            control.EnableCamera(i, enable);
+            control.EnableCamera(i, i == camID);
           }
 
           progress.Value = 1;
@@ -655,8 +653,8 @@ namespace DVRConfig
           try
           {
             // Initiate a capture from the unit
-            int num = 0;
-            if (!control.TakeCameraSnapshot(overlayText, ref num))
+            int packetCount = 0;
+            if (!control.TakeCameraSnapshot(overlayText, ref packetCount))
               return false;
 
             progress.Value = 6;
@@ -666,7 +664,7 @@ namespace DVRConfig
             stream = new MemoryStream();
             packet = null;
 
-            for (i = 0; i < num; i++)
+            for (i = 0; i < packetCount; i++)
             {
               if (!control.GetCameraSnapshotPacket((ushort)i, ref packet))
                 return false;
@@ -689,10 +687,7 @@ namespace DVRConfig
 
               if (i == camID)
               {
-                Rectangle outPut = settings[i].OutRect;
-                Rectangle inPut = settings[i].InRect;
-
-                control.SetCameraWindowCoordinates(i, inPut, outPut);
+                control.SetCameraWindowCoordinates(i, settings[i].InRect, settings[i].OutRect);
                 control.SetCameraWindowBorder(i, settings[i].Border);
                 control.SetCameraRotation(i, settings[i].Mirror, settings[i].Flip);
               }
@@ -912,11 +907,7 @@ namespace DVRConfig
       ushort model = 0;
       DVRConnection dvr;
       Object obj;
-      USBDevice dev;
-      EthernetInfo eth;
-      ConfigFile theirCfgFile, ourCfgFile;
-
-      SerializationException ex = null;
+      ConfigFile theirCfgFile;
 
       FileStream fs = new FileStream(FilePath, FileMode.Open, FileAccess.Read);
       bool result = false;
@@ -944,19 +935,18 @@ namespace DVRConfig
           theirCfgFile = dvr.configFile;
 
           // Specify theirCfgFile.DefFile BEFORE theirCfgFile.Params
-          ourCfgFile = theirCfgFile;
-          configFile.Import(ourCfgFile.Params, theirCfgFile.DefFile);
+          configFile.Import(theirCfgFile.Params, theirCfgFile.DefFile);
 
           if (Globals.Mode.Equals(OperationModes.Offline))
           {
             control.Simulate = true;
 
-            dev = Device = dvr.usbDevice;
+            Device = dvr.usbDevice;
 
-            eth = ethernetInfo = dvr.ethernetInfo;
+            ethernetInfo = dvr.ethernetInfo;
             // An Ethernet recorder's file also identifies through the simulator, as Device does for
             // a USB one; without it commsOK stays false and "Configurable" offline loads nothing.
-            if (eth != null)
+            if (ethernetInfo != null)
             {
               connType = ConnectionType.Ethernet;
               Initialize();
@@ -964,8 +954,7 @@ namespace DVRConfig
 
             if (usbDevice != null)
             {
-              dev = usbDevice;
-              dev.Port = null; // The stored port may point to a non-existant USB Hub
+              usbDevice.Port = null; // The stored port may point to a non-existant USB Hub
             }
 
             dvr.GetModelSerialNumber(ref model, ref configFile.SerialNumber);
@@ -975,9 +964,8 @@ namespace DVRConfig
 
         result = true;
       }
-      catch (SerializationException e)
+      catch (SerializationException ex)
       {
-        ex = e;
         ApplicationLog.WriteError(ex);
       }
       finally
@@ -993,7 +981,7 @@ namespace DVRConfig
     /// </summary>
     public void Initialize()
     {
-      string s = null;
+      string identity = null;
 
       driveCF = null;
       driveCfg = null;
@@ -1029,15 +1017,13 @@ namespace DVRConfig
             return;
 
           // Discover the device
-          commsOK = control.Identify(ref s);
+          commsOK = control.Identify(ref identity);
 
           if (commsOK && (connType == ConnectionType.Ethernet))
           {
-            EthernetInfo eInfo;
-            eInfo = ethernetInfo;
-            StackLtd.Framework.IO.EthernetTransport.IPToMAC(eInfo.IPAddr, out eInfo.MACAddr);
-            control.GetModelSerialNumbers(ref eInfo.Model, ref eInfo.SerialNo, ref eInfo.FirmwareVersion);
-            control.Identifier = eInfo.SerialNo.ToString();
+            StackLtd.Framework.IO.EthernetTransport.IPToMAC(ethernetInfo.IPAddr, out ethernetInfo.MACAddr);
+            control.GetModelSerialNumbers(ref ethernetInfo.Model, ref ethernetInfo.SerialNo, ref ethernetInfo.FirmwareVersion);
+            control.Identifier = ethernetInfo.SerialNo.ToString();
           }
 
           control.Close();
@@ -1111,7 +1097,7 @@ namespace DVRConfig
 
     public void GetModelSerialNumber(ref ushort modelNo, ref string serialNo)
     {
-      ushort tmpNo;
+      ushort model;
 
       if (connType == ConnectionType.Ethernet)
       {
@@ -1120,9 +1106,9 @@ namespace DVRConfig
       }
       else
       {
-        tmpNo = 0;
-        Globals.DecodeSerialNumber(usbDevice.SerialNumber, ref tmpNo, ref serialNo);
-        modelNo = (ushort)(tmpNo & 0xFF);
+        model = 0;
+        Globals.DecodeSerialNumber(usbDevice.SerialNumber, ref model, ref serialNo);
+        modelNo = (ushort)(model & 0xFF);
       }
     }
 
