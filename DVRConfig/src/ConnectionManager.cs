@@ -126,7 +126,7 @@ namespace DVRConfig
                     ethInfo = dvr.EthernetConnectionInfo;
                     // dvrList is keyed by the device serial number, not the address, so one device
                     // reached through two addresses maps to a single entry.
-                    string key = (dvr.EthernetConnectionInfo.SerialNo).ToString();
+                    string key = dvr.EthernetConnectionInfo.SerialNo.ToString();
 
                     // Is this already an active connection? If not, the DVR is stored at once, so
                     // that another address of the same device connecting meanwhile finds it.
@@ -157,9 +157,9 @@ namespace DVRConfig
                             }
                         }
 
-                        EthernetDVRConnectionEventArgs ed1 = new EthernetDVRConnectionEventArgs(ethInfo, ConnectionState.AlreadyConnected);
+                        EthernetDVRConnectionEventArgs alreadyConnected = new EthernetDVRConnectionEventArgs(ethInfo, ConnectionState.AlreadyConnected);
                         if (EthernetDVRConnection != null)
-                            EthernetDVRConnection(this, ed1);
+                            EthernetDVRConnection(this, alreadyConnected);
 
                         return;
                     }
