@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Data;
 using System.Resources;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
@@ -541,8 +540,7 @@ namespace DVRConfig
 		}
 
 		
-		[ return:MarshalAs(UnmanagedType.U1) ]
-		private bool CheckLoadConfiguration(DVRConnection DVR, [MarshalAs(UnmanagedType.U1)] bool loadNow, string serialNo){
+		private bool CheckLoadConfiguration(DVRConnection DVR, bool loadNow, string serialNo){
 			if(true == loadNow)
 				DVR.Load();
 			if(true == DVR.LoadConfigFailed)
