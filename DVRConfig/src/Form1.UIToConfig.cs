@@ -28,20 +28,17 @@ namespace DVRConfig
 
 			checkedIndex = GetCheckedRadioButton(uxVideoInput);
 			if (checkedIndex > -1) {
-				i = checkedIndex;
-				Cfg.Params["sk_video_input"] = Convert.ToString(i);
+				Cfg.Params["sk_video_input"] = Convert.ToString(checkedIndex);
 			}
 
 			checkedIndex = GetCheckedRadioButton(uxVideoSource);
 			if (checkedIndex > -1) {
-				i = checkedIndex;
-				Cfg.Params["sk_video_source"] = Convert.ToString(i);
+				Cfg.Params["sk_video_source"] = Convert.ToString(checkedIndex);
 			}
 
 			checkedIndex = GetCheckedRadioButton(uxRecResolution);
 			if (checkedIndex > -1) {
-				i = checkedIndex;
-				Cfg.Params["sk_record_resolution"] = Convert.ToString(i);
+				Cfg.Params["sk_record_resolution"] = Convert.ToString(checkedIndex);
 			}
 
 			if (GetCheckedRadioButton(uxVideoBitrate) == 0) {
@@ -59,8 +56,7 @@ namespace DVRConfig
 
 			checkedIndex = GetCheckedRadioButton(uxInputGain);
 			if (checkedIndex > -1) {
-				i = checkedIndex;
-				Cfg.Params["sk_AGC_enabled"] = Convert.ToString(i);
+				Cfg.Params["sk_AGC_enabled"] = Convert.ToString(checkedIndex);
 			}
 
 			// new audio features (not supported in older firmware)
@@ -85,8 +81,7 @@ namespace DVRConfig
 
 			checkedIndex = GetCheckedRadioButton(uxRecBitrate);
 			if (checkedIndex > -1) {
-				i = checkedIndex;
-				Cfg.Params["sk_audio_rec_bitrate"] = Convert.ToString(i);
+				Cfg.Params["sk_audio_rec_bitrate"] = Convert.ToString(checkedIndex);
 			}
 
 			i = uxLeftGainBar.Value;
@@ -98,77 +93,63 @@ namespace DVRConfig
 			if (Globals.VersionSupports(VersionFeature.AdvancedAudio)) {
 				checkedIndex = uxLTargetGain.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_target_level"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_target_level"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxLAttackTime.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_attack_time"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_attack_time"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxLDecayTime.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_decay_time"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_decay_time"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxLHysteresis.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_noise_hysteresis"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_noise_hysteresis"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxLThreshold.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_noise_threshold"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_noise_threshold"] = Convert.ToString(checkedIndex);
 				}
 				i = uxLClipStep.Checked ? 1 : 0;
 				Cfg.Params["sk_AGC_left_clip_stepping"] = Convert.ToString(i);
 				checkedIndex = uxLNoiseDet.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_debounce_noise"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_debounce_noise"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxLSignalDet.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_left_debounce_signal"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_left_debounce_signal"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxRTargetGain.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_target_level"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_target_level"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxRAttackTime.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_attack_time"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_attack_time"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxRDecayTime.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_decay_time"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_decay_time"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxRHysteresis.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_noise_hysteresis"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_noise_hysteresis"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxRThreshold.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_noise_threshold"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_noise_threshold"] = Convert.ToString(checkedIndex);
 				}
 				i = uxRClipStep.Checked ? 1 : 0;
 				Cfg.Params["sk_AGC_right_clip_stepping"] = Convert.ToString(i);
 				checkedIndex = uxRNoiseDet.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_debounce_noise"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_debounce_noise"] = Convert.ToString(checkedIndex);
 				}
 				checkedIndex = uxRSignalDet.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_AGC_right_debounce_signal"] = Convert.ToString(i);
+					Cfg.Params["sk_AGC_right_debounce_signal"] = Convert.ToString(checkedIndex);
 				}
 			}
 
@@ -183,8 +164,7 @@ namespace DVRConfig
 
 				checkedIndex = uxGSample.SelectedIndex;
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_adxl_sample_rate"] = Convert.ToString(i);
+					Cfg.Params["sk_adxl_sample_rate"] = Convert.ToString(checkedIndex);
 				}
 
 				ushort adxl;
@@ -250,8 +230,7 @@ namespace DVRConfig
 
 				checkedIndex = GetCheckedRadioButton(uxPolarity);
 				if (checkedIndex > -1) {
-					i = checkedIndex;
-					Cfg.Params["sk_event_switch_polarity"] = Convert.ToString(i);
+					Cfg.Params["sk_event_switch_polarity"] = Convert.ToString(checkedIndex);
 				}
 
 				TimeSpan ts = uxPreTime.Value;
