@@ -17,14 +17,14 @@ namespace DVRConfig
 
 		private void UIToConfig(ConfigFile Cfg){
 			int i;
-			object Tag;
+			object tag;
 			int checkedIndex;
 
 			Cfg.CurrentSerialNumber = uxDVRSerialNo.Text;
 
-			Tag = GetCheckedRadioButtonData(uxRecQuality);
-			if(null != Tag)
-				Cfg.Params["sk_record_quality"] = Convert.ToString(Tag);
+			tag = GetCheckedRadioButtonData(uxRecQuality);
+			if(null != tag)
+				Cfg.Params["sk_record_quality"] = Convert.ToString(tag);
 
 			checkedIndex = GetCheckedRadioButton(uxVideoInput);
 			if (checkedIndex > -1) {
@@ -44,9 +44,9 @@ namespace DVRConfig
 			if (GetCheckedRadioButton(uxVideoBitrate) == 0) {
 				Cfg.Params["sk_high_quality_VBR"] = Convert.ToString(0);
 			} else {
-				Tag = GetCheckedRadioButtonData(uxRecQualityVBR);
-				if(null != Tag)
-					Cfg.Params["sk_high_quality_VBR"] = Convert.ToString(Tag);
+				tag = GetCheckedRadioButtonData(uxRecQualityVBR);
+				if(null != tag)
+					Cfg.Params["sk_high_quality_VBR"] = Convert.ToString(tag);
 			}
 			i = uxIFrameOnly.Checked ? 1 : 0;
 			Cfg.Params["sk_intra_frame_only"] = Convert.ToString(i);
@@ -386,8 +386,8 @@ namespace DVRConfig
 			Cfg.SetLapMarkerSetting((ConfigFile.LapMarkerSetting)checkedIndex, uxLapChannel.Text);
 			if (checkedIndex > 0 && uxLapCondition.SelectedIndex != -1)
 			{
-				int laptime = uxLapCondition.SelectedIndex;
-				Cfg.Params["sk_lapmarker_condition"] = Convert.ToString(laptime);
+				int lapCondition = uxLapCondition.SelectedIndex;
+				Cfg.Params["sk_lapmarker_condition"] = Convert.ToString(lapCondition);
 			}
 		}
 		
@@ -408,7 +408,7 @@ namespace DVRConfig
 			double videoSize = 0;	// total in bytes
 			double audioSize = 0;
 			object tag;
-			int items;
+			int bitrateIndex;
 			int megaBytes;
 
 			tag = GetCheckedRadioButtonData(uxRecQuality);
@@ -424,8 +424,8 @@ namespace DVRConfig
 				}
 			}
 
-			items = GetCheckedRadioButton(uxRecBitrate);
-			switch(items)
+			bitrateIndex = GetCheckedRadioButton(uxRecBitrate);
+			switch(bitrateIndex)
 			{
 				// Audio rate in bits per second per channel; the stereo radio doubles it below.
 				case 1: audioSize = 32 * 1024 * 8; break;
@@ -457,7 +457,7 @@ namespace DVRConfig
 			double videoSize = 0;	// total in bytes
 			double audioSize = 0;
 			object tag;
-			int items;
+			int bitrateIndex;
 			int seconds;
 			TimeSpan ts;
 
@@ -472,8 +472,8 @@ namespace DVRConfig
 				}
 			}
 
-			items = GetCheckedRadioButton(uxRecBitrate);
-			switch(items)
+			bitrateIndex = GetCheckedRadioButton(uxRecBitrate);
+			switch(bitrateIndex)
 			{
 				case 1: audioSize = 32 * 1024 * 8; break;
 				case 0: audioSize = 16 * 1024 * 8; break;
