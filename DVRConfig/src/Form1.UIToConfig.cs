@@ -459,7 +459,6 @@ namespace DVRConfig
 			object tag;
 			int bitrateIndex;
 			int seconds;
-			TimeSpan ts;
 
 			tag = GetCheckedRadioButtonData(uxRecQuality);
 			if(null != tag) {
@@ -489,8 +488,7 @@ namespace DVRConfig
 			// If no quality tag parses and audio is off, the divisor is zero and the double result
 			// is infinite or NaN before the int cast.
 			seconds = (int)Math.Round((megaBytes*8.0*1024*1024)/(audioSize + videoSize));
-			ts = new TimeSpan(0, 0, seconds);
-			return ts;
+			return new TimeSpan(0, 0, seconds);
 		}
 
 
