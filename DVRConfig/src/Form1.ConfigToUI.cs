@@ -23,28 +23,20 @@ namespace DVRConfig
         private void ConfigToUI(ConfigFile Cfg) {
             UInt16 v = 0;
             UInt32 u = 0;
-            String key = "";
             String val = "";
-            Byte b;
             String tmp;
-            String connName = "";
             String connValue = "";
             String lapChannel;
             Int32 intValue = 0;
-            UInt16 uint16Val;
             Boolean inValCorrected = false;
             GFXParamList gfx;
             String gpsBaudRate;
-            String canBaud;
             Byte gpsVal;
             Byte canVal;
             String dvrFWVer;
-            String wheelCircum;
             Byte checkboxVal;
-            TimeSpan s;
             TimeSpan ts;
             uint postTimeSeconds;
-            decimal tmp_num;
             IPAddress tmp_ip = null;
 
             gfx = null;
@@ -521,7 +513,7 @@ namespace DVRConfig
                 connValue = Cfg.Params["sk_adxl_movement_threshold"];
                 if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v)) {
                     // Stored in tenths: a value of 15 shows as 1.5.
-                    this.uxGThresholdOn.FloatNumber = (double)((uint)v)/10.0;
+                    this.uxGThresholdOn.FloatNumber = v / 10.0;
                 }
                 else {
                     this.uxGThresholdOn.FloatNumber = 0.1;
@@ -529,7 +521,7 @@ namespace DVRConfig
 
                 tmp = Cfg.Params["sk_adxl_movement_timeout"];
                 if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v)) {
-                    this.uxGTimeoutOn.FloatNumber = (double)((uint)v) / 10.0;
+                    this.uxGTimeoutOn.FloatNumber = v / 10.0;
                 }
                 else {
                     this.uxGTimeoutOn.FloatNumber = 0.1;
@@ -537,7 +529,7 @@ namespace DVRConfig
 
                 tmp = Cfg.Params["sk_adxl_no_movement_threshold"];
                 if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v)) {
-                    this.uxGThresholdOff.FloatNumber = (double)((uint)v) / 10.0;
+                    this.uxGThresholdOff.FloatNumber = v / 10.0;
                 }
                 else {
                     this.uxGThresholdOff.FloatNumber = 0.1;
@@ -549,19 +541,16 @@ namespace DVRConfig
                     // 1 as a placeholder.
                     if (v == 0xFFFF) {
                         this.uxStopRecDisable.Checked = true;
-                        tmp_num = (Decimal)1;
-                        this.uxGTimeoutOff.Number = tmp_num;
+                        this.uxGTimeoutOff.Number = 1;
                     }
                     else {
                         this.uxStopRecDisable.Checked = false;
-                        tmp_num = (Decimal)v;
-                        this.uxGTimeoutOff.Number = tmp_num;
+                        this.uxGTimeoutOff.Number = v;
                     }
                 }
                 else {
                     this.uxStopRecDisable.Checked = false;
-                    tmp_num = (Decimal)1;
-                    this.uxGTimeoutOff.Number = tmp_num;
+                    this.uxGTimeoutOff.Number = 1;
                 }
             }
             else {
@@ -619,7 +608,7 @@ namespace DVRConfig
                 tmp = Cfg.Params["sk_rec_max_file_size"];
                 if (String.IsNullOrEmpty(tmp) || !UInt16.TryParse(tmp, out v))
                     v = 0;
-                intValue = (int)v;
+                intValue = v;
                 // The file size in MB maps to a combo index: 1024 gives 1, 512 gives 2, 256 gives
                 // 3, 128 gives 4. Anything else, including 0, gives 0.
                 if (intValue == 256)
@@ -660,8 +649,7 @@ namespace DVRConfig
                 if (!String.IsNullOrEmpty(tmp) && UInt32.TryParse(tmp, out postTimeSeconds))
                 {
                     // The value is in seconds: 90 shows as 00:01:30.
-                    s = TimeSpan.FromSeconds(postTimeSeconds);
-                    uxPostTime.Value = s;
+                    uxPostTime.Value = TimeSpan.FromSeconds(postTimeSeconds);
                 }
                 else
                     uxPostTime.Value = TimeSpan.Zero;
@@ -943,7 +931,7 @@ namespace DVRConfig
 
                 this.uxLapChannel.Items.AddRange(c);
                 // With no earlier selection, the first channel is picked.
-                if (channel != (String)null && !String.IsNullOrEmpty(channel))
+                if (channel != null && !String.IsNullOrEmpty(channel))
                     this.uxLapChannel.SelectedItem = channel;
                 else if (this.uxLapChannel.Items.Count > 0)
                     this.uxLapChannel.SelectedIndex = 0;
