@@ -25,7 +25,6 @@ namespace DVRConfig
             UInt32 u = 0;
             String val = "";
             String tmp;
-            String connValue = "";
             String lapChannel;
             Int32 intValue = 0;
             Boolean inValCorrected = false;
@@ -228,8 +227,8 @@ namespace DVRConfig
             }
 
             // Load & validate Video Source.
-            connValue = Cfg.Params["sk_video_source"];
-            if (!IsValidVideoSource(connValue, ref v)) {
+            val = Cfg.Params["sk_video_source"];
+            if (!IsValidVideoSource(val, ref v)) {
                 inValCorrected = true;
                 this.CheckRadioButton(uxVideoSource, 0);
             } else {
@@ -291,8 +290,8 @@ namespace DVRConfig
             }
 
             //input gain (u16)
-            connValue = Cfg.Params["sk_AGC_enabled"];
-            if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v)) {
+            val = Cfg.Params["sk_AGC_enabled"];
+            if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v)) {
                 this.CheckRadioButton(uxInputGain, v);
             }
             else {
@@ -340,15 +339,15 @@ namespace DVRConfig
                 this.ClearRadioButtons(uxRecBitrate);
 
             //manual sliders
-            connValue = Cfg.Params["sk_left_audio_AGC_gain"];
+            val = Cfg.Params["sk_left_audio_AGC_gain"];
             // Stored gains are converted so they fit whichever slider range was set above.
-            if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+            if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                 this.uxLeftGainBar.Value = ConvertGainIndex(v);
             else
                 this.uxLeftGainBar.Value = ConvertGainIndex(0);
 
-            connValue = Cfg.Params["sk_right_audio_AGC_gain"];
-            if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+            val = Cfg.Params["sk_right_audio_AGC_gain"];
+            if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                 this.uxRightGainBar.Value = ConvertGainIndex(v);
             else
                 this.uxRightGainBar.Value = ConvertGainIndex(0);
@@ -357,43 +356,43 @@ namespace DVRConfig
             if (Globals.VersionSupports(VersionFeature.AdvancedAudio))
             {
                 //s16 AGC left target level
-                connValue = Cfg.Params["sk_AGC_left_target_level"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_left_target_level"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                     this.uxLTargetGain.SelectedIndex = v;
                 else
                     this.uxLTargetGain.SelectedIndex = 0;
 
                 //s16 AGC left attack time
-                connValue = Cfg.Params["sk_AGC_left_attack_time"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_left_attack_time"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                     this.uxLAttackTime.SelectedIndex = v;
                 else
                     this.uxLAttackTime.SelectedIndex = 0;
 
                 //AGC left decay time
-                connValue = Cfg.Params["sk_AGC_left_decay_time"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_left_decay_time"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                     this.uxLDecayTime.SelectedIndex = v;
                 else
                     this.uxLDecayTime.SelectedIndex = 0;
 
                 //s16 AGC left noise hysteresis
-                connValue = Cfg.Params["sk_AGC_left_noise_hysteresis"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_left_noise_hysteresis"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                     this.uxLHysteresis.SelectedIndex = v;
                 else
                     this.uxLHysteresis.SelectedIndex = 0;
 
                 //s16 AGC left noise threshold (0 - 127)
-                connValue = Cfg.Params["sk_AGC_left_noise_threshold"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_left_noise_threshold"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                     this.uxLThreshold.SelectedIndex = v;
                 else
                     this.uxLThreshold.SelectedIndex = 0;
 
                 //Clip Stepping
-                connValue = Cfg.Params["sk_AGC_left_clip_stepping"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_left_clip_stepping"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                 {
                     checkboxVal = v == 1? (byte)1 : (byte)0;
                     this.uxLClipStep.Checked = checkboxVal != 0;
@@ -472,8 +471,8 @@ namespace DVRConfig
                     this.uxRNoiseDet.SelectedIndex = 0;
 
                 //AGC right noise debounce signal
-                connValue = Cfg.Params["sk_AGC_right_debounce_signal"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v))
+                val = Cfg.Params["sk_AGC_right_debounce_signal"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                     this.uxRSignalDet.SelectedIndex = v;
                 else
                     this.uxRSignalDet.SelectedIndex = 0;
@@ -502,16 +501,16 @@ namespace DVRConfig
                 // sensors on too.
                 if (this.uxEnableGRec.Checked) this.uxEnableGSensors.Checked = true;
 
-                connValue = Cfg.Params["sk_adxl_sample_rate"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v)) {
+                val = Cfg.Params["sk_adxl_sample_rate"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v)) {
                     this.uxGSample.SelectedIndex = v;
                 }
                 else {
                     this.uxGSample.SelectedIndex = 0;
                 }
 
-                connValue = Cfg.Params["sk_adxl_movement_threshold"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v)) {
+                val = Cfg.Params["sk_adxl_movement_threshold"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v)) {
                     // Stored in tenths: a value of 15 shows as 1.5.
                     this.uxGThresholdOn.FloatNumber = v / 10.0;
                 }
@@ -535,8 +534,8 @@ namespace DVRConfig
                     this.uxGThresholdOff.FloatNumber = 0.1;
                 }
 
-                connValue = Cfg.Params["sk_adxl_no_movement_timeout"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v)) {
+                val = Cfg.Params["sk_adxl_no_movement_timeout"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v)) {
                     // 0xFFFF means stopping on no movement is disabled. The timeout box then shows
                     // 1 as a placeholder.
                     if (v == 0xFFFF) {
@@ -559,8 +558,8 @@ namespace DVRConfig
             }
 
             if (Globals.VersionSupports(VersionFeature.GSensorOverlay)) {
-                connValue = Cfg.Params["sk_adxl_front_direction"];
-                if (!String.IsNullOrEmpty(connValue) && UInt16.TryParse(connValue, out v)) {
+                val = Cfg.Params["sk_adxl_front_direction"];
+                if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v)) {
                     if (v != 0)
                         this.uxOrientation.SelectedIndex = v-1;
                     else
@@ -710,9 +709,9 @@ namespace DVRConfig
             //static_ip
             if (Globals.VersionSupports(VersionFeature.Ethernet))
             {
-                connValue = Cfg.Params["sk_static_ip"];
-                if (!String.IsNullOrEmpty(connValue) && IPAddress.TryParse(connValue, out tmp_ip)) {
-                    this.uxStaticIPAddress.Text = connValue;
+                val = Cfg.Params["sk_static_ip"];
+                if (!String.IsNullOrEmpty(val) && IPAddress.TryParse(val, out tmp_ip)) {
+                    this.uxStaticIPAddress.Text = val;
                 } else {
                     uxStaticIPAddress.ClearAddress();
                 }
