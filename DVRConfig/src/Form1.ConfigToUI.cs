@@ -921,14 +921,14 @@ namespace DVRConfig
             // With CAN off, the list is left empty.
             this.uxLapChannel.Items.Clear();
             if (uxEnableCAN.Checked) {
-                String[] c;
+                String[] channelNames;
                 StringCollection chans = null;
 
                 Cfg.GetLapMarkerChannelList(ref chans);
-                c = new String[chans.Count];
-                chans.CopyTo(c, 0);
+                channelNames = new String[chans.Count];
+                chans.CopyTo(channelNames, 0);
 
-                this.uxLapChannel.Items.AddRange(c);
+                this.uxLapChannel.Items.AddRange(channelNames);
                 // With no earlier selection, the first channel is picked.
                 if (channel != null && !String.IsNullOrEmpty(channel))
                     this.uxLapChannel.SelectedItem = channel;
