@@ -298,8 +298,8 @@ namespace DVRConfig
 
                     // Update device list panel in a threadsafe way
                     Monitor.Enter(conManager.Connections);
-                    string[] arr = new string[conManager.Connections.Count];
-                    conManager.Connections.Keys.CopyTo(arr, 0);
+                    string[] serialNumbers = new string[conManager.Connections.Count];
+                    conManager.Connections.Keys.CopyTo(serialNumbers, 0);
                     int iCount = conManager.Connections.Count;
                     Monitor.Exit(conManager.Connections);
 
@@ -309,7 +309,7 @@ namespace DVRConfig
                         selDevice = string.Empty;
 
                     uxDevice.Items.Clear();
-                    uxDevice.Items.AddRange(arr);
+                    uxDevice.Items.AddRange(serialNumbers);
 
                     if (!Globals.IsState(OperationState.WaitingForCFCardReader))
                     {
@@ -941,8 +941,7 @@ namespace DVRConfig
 
                 if (USBDev.Port != null)
                 {
-                    int port = USBDev.Port.PortNumber;
-                    AddConnectionInfoItem("Port Number:", port.ToString());
+                    AddConnectionInfoItem("Port Number:", USBDev.Port.PortNumber.ToString());
                     AddConnectionInfoItem("Speed:", USBDev.Port.Speed);
                 }
             }
