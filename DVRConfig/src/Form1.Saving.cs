@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Ports;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
@@ -81,7 +80,7 @@ namespace DVRConfig
         /// Returns true only when Cancel is chosen. With cancel false, the dialog shows just Yes
         /// and No, so it always returns false.
         /// </summary>
-        private bool ExportConfiguration([MarshalAs(UnmanagedType.U1)] bool cancel)
+        private bool ExportConfiguration(bool cancel)
         {
             MessageBoxButtons buttons;
 
@@ -465,7 +464,7 @@ namespace DVRConfig
             return true;
         }
 
-        private void SaveConfigurations([MarshalAs(UnmanagedType.U1)] bool saveAll)
+        private void SaveConfigurations(bool saveAll)
         {
             DVRConnection dVRConnection = null;
             string array = null;
@@ -710,7 +709,7 @@ namespace DVRConfig
             }
         }
 
-        private void UpdateCFCardInfo(DVRConnection dvr, [MarshalAs(UnmanagedType.U1)] bool clear)
+        private void UpdateCFCardInfo(DVRConnection dvr, bool clear)
         {
             ReadVideoOnCard(dvr);
             if (clear)
