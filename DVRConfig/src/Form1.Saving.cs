@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
@@ -23,33 +22,20 @@ namespace DVRConfig
         {
             ((ApplicationSettingsBase)Globals.Settings).Save();
             conManager.Export();
-            DVRConnection dvrconnection2 = null;
-            bool flag = false;
-            IEnumerator enumerator = uxDevice.Items.GetEnumerator();
-            try
+            DVRConnection dvr = null;
+            bool modified = false;
+            foreach (string Sno in uxDevice.Items)
             {
-                while (enumerator.MoveNext())
+                // A single modified config on any listed device is enough to trigger the
+                // prompt.
+                if (conManager.FindConnectionBySerialNumber(Sno, ref dvr) && dvr.CfgFile.IsModified)
                 {
-                    string Sno = (string)enumerator.Current;
-                    // A single modified config on any listed device is enough to trigger the
-                    // prompt.
-                    if (conManager.FindConnectionBySerialNumber(Sno, ref dvrconnection2) && dvrconnection2.CfgFile.IsModified)
-                    {
-                        flag = true;
-                        break;
-                    }
-                }
-            }
-            finally
-            {
-                IDisposable disposable = enumerator as IDisposable;
-                if (disposable != null)
-                {
-                    disposable.Dispose();
+                    modified = true;
+                    break;
                 }
             }
 
-            if (flag)
+            if (modified)
             {
                 if (Globals.Mode.Equals(OperationModes.Normal))
                 {
