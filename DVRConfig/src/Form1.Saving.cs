@@ -123,7 +123,7 @@ namespace DVRConfig
                 }
                 else
                 {
-                    start = (ushort)(0);
+                    start = 0;
                 }
             }
             else
@@ -139,34 +139,34 @@ namespace DVRConfig
 
         private void FixVideoHeight(int curVal, ConfigFile cfg)
         {
-            string text = string.Empty;
-            string text2 = string.Empty;
+            string startKey = string.Empty;
+            string outEndKey = string.Empty;
             ushort start = 0;
             ushort end = 0;
             for (int i = 0; i < 4; i++)
             {
-                text = string.Format("sk_cam_{0}_in_y_start", i);
+                startKey = string.Format("sk_cam_{0}_in_y_start", i);
                 // A camera with no in_y_start parameter is skipped completely, out window
                 // included. The loop covers cameras 0 to 3.
-                if (cfg.GetParam(text, ref start, 0))
+                if (cfg.GetParam(startKey, ref start, 0))
                 {
-                    string text3 = string.Format("sk_cam_{0}_in_y_end", i);
-                    cfg.GetParam(text3, ref end, 0);
+                    string inEndKey = string.Format("sk_cam_{0}_in_y_end", i);
+                    cfg.GetParam(inEndKey, ref end, 0);
 
                     GetNewVideoHeight(curVal, ref start, ref end);
 
-                    cfg.Params[text] = start.ToString();
-                    cfg.Params[text3] = end.ToString();
+                    cfg.Params[startKey] = start.ToString();
+                    cfg.Params[inEndKey] = end.ToString();
 
-                    text = string.Format("sk_cam_{0}_out_y_start", i);
-                    cfg.GetParam(text, ref start, 0);
-                    text2 = string.Format("sk_cam_{0}_out_y_end", i);
-                    cfg.GetParam(text2, ref end, 0);
+                    startKey = string.Format("sk_cam_{0}_out_y_start", i);
+                    cfg.GetParam(startKey, ref start, 0);
+                    outEndKey = string.Format("sk_cam_{0}_out_y_end", i);
+                    cfg.GetParam(outEndKey, ref end, 0);
 
                     GetNewVideoHeight(curVal, ref start, ref end);
 
-                    cfg.Params[text] = start.ToString();
-                    cfg.Params[text2] = end.ToString();
+                    cfg.Params[startKey] = start.ToString();
+                    cfg.Params[outEndKey] = end.ToString();
                 }
             }
         }
@@ -185,7 +185,7 @@ namespace DVRConfig
 
         private void Control_ValueChanged(System.Object sender, System.EventArgs e)
         {
-            DVRConnection dVRConnection = null;
+            DVRConnection dvr = null;
 
             // handlingChange blocks re-entry. Controls this method sets itself (checkboxes, lap
             // conditions) raise this event again. Every early return must clear the flag.
@@ -196,19 +196,19 @@ namespace DVRConfig
                 if (sender.GetType() != typeof(RadioButton) || ((RadioButton)sender).Checked)
                 {
                     handlingChange = true;
-                    dVRConnection = null;
+                    dvr = null;
                     bool saveAll = false;
 
-                    GetSelectedDevice(ref dVRConnection);
-                    if (numberOfCameras > 0 && dVRConnection != null)
+                    GetSelectedDevice(ref dvr);
+                    if (numberOfCameras > 0 && dvr != null)
                     {
                         if (sender.Equals(uxVideoInput1) || sender.Equals(uxVideoInput2))
                         {
                             // This throws if sk_video_input is missing or not numeric.
-                            int num = int.Parse(dVRConnection.CfgFile.CurrentParam("sk_video_input"));
-                            int num2 = GetCheckedRadioButton(uxVideoInput);
+                            int previousInput = int.Parse(dvr.CfgFile.CurrentParam("sk_video_input"));
+                            int checkedInput = GetCheckedRadioButton(uxVideoInput);
 
-                            if (num != num2)
+                            if (previousInput != checkedInput)
                             {
                                 // When online, a video input change forces an immediate save of
                                 // all devices after handlingChange is cleared. Declining puts the
@@ -218,23 +218,24 @@ namespace DVRConfig
                                     DialogResult dialogResult = MessageBox.Show(this, "Changing the Video Input requires that the configuration be\n" + "written immediately to the DVR before any other changes are made.\n\n" + "Do you want to continue with the Video Input change?", "Write Configuration Required", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                                     if (dialogResult != DialogResult.Yes)
                                     {
-                                        CheckRadioButton(uxVideoInput, num);
+                                        CheckRadioButton(uxVideoInput, previousInput);
                                         handlingChange = false;
                                         return;
                                     }
                                     saveAll = true;
                                 }
 
-                                // num is the video input that was in effect before the change, not
-                                // the newly checked one. The heights are fitted using that value.
-                                FixVideoHeight(num, dVRConnection.CfgFile);
+                                // previousInput is the video input that was in effect before the
+                                // change, not the newly checked one. The heights are fitted using
+                                // that value.
+                                FixVideoHeight(previousInput, dvr.CfgFile);
                             }
                         }
                     }
 
-                    if (sender.Equals(uxEnableGPS) && dVRConnection != null)
+                    if (sender.Equals(uxEnableGPS) && dvr != null)
                     {
-                        if (!uxEnableGPS.Checked && CategoryUsed(dVRConnection.CfgFile, "GPS Receiver (DVR)"))
+                        if (!uxEnableGPS.Checked && CategoryUsed(dvr.CfgFile, "GPS Receiver (DVR)"))
                         {
                             DialogResult dialogResult = MessageBox.Show(this, "Disabling the GPS receiver will delete any\n" + "GPS channels used in the Text Overlay,\n" + "Data Recorder and Alarms functions.\n\n" + "Do you want to continue?", "GPS Channels in Use", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                             if (dialogResult != DialogResult.Yes)
@@ -247,15 +248,15 @@ namespace DVRConfig
                             }
                             // Channels are removed before the alarms and data recorder views are
                             // refreshed, so those views stop showing the deleted category.
-                            dVRConnection.CfgFile.RemoveGFXParams("GPS Receiver (DVR)");
-                            RefreshAlarms(dVRConnection.CfgFile);
+                            dvr.CfgFile.RemoveGFXParams("GPS Receiver (DVR)");
+                            RefreshAlarms(dvr.CfgFile);
                         }
-                        RefreshDataRecorder(dVRConnection.CfgFile);
+                        RefreshDataRecorder(dvr.CfgFile);
                     }
 
-                    if (sender.Equals(uxEnableGSensors) && dVRConnection != null)
+                    if (sender.Equals(uxEnableGSensors) && dvr != null)
                     {
-                        if (!uxEnableGSensors.Checked && CategoryUsed(dVRConnection.CfgFile, "G Sensors (DVR)"))
+                        if (!uxEnableGSensors.Checked && CategoryUsed(dvr.CfgFile, "G Sensors (DVR)"))
                         {
                             DialogResult dialogResult = MessageBox.Show(this, "Disabling the G Sensors will delete the\n" + "G Sensor channels used in the Text Overlay,\n" + "Data Recorder and Alarms functions.\n\n" + "Do you want to continue?", "G Sensor Channels in Use", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                             if (dialogResult != DialogResult.Yes)
@@ -264,15 +265,15 @@ namespace DVRConfig
                                 handlingChange = false;
                                 return;
                             }
-                            dVRConnection.CfgFile.RemoveGFXParams("G Sensors (DVR)");
-                            RefreshAlarms(dVRConnection.CfgFile);
+                            dvr.CfgFile.RemoveGFXParams("G Sensors (DVR)");
+                            RefreshAlarms(dvr.CfgFile);
                         }
-                        RefreshDataRecorder(dVRConnection.CfgFile);
+                        RefreshDataRecorder(dvr.CfgFile);
                     }
 
-                    if (sender.Equals(uxEnableCAN) && dVRConnection != null)
+                    if (sender.Equals(uxEnableCAN) && dvr != null)
                     {
-                        if (!uxEnableCAN.Checked && CategoryUsed(dVRConnection.CfgFile, "CAN Bus Channels"))
+                        if (!uxEnableCAN.Checked && CategoryUsed(dvr.CfgFile, "CAN Bus Channels"))
                         {
                             DialogResult dialogResult = MessageBox.Show(this, "Disabling the CAN will delete the\n" + "CAN channels used in the Text Overlay," + "Data Recorder and Alarms functions.\n\n" + "Do you want to continue?", "CAN Channels in Use", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                             if (dialogResult != DialogResult.Yes)
@@ -281,17 +282,17 @@ namespace DVRConfig
                                 handlingChange = false;
                                 return;
                             }
-                            dVRConnection.CfgFile.RemoveGFXParams("CAN Bus Channels");
-                            RefreshAlarms(dVRConnection.CfgFile);
+                            dvr.CfgFile.RemoveGFXParams("CAN Bus Channels");
+                            RefreshAlarms(dvr.CfgFile);
                         }
-                        RefreshDataRecorder(dVRConnection.CfgFile);
+                        RefreshDataRecorder(dvr.CfgFile);
                     }
 
-                    if (sender.Equals(ethernetChannels) && dVRConnection != null)
+                    if (sender.Equals(ethernetChannels) && dvr != null)
                     {
-                        dVRConnection.CfgFile.SyncEthernetChannels(ethernetChannels);
-                        RefreshAlarms(dVRConnection.CfgFile);
-                        RefreshDataRecorder(dVRConnection.CfgFile);
+                        dvr.CfgFile.SyncEthernetChannels(ethernetChannels);
+                        RefreshAlarms(dvr.CfgFile);
+                        RefreshDataRecorder(dvr.CfgFile);
                     }
                     else if (!sender.Equals(uxEnableCAN) && !sender.Equals(uxCANSource))
                     {
@@ -307,21 +308,21 @@ namespace DVRConfig
                             SetLapConditions(true, 0);
                         }
                     }
-                    else if (dVRConnection != null)
+                    else if (dvr != null)
                     {
-                        UpdateLapMarkerChannels(dVRConnection.CfgFile);
+                        UpdateLapMarkerChannels(dvr.CfgFile);
                     }
 
                     // This also runs with no selected device, as when a save or factory reset has
                     // just disconnected it.
-                    ModifyControls(dVRConnection == null ? null : dVRConnection.CfgFile);
+                    ModifyControls(dvr == null ? null : dvr.CfgFile);
 
                     // The UI is written back into the config only after the controls have been
                     // adjusted, so the modified flag reflects the final state.
-                    if (GetSelectedDevice(ref dVRConnection))
+                    if (GetSelectedDevice(ref dvr))
                     {
-                        UIToConfig(dVRConnection.CfgFile);
-                        CfgModified = dVRConnection.CfgFile.IsModified;
+                        UIToConfig(dvr.CfgFile);
+                        CfgModified = dvr.CfgFile.IsModified;
                         UpdateSaveIndicator();
                     }
 
