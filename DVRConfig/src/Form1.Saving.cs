@@ -453,81 +453,79 @@ namespace DVRConfig
 
         private void SaveConfigurations(bool saveAll)
         {
-            DVRConnection dVRConnection = null;
-            string array = null;
-            array = string.Empty;
-            if (!ValidConfiguration(ref array))
+            DVRConnection dvr = null;
+            string msg = string.Empty;
+            if (!ValidConfiguration(ref msg))
             {
-                MessageBox.Show(this, array, "Validation Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(this, msg, "Validation Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else
             {
-                dVRConnection = null;
+                dvr = null;
                 Cursor = Cursors.WaitCursor;
                 // Background reading is asked to stop so it does not compete with the save on the
                 // same connection.
                 uxBackgroundWorker.CancelAsync();
                 // The item list is copied first because saving may disconnect devices and change
                 // the list.
-                string[] array2 = new string[uxDevice.Items.Count];
-                uxDevice.Items.CopyTo(array2, 0);
-                bool flag = false;
+                string[] serialNumbers = new string[uxDevice.Items.Count];
+                uxDevice.Items.CopyTo(serialNumbers, 0);
+                bool diskConfigSaved = false;
                 bool failed = false;
                 string Sno = null;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < serialNumbers.Length; i++)
                 {
-                    Sno = array2[i];
+                    Sno = serialNumbers[i];
                     // Only the device shown in uxDevice is saved, unless saveAll is set.
-                    if (conManager.FindConnectionBySerialNumber(Sno, ref dVRConnection) && (saveAll || uxDevice.Text.Equals(Sno)))
+                    if (conManager.FindConnectionBySerialNumber(Sno, ref dvr) && (saveAll || uxDevice.Text.Equals(Sno)))
                     {
-                        if (dVRConnection.DiskConfigFile)
+                        if (dvr.DiskConfigFile)
                         {
-                            flag = true;
+                            diskConfigSaved = true;
                         }
-                        if (Factory && !string.IsNullOrEmpty(dVRConnection.CfgFile.CurrentSerialNumber))
+                        if (Factory && !string.IsNullOrEmpty(dvr.CfgFile.CurrentSerialNumber))
                         {
                             // Zero-padding to 12 digits and splitting into three 4-digit groups
                             // fills sk_id_2, sk_id_1 and sk_id_0. Example: 123456 becomes
                             // 000000123456, giving 0000, 0012 and 3456.
-                            string text = string.Format("{0:000000000000}", ulong.Parse(dVRConnection.CfgFile.CurrentSerialNumber));
-                            dVRConnection.CfgFile.Params["sk_id_2"] = text.Substring(0, 4);
-                            dVRConnection.CfgFile.Params["sk_id_1"] = text.Substring(4, 4);
-                            dVRConnection.CfgFile.Params["sk_id_0"] = text.Substring(8, 4);
+                            string paddedSerial = string.Format("{0:000000000000}", ulong.Parse(dvr.CfgFile.CurrentSerialNumber));
+                            dvr.CfgFile.Params["sk_id_2"] = paddedSerial.Substring(0, 4);
+                            dvr.CfgFile.Params["sk_id_1"] = paddedSerial.Substring(4, 4);
+                            dvr.CfgFile.Params["sk_id_0"] = paddedSerial.Substring(8, 4);
                         }
-                        dVRConnection.CfgFile.Params["sk_config_sw_version"] = uxProductVersion.Text;
-                        string text2;
+                        dvr.CfgFile.Params["sk_config_sw_version"] = uxProductVersion.Text;
+                        string daylightSaving;
                         // The time zone parameter stores only the daylight saving state, 1 or 0,
                         // taken when the save happens.
                         if (DateTime.Now.IsDaylightSavingTime())
                         {
-                            text2 = "1";
+                            daylightSaving = "1";
                         }
                         else
                         {
-                            text2 = "0";
+                            daylightSaving = "0";
                         }
-                        dVRConnection.CfgFile.Params["sk_gps_time_zone"] = text2;
-                        decimal value = uxFileCounterStart.Value;
-                        if (!dVRConnection.Save(uxResetCounter.Checked, decimal.ToUInt16(value), false))
+                        dvr.CfgFile.Params["sk_gps_time_zone"] = daylightSaving;
+                        if (!dvr.Save(uxResetCounter.Checked, decimal.ToUInt16(uxFileCounterStart.Value), false))
                         {
                             failed = true;
                             // The first failure stops the loop. Sno still names the failing device
                             // for the message below.
                             break;
                         }
-                        if (dVRConnection.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
+                        if (dvr.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
                         {
                             // A changed static IP means the recorder will come back on a new
                             // address, so the old link is dropped.
-                            bootingIP = dVRConnection.CfgFile.Params["sk_static_ip"];
-                            if (dVRConnection.CfgFile.Params["sk_static_ip"] != dVRConnection.EthernetConnectionInfo.IPAddr)
+                            bootingIP = dvr.CfgFile.Params["sk_static_ip"];
+                            if (dvr.CfgFile.Params["sk_static_ip"] != dvr.EthernetConnectionInfo.IPAddr)
                             {
-                                conManager.Disconnect(dVRConnection.EthernetConnectionInfo.IPAddr);
+                                conManager.Disconnect(dvr.EthernetConnectionInfo.IPAddr);
                             }
                         }
-                        if (dVRConnection.DiskConfigFile)
+                        if (dvr.DiskConfigFile)
                         {
-                            SafeRemoval(dVRConnection.Device);
+                            SafeRemoval(dvr.Device);
                         }
                     }
                 }
@@ -543,7 +541,7 @@ namespace DVRConfig
                 Cursor = Cursors.Default;
                 // Recorders with a disk config file need a manual power cycle. The others are
                 // shown a reboot progress of 34.
-                if (!flag)
+                if (!diskConfigSaved)
                 {
                     ProgressForm.Start(this, "Rebooting DVR ...", 34);
                 }
@@ -553,7 +551,7 @@ namespace DVRConfig
                     powerCycleForm.ShowDialog(this);
                     if (powerCycleForm != null)
                     {
-                        ((IDisposable)powerCycleForm).Dispose();
+                        powerCycleForm.Dispose();
                     }
                 }
             }
@@ -742,7 +740,7 @@ namespace DVRConfig
                         powerCycleForm.ShowDialog(this);
                         if (powerCycleForm != null)
                         {
-                            ((IDisposable)powerCycleForm).Dispose();
+                            powerCycleForm.Dispose();
                         }
                     }
                 }
