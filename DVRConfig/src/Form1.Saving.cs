@@ -586,10 +586,10 @@ namespace DVRConfig
                 foreColor = Color.Green;
             }
             uxSaveIndicator.ForeColor = foreColor;
-            DVRConnection dVRConnection = null;
-            if (GetSelectedDevice(ref dVRConnection))
+            DVRConnection dvr = null;
+            if (GetSelectedDevice(ref dvr))
             {
-                EnableCardReaderButton(dVRConnection);
+                EnableCardReaderButton(dvr);
             }
         }
 
@@ -656,20 +656,20 @@ namespace DVRConfig
 
         private unsafe void uxFormatDrive_Click(object sender, System.EventArgs e)
         {
-            DVRConnection dVRConnection = null;
-            if (GetSelectedDevice(ref dVRConnection))
+            DVRConnection dvr = null;
+            if (GetSelectedDevice(ref dvr))
             {
                 uxBackgroundWorker.CancelAsync();
-                if (dVRConnection.IsSerialConnection)
+                if (dvr.IsSerialConnection)
                 {
                     if (MessageBox.Show(this, "Contents of the CF Card will be lost!\n\nAre you sure you want to format the card?", "Format Compact Flash Card", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation) != DialogResult.Yes)
                     {
                         return;
                     }
                     Cursor = Cursors.WaitCursor;
-                    bool flag = dVRConnection.FormatCFCard();
+                    bool formatted = dvr.FormatCFCard();
                     Cursor = Cursors.Default;
-                    if (flag)
+                    if (formatted)
                     {
                         MessageBox.Show("CF card formatted!", "Compact Flash Card Format", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
@@ -680,17 +680,17 @@ namespace DVRConfig
                 }
                 else
                 {
-                    if (dVRConnection.CFCard != null)
+                    if (dvr.CFCard != null)
                     {
                         IntPtr handle = Handle;
                         // The drive index comes from the drive letter, where A is 0. 65535 and 1
                         // are passed straight to the shell format dialog.
-                        Module1.SHFormatDrive((HWND__*)handle.ToPointer(), (uint)(dVRConnection.CFCard.Name[0] - 'A'), 65535u, 1u);
+                        Module1.SHFormatDrive((HWND__*)handle.ToPointer(), (uint)(dvr.CFCard.Name[0] - 'A'), 65535u, 1u);
                     }
                 }
                 // This runs even when the user declines nothing on the USB path, so the card info
                 // is refreshed after the dialog closes.
-                UpdateCFCardInfo(dVRConnection, true);
+                UpdateCFCardInfo(dvr, true);
             }
         }
 
@@ -707,34 +707,34 @@ namespace DVRConfig
 
         private void uxFactoryReset_Click(System.Object sender, System.EventArgs e)
         {
-            DVRConnection dVRConnection = null;
+            DVRConnection dvr = null;
             if (MessageBox.Show(this, rmStrings.GetString("MessageBox5.Text1") + "\n\n" + rmStrings.GetString("MessageBox5.Text2"), rmStrings.GetString("MessageBox5.Caption"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
             {
-                dVRConnection = null;
-                bool flag = GetSelectedDevice(ref dVRConnection);
+                dvr = null;
+                bool found = GetSelectedDevice(ref dvr);
                 // The disk config state is read before the save, which may remove the device.
-                bool flag2 = flag && dVRConnection.DiskConfigFile;
+                bool diskConfig = found && dvr.DiskConfigFile;
 
                 // A device that cannot be found and a failed save both lead to the same error
                 // message.
-                if (flag && dVRConnection.Save(true, 0, true))
+                if (found && dvr.Save(true, 0, true))
                 {
                     CfgModified = false;
                     UpdateSaveIndicator();
                     uxResetCounter.Checked = false;
                     // The recorder reboots and comes back on its address, where the connection
                     // manager connects it again.
-                    if (dVRConnection.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
+                    if (dvr.IsConnectionType(DVRConnection.ConnectionType.Ethernet))
                     {
-                        bootingIP = dVRConnection.EthernetConnectionInfo.IPAddr;
+                        bootingIP = dvr.EthernetConnectionInfo.IPAddr;
                     }
-                    if (!flag2)
+                    if (!diskConfig)
                     {
                         ProgressForm.Start(this, "Rebooting DVR ...", 34);
                     }
                     else
                     {
-                        SafeRemoval(dVRConnection.Device);
+                        SafeRemoval(dvr.Device);
                         PowerCycleForm powerCycleForm = new PowerCycleForm();
                         powerCycleForm.Text = rmStrings.GetString("PowerCycleForm.Text1");
                         powerCycleForm.ShowDialog(this);
@@ -757,26 +757,18 @@ namespace DVRConfig
             // recognises as MPEG-2, outside the recycle bin, are counted.
             string[] files = Directory.GetFiles(Path, "*.m??", SearchOption.AllDirectories);
             TimeSpan result = default(TimeSpan);
-            int i = 0;
-            string text;
-            if (i < files.Length)
+            foreach (string file in files)
             {
-                do
+                // Cancelling returns the partial total gathered so far, not zero.
+                if (worker.CancellationPending)
                 {
-                    text = files[i];
-                    // Cancelling returns the partial total gathered so far, not zero.
-                    if (worker.CancellationPending)
-                    {
-                        break;
-                    }
-                    if (VideoFile.IsMPEG2File(text) && text.IndexOf("$RECYCLE.BIN") == -1)
-                    {
-                        TimeSpan videoDuration = VideoFile.GetVideoDuration(text);
-                        result += videoDuration;
-                    }
-                    i++;
+                    break;
                 }
-                while (i < files.Length);
+                if (VideoFile.IsMPEG2File(file) && file.IndexOf("$RECYCLE.BIN") == -1)
+                {
+                    TimeSpan videoDuration = VideoFile.GetVideoDuration(file);
+                    result += videoDuration;
+                }
             }
             return result;
         }
