@@ -826,58 +826,58 @@ namespace DVRConfig
             }
             else
             {
-                double num = 0;
-                TimeSpan timeSpan = default(TimeSpan);
+                double videoBitrate = 0;
+                TimeSpan freeTime = default(TimeSpan);
                 object checkedRadioButtonData = GetCheckedRadioButtonData(uxRecQuality);
-                if (checkedRadioButtonData != null && double.TryParse(checkedRadioButtonData.ToString(), out num))
+                if (checkedRadioButtonData != null && double.TryParse(checkedRadioButtonData.ToString(), out videoBitrate))
                 {
                     // The quality value is taken as megabits per second and scaled by 1,048,576.
                     // For example, 4 gives 4,194,304 bits per second.
-                    num = num * 1048576;
+                    videoBitrate = videoBitrate * 1048576;
                 }
-                double num2 = 0.0;
+                double audioBitrate = 0.0;
                 switch (GetCheckedRadioButton(uxRecBitrate))
                 {
                     // Audio bit rate choices: index 0 is 131,072 bit/s and index 1 is 262,144
                     // bit/s. Any other index leaves audio at zero.
                     case 0:
-                        num2 = 131072.0;
+                        audioBitrate = 131072.0;
                         break;
                     case 1:
-                        num2 = 262144.0;
+                        audioBitrate = 262144.0;
                         break;
                 }
                 if (!uxEnableAudio.Checked)
                 {
-                    num2 = 0.0;
+                    audioBitrate = 0.0;
                 }
                 else if (uxChannels2.Checked)
                 {
                     // Two channels double the audio rate, so 131,072 becomes 262,144.
-                    num2 *= 2.0;
+                    audioBitrate *= 2.0;
                 }
-                DVRConnection dVRConnection = null;
+                DVRConnection dvr = null;
                 // The estimate needs a selected device, an idle link, a card that is present and a
                 // parsed quality above zero. Otherwise the labels are left as they were.
-                if (GetSelectedDevice(ref dVRConnection) && !commsBusy && cfInfo.present && num > 0.0)
+                if (GetSelectedDevice(ref dvr) && !commsBusy && cfInfo.present && videoBitrate > 0.0)
                 {
-                    timeSpan = default(TimeSpan);
+                    freeTime = default(TimeSpan);
                     try
                     {
-                        double num3 = cfInfo.freeSpace * 8.0;
+                        double freeBits = cfInfo.freeSpace * 8.0;
                         // Free space is in bytes, so it is multiplied by 8 to get bits and divided
                         // by the combined bit rate of metadata, audio and video. Example:
                         // 1,000,000,000 free bytes is 8e9 bits; at a 2 Mbit video rate (2 ×
                         // 1,048,576) plus 131,072 for audio, that gives about 3,600 seconds.
-                        timeSpan = TimeSpan.FromSeconds(num3 / (GetMetadataBitrate() + (num2 + num)));
+                        freeTime = TimeSpan.FromSeconds(freeBits / (GetMetadataBitrate() + (audioBitrate + videoBitrate)));
                         // This removes the sub-second part so the label shows whole seconds only.
                         // It relies on TimeSpan.Milliseconds being the 0–999 component, not the
                         // total.
-                        TimeSpan timeSpan2 = TimeSpan.FromMilliseconds(timeSpan.Milliseconds);
-                        timeSpan -= timeSpan2;
-                        uxRecFree.Text = timeSpan.ToString();
-                        TimeSpan timeSpan3 = timeSpan + UsedTime;
-                        uxRecTotal.Text = timeSpan3.ToString();
+                        TimeSpan subSeconds = TimeSpan.FromMilliseconds(freeTime.Milliseconds);
+                        freeTime -= subSeconds;
+                        uxRecFree.Text = freeTime.ToString();
+                        TimeSpan totalTime = freeTime + UsedTime;
+                        uxRecTotal.Text = totalTime.ToString();
                     }
                     catch (OverflowException)
                     {
