@@ -180,8 +180,8 @@ namespace DVRConfig
 
         private void uxCANSource_SelectedIndexChanged(object sender, EventArgs e)
         {
-            DVRConnection dVR = null;
-            if (this.GetSelectedDevice(ref dVR))
+            DVRConnection DVR = null;
+            if (this.GetSelectedDevice(ref DVR))
             {
                 // The flag is set only by SelectionChangeCommitted on the source or protocol
                 // combo, which fires on a user choice and not on programmatic changes. A user
@@ -190,7 +190,7 @@ namespace DVRConfig
                 // this event, while the list is still dropped down.
                 if (this.userChangedCANSource || this.uxCANSource.DroppedDown)
                 {
-                    this.ChangeCANSource(dVR);
+                    this.ChangeCANSource(DVR);
                     // The flag is cleared only after ChangeCANSource returns. When that method
                     // reverts the Text, this handler runs again with the flag still set. It then
                     // finds Text equal to the stored source and does nothing.
@@ -198,7 +198,7 @@ namespace DVRConfig
                 }
                 else
                 {
-                    this.LoadCANSource(dVR);
+                    this.LoadCANSource(DVR);
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace DVRConfig
                         // channel. Exceeding the limit unticks it again, which raises this event
                         // once more with recorded false.
                         bool recorded = (bool) cell.Value;
-                        if (recorded && ((uint) this.metaChannels.GetTotalRecordedChannels() > (uint) Globals.GetDataRecorderLimit()))
+                        if (recorded && (this.metaChannels.GetTotalRecordedChannels() > Globals.GetDataRecorderLimit()))
                         {
                             System.Windows.Forms.MessageBox.Show("Channel limit would be exceeded!", "Channel Limit", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             cell.Value = false;
@@ -379,11 +379,11 @@ namespace DVRConfig
 
         private void uxNewAlarm_Click(object sender, EventArgs e)
         {
-            DVRConnection dVR = null;
-            if (this.GetSelectedDevice(ref dVR))
+            DVRConnection DVR = null;
+            if (this.GetSelectedDevice(ref DVR))
             {
                 StringCollection channels = null;
-                dVR.CfgFile.GetAlarmChannelList(ref channels);
+                DVR.CfgFile.GetAlarmChannelList(ref channels);
                 // An alarm needs at least one source channel. When G sensors, GPS and CAN are all
                 // disabled, no channels exist and the user is told instead.
                 if ((channels != null) && (channels.Count != 0))
@@ -419,11 +419,11 @@ namespace DVRConfig
 
         private void uxEditAlarm_Click(object sender, EventArgs e)
         {
-            DVRConnection dVR = null;
-            if (this.GetSelectedDevice(ref dVR) && (this.uxAlarmBindingSource.Current != null))
+            DVRConnection DVR = null;
+            if (this.GetSelectedDevice(ref DVR) && (this.uxAlarmBindingSource.Current != null))
             {
                 StringCollection channels = null;
-                dVR.CfgFile.GetAlarmChannelList(ref channels);
+                DVR.CfgFile.GetAlarmChannelList(ref channels);
                 Alarm alarm = this.uxAlarmBindingSource.Current as Alarm;
                 AlarmForm form = new AlarmForm(alarm, channels, this.alarmList, false);
                 if (form.ShowDialog(this) == DialogResult.OK)
@@ -515,20 +515,20 @@ namespace DVRConfig
 
         private void uxAlarmContextMenu_Opening(object sender, CancelEventArgs e)
         {
-            ToolStripItem item = this.uxAlarmContextMenu.Items["menuItemEditAlarm"];
-            if (item != null)
+            ToolStripItem editItem = this.uxAlarmContextMenu.Items["menuItemEditAlarm"];
+            if (editItem != null)
             {
-                item.Enabled = this.uxAlarmGrid.SelectedRows.Count == 1;
+                editItem.Enabled = this.uxAlarmGrid.SelectedRows.Count == 1;
             }
-            ToolStripItem item2 = this.uxAlarmContextMenu.Items["menuItemDeleteSelAlarms"];
-            if (item2 != null)
+            ToolStripItem deleteSelectedItem = this.uxAlarmContextMenu.Items["menuItemDeleteSelAlarms"];
+            if (deleteSelectedItem != null)
             {
-                item2.Enabled = this.uxAlarmGrid.SelectedRows.Count > 0;
+                deleteSelectedItem.Enabled = this.uxAlarmGrid.SelectedRows.Count > 0;
             }
-            ToolStripItem item3 = this.uxAlarmContextMenu.Items["menuItemDeleteAllAlarms"];
-            if (item3 != null)
+            ToolStripItem deleteAllItem = this.uxAlarmContextMenu.Items["menuItemDeleteAllAlarms"];
+            if (deleteAllItem != null)
             {
-                item3.Enabled = this.uxAlarmGrid.Rows.Count > 0;
+                deleteAllItem.Enabled = this.uxAlarmGrid.Rows.Count > 0;
             }
         }
 
@@ -588,7 +588,7 @@ namespace DVRConfig
 
         private void UpdateConnectionList(string serialNumber, bool connected)
         {
-            string text = this.uxDevice.Text;
+            string previousSelection = this.uxDevice.Text;
             if (connected)
             {
                 DVRConnection connection = null;
@@ -629,9 +629,9 @@ namespace DVRConfig
                 {
                     this.uxDevice.SelectedItem = serialNumber;
                 }
-                else if (!string.IsNullOrEmpty(text) && (this.uxDevice.FindStringExact(text) > -1))
+                else if (!string.IsNullOrEmpty(previousSelection) && (this.uxDevice.FindStringExact(previousSelection) > -1))
                 {
-                    this.uxDevice.SelectedItem = text;
+                    this.uxDevice.SelectedItem = previousSelection;
                 }
                 else
                 {
@@ -661,9 +661,9 @@ namespace DVRConfig
 
         private void ConnectionManager_EthernetDVRConnection(object sender, EthernetDVRConnectionEventArgs e)
         {
-            object[] objArray1 = new object[2];
-            objArray1[0] = Convert.ToString(e.Info.SerialNo);
-            objArray1[1] = e.State == ConnectionState.Connected;
+            object[] args = new object[2];
+            args[0] = Convert.ToString(e.Info.SerialNo);
+            args[1] = e.State == ConnectionState.Connected;
             // The device being rebooted is recognised by its IP address when it comes back online.
             if ((e.State == ConnectionState.Connected) && e.Info.IPAddr.Equals(this.bootingIP))
             {
@@ -671,7 +671,7 @@ namespace DVRConfig
             }
             // The event is raised off the UI thread, so the list update is queued onto it with
             // BeginInvoke.
-            base.BeginInvoke(new UpdateConnectionDelegate(this.UpdateConnectionList), objArray1);
+            base.BeginInvoke(new UpdateConnectionDelegate(this.UpdateConnectionList), args);
         }
 
         private void uxSTProtocol_SelectionChangeCommitted(object sender, EventArgs e)
@@ -696,8 +696,8 @@ namespace DVRConfig
 
         private void OnRemoveEthernetChannel(object sender, RemoveEthernetChannelEventArgs args)
         {
-            DVRConnection dVR = null;
-            if (this.GetSelectedDevice(ref dVR) && dVR.CfgFile.ChannelUsed(args.ChName))
+            DVRConnection DVR = null;
+            if (this.GetSelectedDevice(ref DVR) && DVR.CfgFile.ChannelUsed(args.ChName))
             {
                 // Removal goes ahead only when the user answers Yes, and only when the channel is
                 // actually referenced.
@@ -775,21 +775,20 @@ namespace DVRConfig
         /// </summary>
         private void EnableCFCardDownload()
         {
-            bool flag = true;
-            bool flag2 = false;
+            bool anyTicked = false;
             if (!string.IsNullOrEmpty(this.uxSaveTo.Text) && Directory.Exists(this.uxSaveTo.Text))
             {
                 for (int i = 0; i < this.uxCFCardGrid.RowCount; i++)
                 {
-                    object obj2 = this.uxCFCardGrid.Rows[i].Cells[0].Value;
-                    if (((obj2 != null) && (obj2.GetType() == typeof(bool))) && (flag == ((bool) obj2)))
+                    object download = this.uxCFCardGrid.Rows[i].Cells[0].Value;
+                    if (((download != null) && (download.GetType() == typeof(bool))) && ((bool) download))
                     {
-                        flag2 = true;
+                        anyTicked = true;
                         break;
                     }
                 }
             }
-            this.uxCFDownload.Enabled = flag2;
+            this.uxCFDownload.Enabled = anyTicked;
         }
 
         private void uxCFCardGrid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
