@@ -25,7 +25,7 @@ namespace DVRConfig
                 ushort fileCounter = 1;
                 if (DVR.GetVideoFileCounter(ref fileCounter))
                 {
-                    uxFileCounterStart.Value = (decimal)fileCounter;
+                    uxFileCounterStart.Value = fileCounter;
                 }
             }
 
@@ -314,7 +314,7 @@ namespace DVRConfig
                 UsedTime = (TimeSpan)e.Result;
                 // Trims the sub-second part so the label shows whole seconds. For example,
                 // 01:02:03.456 minus 456 ms gives 01:02:03.
-                TimeSpan ms = TimeSpan.FromMilliseconds((double)UsedTime.Milliseconds);
+                TimeSpan ms = TimeSpan.FromMilliseconds(UsedTime.Milliseconds);
                 UsedTime = UsedTime - ms;           // trim millisecond accuracy off
                 uxRecUsed.Text = UsedTime.ToString();
                 // Clears the busy flag only on a completed, uncancelled run. After a cancel or
