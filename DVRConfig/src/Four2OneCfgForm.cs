@@ -2,7 +2,6 @@ using StackLtd.Windows.Forms;
 using System;
 using System.Drawing;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace DVRConfig
@@ -349,8 +348,7 @@ namespace DVRConfig
 			}
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
-		protected override bool CaptureCameraImage(int cameraID, ref Image capture, ProgressBar progress, [MarshalAs(UnmanagedType.U1)] bool overlayText)
+		protected override bool CaptureCameraImage(int cameraID, ref Image capture, ProgressBar progress, bool overlayText)
 		{
 			return DVR.CaptureCameraImage(cameraID, ref capture, progress, overlayText);
 		}
