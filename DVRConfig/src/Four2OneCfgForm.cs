@@ -95,7 +95,7 @@ namespace DVRConfig
 		private void ConfigToUI()
 		{
 			CameraSetup setting = default(CameraSetup);
-			Rectangle input = default(Rectangle);
+			Rectangle rect = default(Rectangle);
 			ConfigFile cfgFile = DVR.CfgFile;
 			base.AutoCapture = Globals.Settings.AutoCapture;
 			ushort value = 0;
@@ -127,31 +127,31 @@ namespace DVRConfig
 					cfgFile.GetParam(string.Format("sk_cam_{0}_bound", camID), ref value, 0);
 					setting.Border = value != 0;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_in_x_start", camID), ref value, 0);
-					input.X = value;
+					rect.X = value;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_in_y_start", camID), ref value, 0);
-					input.Y = value;
+					rect.Y = value;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_in_x_end", camID), ref value, 0);
-					input.Width = value - input.X;
+					rect.Width = value - rect.X;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_in_y_end", camID), ref value, 0);
-					input.Height = value - input.Y;
-					if (input.Height > videoSize.Height)
+					rect.Height = value - rect.Y;
+					if (rect.Height > videoSize.Height)
 					{
-						input.Height = videoSize.Height;
+						rect.Height = videoSize.Height;
 					}
-					setting.InRect = input;
+					setting.InRect = rect;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_out_x_start", camID), ref value, 0);
-					input.X = value;
+					rect.X = value;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_out_y_start", camID), ref value, 0);
-					input.Y = value;
+					rect.Y = value;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_out_x_end", camID), ref value, 0);
-					input.Width = value - input.X;
+					rect.Width = value - rect.X;
 					cfgFile.GetParam(string.Format("sk_cam_{0}_out_y_end", camID), ref value, 0);
-					input.Height = value - input.Y;
-					if (input.Height > videoSize.Height)
+					rect.Height = value - rect.Y;
+					if (rect.Height > videoSize.Height)
 					{
-						input.Height = videoSize.Height;
+						rect.Height = videoSize.Height;
 					}
-					setting.OutRect = input;
+					setting.OutRect = rect;
 					SetCameraConfiguration(setting);
 					if (Globals.VersionSupports(VersionFeature.PictureColor))
 					{
@@ -232,8 +232,7 @@ namespace DVRConfig
 						}
 						cfgFile.Params[enableKey] = enableValue;
 						priorityKey = string.Format("sk_cam_{0}_priority", camID);
-						object priority = camera.Priority;
-						cfgFile.Params[priorityKey] = priority.ToString();
+						cfgFile.Params[priorityKey] = camera.Priority.ToString();
 						mirrorKey = string.Format("sk_cam_{0}_x_mirror", camID);
 						if (camera.Mirror)
 						{
@@ -264,40 +263,20 @@ namespace DVRConfig
 							borderValue = "0";
 						}
 						cfgFile.Params[borderKey] = borderValue;
-						Rectangle inRect = camera.InRect;
-						object left = inRect.Left;
-						cfgFile.Params[string.Format("sk_cam_{0}_in_x_start", camID)] = left.ToString();
-						Rectangle inRect2 = camera.InRect;
-						object top = inRect2.Top;
-						cfgFile.Params[string.Format("sk_cam_{0}_in_y_start", camID)] = top.ToString();
-						Rectangle inRect3 = camera.InRect;
-						object right = inRect3.Right;
-						cfgFile.Params[string.Format("sk_cam_{0}_in_x_end", camID)] = right.ToString();
-						Rectangle inRect4 = camera.InRect;
-						object bottom = inRect4.Bottom;
-						cfgFile.Params[string.Format("sk_cam_{0}_in_y_end", camID)] = bottom.ToString();
-						Rectangle outRect = camera.OutRect;
-						object left2 = outRect.Left;
-						cfgFile.Params[string.Format("sk_cam_{0}_out_x_start", camID)] = left2.ToString();
-						Rectangle outRect2 = camera.OutRect;
-						object top2 = outRect2.Top;
-						cfgFile.Params[string.Format("sk_cam_{0}_out_y_start", camID)] = top2.ToString();
-						Rectangle outRect3 = camera.OutRect;
-						object right2 = outRect3.Right;
-						cfgFile.Params[string.Format("sk_cam_{0}_out_x_end", camID)] = right2.ToString();
-						Rectangle outRect4 = camera.OutRect;
-						object bottom2 = outRect4.Bottom;
-						cfgFile.Params[string.Format("sk_cam_{0}_out_y_end", camID)] = bottom2.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_in_x_start", camID)] = camera.InRect.Left.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_in_y_start", camID)] = camera.InRect.Top.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_in_x_end", camID)] = camera.InRect.Right.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_in_y_end", camID)] = camera.InRect.Bottom.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_out_x_start", camID)] = camera.OutRect.Left.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_out_y_start", camID)] = camera.OutRect.Top.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_out_x_end", camID)] = camera.OutRect.Right.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_out_y_end", camID)] = camera.OutRect.Bottom.ToString();
 						if (Globals.VersionSupports(VersionFeature.PictureColor) && ColorForm.PictureColorLevels[camID] != null)
 						{
-							object contrast = ColorForm.PictureColorLevels[camID].Contrast;
-							cfgFile.Params[string.Format("sk_cam_{0}_contrast", camID)] = contrast.ToString();
-							object brightness = ColorForm.PictureColorLevels[camID].Brightness;
-							cfgFile.Params[string.Format("sk_cam_{0}_brightness", camID)] = brightness.ToString();
-							object hue = ColorForm.PictureColorLevels[camID].Hue;
-							cfgFile.Params[string.Format("sk_cam_{0}_hue", camID)] = hue.ToString();
-							object saturation = ColorForm.PictureColorLevels[camID].Saturation;
-							cfgFile.Params[string.Format("sk_cam_{0}_saturation", camID)] = saturation.ToString();
+							cfgFile.Params[string.Format("sk_cam_{0}_contrast", camID)] = ColorForm.PictureColorLevels[camID].Contrast.ToString();
+							cfgFile.Params[string.Format("sk_cam_{0}_brightness", camID)] = ColorForm.PictureColorLevels[camID].Brightness.ToString();
+							cfgFile.Params[string.Format("sk_cam_{0}_hue", camID)] = ColorForm.PictureColorLevels[camID].Hue.ToString();
+							cfgFile.Params[string.Format("sk_cam_{0}_saturation", camID)] = ColorForm.PictureColorLevels[camID].Saturation.ToString();
 						}
 						camID++;
 					}
@@ -313,38 +292,30 @@ namespace DVRConfig
 			ConfigFile cfgFile = DVR.CfgFile;
 			checked
 			{
-				string text = string.Format("sk_cam_{0}_contrast", camID);
-				cfgFile.GetParam(text, ref value, 128);
+				cfgFile.GetParam(string.Format("sk_cam_{0}_contrast", camID), ref value, 128);
 				if (value == 0)
 				{
 					value = 128;
 				}
-				decimal contrast = value;
-				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Contrast, decimal.ToByte(contrast));
-				string text2 = string.Format("sk_cam_{0}_brightness", camID);
-				cfgFile.GetParam(text2, ref value, 128);
+				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Contrast, decimal.ToByte(value));
+				cfgFile.GetParam(string.Format("sk_cam_{0}_brightness", camID), ref value, 128);
 				if (value == 0)
 				{
 					value = 128;
 				}
-				decimal brightness = value;
-				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Brightness, decimal.ToByte(brightness));
-				string text3 = string.Format("sk_cam_{0}_hue", camID);
-				cfgFile.GetParam(text3, ref value, 128);
+				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Brightness, decimal.ToByte(value));
+				cfgFile.GetParam(string.Format("sk_cam_{0}_hue", camID), ref value, 128);
 				if (value == 0)
 				{
 					value = 128;
 				}
-				decimal hue = value;
-				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Hue, decimal.ToByte(hue));
-				string text4 = string.Format("sk_cam_{0}_saturation", camID);
-				cfgFile.GetParam(text4, ref value, 128);
+				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Hue, decimal.ToByte(value));
+				cfgFile.GetParam(string.Format("sk_cam_{0}_saturation", camID), ref value, 128);
 				if (value == 0)
 				{
 					value = 128;
 				}
-				decimal saturation = value;
-				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Saturation, decimal.ToByte(saturation));
+				DVR.Controller.SetCameraColorAttribute(camID, dvrController.ColorAttribute.Saturation, decimal.ToByte(value));
 			}
 		}
 
@@ -395,12 +366,12 @@ namespace DVRConfig
 			}
 		}
 
-		private void ChangeZOrder(int camID, int index)
+		private void ChangeZOrder(int camID, int priority)
 		{
 			checked
 			{
 				CameraSetup camera = default(CameraSetup);
-				camSetup[camID].Priority = index;
+				camSetup[camID].Priority = priority;
 				int camIndex = 0;
 				do
 				{
