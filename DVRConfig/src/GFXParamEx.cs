@@ -69,10 +69,10 @@ namespace DVRConfig
 				}
 				else
 				{
-					string[] array = info.Units;
-					if (array != null && array.Length > 0)
+					string[] units = info.Units;
+					if (units != null && units.Length > 0)
 					{
-						this.UnitString = " " + array[0];
+						this.UnitString = " " + units[0];
 						this.Unit = 0;
 					}
 				}
@@ -102,15 +102,15 @@ namespace DVRConfig
 
 		public void Join(string param1, string param2)
 		{
-			GFXParam gFXParam = null;
+			GFXParam first = null;
 			if (!string.IsNullOrEmpty(param1))
 			{
-				gFXParam = new GFXParam(param1);
+				first = new GFXParam(param1);
 			}
-			GFXParam gFXParam2 = null;
+			GFXParam second = null;
 			if (!string.IsNullOrEmpty(param2))
 			{
-				gFXParam2 = new GFXParam(param2);
+				second = new GFXParam(param2);
 			}
 			this.Label = string.Empty;
 			this.Format = string.Empty;
@@ -119,57 +119,57 @@ namespace DVRConfig
 			this.Y = 0;
 			this.X = 0;
 			this.Unit = 0;
-			GFXParam gFXParam3;
-			GFXParam gFXParam4;
+			GFXParam textParam;
+			GFXParam valueParam;
 			// The entry with channel 0 is the text part, whichever argument it came in.
-			if (gFXParam != null && gFXParam.ChanNo == 0)
+			if (first != null && first.ChanNo == 0)
 			{
-				gFXParam3 = gFXParam;
-				gFXParam4 = gFXParam2;
+				textParam = first;
+				valueParam = second;
 			}
 			else
 			{
-				gFXParam3 = gFXParam2;
-				gFXParam4 = gFXParam;
+				textParam = second;
+				valueParam = first;
 			}
 			// Two text entries give a text-only field; a non-empty second one replaces the first.
-			if (gFXParam4 != null && gFXParam4.ChanNo == 0)
+			if (valueParam != null && valueParam.ChanNo == 0)
 			{
-				if (!string.IsNullOrEmpty(gFXParam4.Text))
+				if (!string.IsNullOrEmpty(valueParam.Text))
 				{
-					gFXParam3 = gFXParam4;
+					textParam = valueParam;
 				}
-				gFXParam4 = null;
+				valueParam = null;
 			}
-			if (gFXParam3 != null)
+			if (textParam != null)
 			{
-				if (string.IsNullOrEmpty(gFXParam3.Text))
+				if (string.IsNullOrEmpty(textParam.Text))
 				{
-					gFXParam3 = null;
+					textParam = null;
 				}
-				if (gFXParam3 != null)
+				if (textParam != null)
 				{
-					this.Label = gFXParam3.Text;
-					this.X = gFXParam3.X;
-					this.Y = gFXParam3.Y;
+					this.Label = textParam.Text;
+					this.X = textParam.X;
+					this.Y = textParam.Y;
 					this.Chan = GFXParamInfoCollection.Find(0).Name;
 					this.Unit = 0;
 				}
 			}
-			if (gFXParam4 != null)
+			if (valueParam != null)
 			{
 				// On a format that cannot be decoded, return with Valid false and the fields only
 				// partly set.
-				if (!GFXParamInfoCollection.DecodeFormat(gFXParam4, ref this.Format))
+				if (!GFXParamInfoCollection.DecodeFormat(valueParam, ref this.Format))
 				{
 					this.Valid = false;
 					return;
 				}
-				if (gFXParam3 == null)
+				if (textParam == null)
 				{
 					this.Label = string.Empty;
-					this.X = gFXParam4.X;
-					this.Y = gFXParam4.Y;
+					this.X = valueParam.X;
+					this.Y = valueParam.Y;
 				}
 				else
 				{
@@ -177,32 +177,32 @@ namespace DVRConfig
 					// label length. Text past label plus value width is the unit string, e.g. text
 					// Y=2, value Y=6, value text length 5: label takes 4 characters and units
 					// start at index 9.
-					int num = (int)(gFXParam4.Y - gFXParam3.Y);
-					if (gFXParam3.Text.Length > num)
+					int labelLength = valueParam.Y - textParam.Y;
+					if (textParam.Text.Length > labelLength)
 					{
-						int num2 = gFXParam4.Text.Length + num;
-						if (gFXParam3.Text.Length > num2)
+						int unitStart = valueParam.Text.Length + labelLength;
+						if (textParam.Text.Length > unitStart)
 						{
-							this.UnitString = gFXParam3.Text.Substring(num2);
+							this.UnitString = textParam.Text.Substring(unitStart);
 						}
-						this.Label = gFXParam3.Text.Substring(0, num);
+						this.Label = textParam.Text.Substring(0, labelLength);
 					}
-					else if (num > 0)
+					else if (labelLength > 0)
 					{
-						this.Label = this.Label.PadRight(num);
+						this.Label = this.Label.PadRight(labelLength);
 					}
 				}
-				GFXParamInfo gFXParamInfo = GFXParamInfoCollection.Find(gFXParam4.ChanNo);
-				if (gFXParamInfo != null)
+				GFXParamInfo info = GFXParamInfoCollection.Find(valueParam.ChanNo);
+				if (info != null)
 				{
-					this.Chan = gFXParamInfo.Name;
-					StackLtd.Framework.DataPro.ScalingItem scaling = gFXParamInfo.Scaling;
+					this.Chan = info.Name;
+					StackLtd.Framework.DataPro.ScalingItem scaling = info.Scaling;
 					if (scaling != null)
 					{
 						this.ScalingName = scaling.AssembleScalingName();
 					}
 				}
-				this.Unit = gFXParam4.Unit;
+				this.Unit = valueParam.Unit;
 			}
 			this.Valid = true;
 		}
@@ -211,35 +211,35 @@ namespace DVRConfig
 		{
 			param1 = null;
 			param2 = null;
-			GFXParam gFXParam = new GFXParam(0, this.X, this.Y, this.Label, 0);
+			GFXParam textParam = new GFXParam(0, this.X, this.Y, this.Label, 0);
 			// A text-only field writes just param1; param2 stays null.
 			if (GFXParamInfoCollection.Items[this.Chan].ChanNo == 0)
 			{
-				param1 = gFXParam.ToString();
+				param1 = textParam.ToString();
 				return;
 			}
-			ushort num = this.Unit;
-			string text = null;
-			GFXParamInfoCollection.EncodeFormat(this.Chan, this.Format, ref text, ref num);
+			ushort unit = this.Unit;
+			string valueFormat = null;
+			GFXParamInfoCollection.EncodeFormat(this.Chan, this.Format, ref valueFormat, ref unit);
 			// The value is placed right after the label by adding the label length to Y, which
 			// Join reverses.
-			GFXParam gFXParam2 = new GFXParam(GFXParamInfoCollection.Items[this.Chan].ChanNo, this.X, (ushort)(this.Label.Length + (int)this.Y), text, num, this.Chan, this.ScalingName);
+			GFXParam valueParam = new GFXParam(GFXParamInfoCollection.Items[this.Chan].ChanNo, this.X, (ushort)(this.Label.Length + this.Y), valueFormat, unit, this.Chan, this.ScalingName);
 			if (!string.IsNullOrEmpty(this.UnitString))
 			{
 				// Pads the label to the value width so the unit string lands after the value,
 				// matching Join's layout.
-				gFXParam.Text = gFXParam.Text.PadRight(this.Format.Length + this.Label.Length) + this.UnitString;
+				textParam.Text = textParam.Text.PadRight(this.Format.Length + this.Label.Length) + this.UnitString;
 			}
 			else
 			{
-				gFXParam.Text = gFXParam.Text.TrimEnd(new char[0]);
+				textParam.Text = textParam.Text.TrimEnd(new char[0]);
 			}
 			// The text entry is only written when it has a label or units.
 			if (this.Label.Length > 0 || this.UnitString.Length > 0)
 			{
-				param1 = gFXParam.ToString();
+				param1 = textParam.ToString();
 			}
-			param2 = gFXParam2.ToString();
+			param2 = valueParam.ToString();
 		}
 
 		public string Label;
