@@ -62,24 +62,24 @@ namespace DVRConfig {
         /// </summary>
         public void Parse(string @params) {
             if (!string.IsNullOrEmpty(@params)) {
-                ushort num;
+                ushort value;
                 // Split on every comma, so a Text containing a comma shifts all later fields and
                 // corrupts Unit, Name and ScalingName.
                 string[] split = @params.Split(',');
-                if ((split.Length > 0) && !string.IsNullOrEmpty(split[0]) && ushort.TryParse(split[0], out num)) {
-                    this.ChanNo = num;
+                if ((split.Length > 0) && !string.IsNullOrEmpty(split[0]) && ushort.TryParse(split[0], out value)) {
+                    this.ChanNo = value;
                 }
-                if ((split.Length > 1) && !string.IsNullOrEmpty(split[1]) && ushort.TryParse(split[1], out num)) {
-                    this.X = num;
+                if ((split.Length > 1) && !string.IsNullOrEmpty(split[1]) && ushort.TryParse(split[1], out value)) {
+                    this.X = value;
                 }
-                if ((split.Length > 2) && !string.IsNullOrEmpty(split[2]) && ushort.TryParse(split[2], out num)) {
-                    this.Y = num;
+                if ((split.Length > 2) && !string.IsNullOrEmpty(split[2]) && ushort.TryParse(split[2], out value)) {
+                    this.Y = value;
                 }
                 if ((split.Length > 3) && !string.IsNullOrEmpty(split[3])) {
                     this.Text = split[3];
                 }
-                if ((split.Length > 4) && !string.IsNullOrEmpty(split[4]) && ushort.TryParse(split[4], out num)) {
-                    this.Unit = num;
+                if ((split.Length > 4) && !string.IsNullOrEmpty(split[4]) && ushort.TryParse(split[4], out value)) {
+                    this.Unit = value;
                 }
                 if ((split.Length > 5) && !string.IsNullOrEmpty(split[5])) {
                     this.Name = split[5];
@@ -93,7 +93,7 @@ namespace DVRConfig {
         public override string ToString() {
             // The first five fields are always written, even when empty, keeping field positions
             // fixed for Parse; for example 1, 10, 20, "00:00:00", 0 gives "1,10,20,00:00:00,0".
-            string ret = string.Format("{0},{1},{2},{3},{4}", (object)ChanNo, X, Y, Text, Unit);
+            string ret = string.Format("{0},{1},{2},{3},{4}", ChanNo, X, Y, Text, Unit);
             if (!string.IsNullOrEmpty(Name)) {
                 ret += ',' + Name;
             }
