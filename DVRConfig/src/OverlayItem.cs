@@ -63,15 +63,13 @@ namespace DVRConfig
         {
             // The parameters are copied into a new object, so later edits to the caller's object
             // do not move or relabel this item.
-            GFXParamEx newParam = new GFXParamEx(param);
-            gfx = newParam;
+            gfx = new GFXParamEx(param);
 
-            Text = newParam.Label + newParam.Format + newParam.UnitString;
+            Text = gfx.Label + gfx.Format + gfx.UnitString;
 
-            GFXParamEx p = gfx;
             // The position is read back from the copied parameters; the X to Row and Y to Column
             // pairing must match StoreCoordinate.
-            Coordinate = new VideoOverlay.Coordinate(p.X, p.Y);
+            Coordinate = new VideoOverlay.Coordinate(gfx.X, gfx.Y);
         }
 
         public void StoreCoordinate()
@@ -88,9 +86,7 @@ namespace DVRConfig
 
         public static OverlayItem FromGFX(GFXParamEx param)
         {
-            OverlayItem item = new OverlayItem(param);
-            
-            return item;
+            return new OverlayItem(param);
         }
     }
 }
