@@ -149,29 +149,29 @@ namespace DVRConfig {
                 DefVal = s;
                 string t = s.Replace('-', '+');
                 DefVal = t;	// Replace the sign with a '+'.
-                int p = t.IndexOf('.');
-                string sF = string.Empty;
-                string ss = string.Empty;
+                int pointIndex = t.IndexOf('.');
+                string formatList = string.Empty;
+                string format = string.Empty;
                 // With a decimal point, one format is listed per number of decimal places, from
                 // none up to the full width; for "+000.00" this gives "+000", "+000.0" and
                 // "+000.00".
-                if (p > -1) {
-                    sF = DefVal.Substring(0, p);
-                    ss = sF + ".0";
-                    sF = sF + '|' + ss;
-                    if (ss.Length < DefVal.Length) {
+                if (pointIndex > -1) {
+                    formatList = DefVal.Substring(0, pointIndex);
+                    format = formatList + ".0";
+                    formatList = formatList + '|' + format;
+                    if (format.Length < DefVal.Length) {
                         do {
-                            ss += '0';
-                            sF = sF + '|' + ss;
-                        } while (ss.Length < DefVal.Length);
+                            format += '0';
+                            formatList = formatList + '|' + format;
+                        } while (format.Length < DefVal.Length);
                     }
                 }
                 else {
                     // With no decimal point, the single format is the whole picture string.
-                    sF = DefVal;
+                    formatList = DefVal;
                 }
-                if (!string.IsNullOrEmpty(sF)) {
-                    Format = sF.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                if (!string.IsNullOrEmpty(formatList)) {
+                    Format = formatList.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
                 }
             }
         }
@@ -183,27 +183,27 @@ namespace DVRConfig {
         /// This relates to Ethernet direct addressing.
         /// </remarks>
         private void SetFormat() {
-            int nToD;
-            string s = string.Empty;
+            int digitCount;
+            string formatList = string.Empty;
             ushort bits = Bits;
             // Above 32 bits the digit count is fixed at 10 instead of being computed from the
             // power of two.
             if (bits > 32) {  // Just in case
-                nToD = 10;
+                digitCount = 10;
             }
             else {
                 // The digit count is the length of 2^bits in decimal; for 16 bits 65536 has 5
                 // digits, so the formats run from "0" to "00000".
-                ulong n2 = Convert.ToUInt64(Math.Pow(2, bits));
-                nToD = n2.ToString().Length;
+                ulong powerOfTwo = Convert.ToUInt64(Math.Pow(2, bits));
+                digitCount = powerOfTwo.ToString().Length;
             }
-            for (int n = 0; n <= nToD; n++) {
-                s += "|" + new string('0', n);
+            for (int n = 0; n <= digitCount; n++) {
+                formatList += "|" + new string('0', n);
             }
-            if (!string.IsNullOrEmpty(s)) {
+            if (!string.IsNullOrEmpty(formatList)) {
                 // RemoveEmptyEntries drops the empty first entry (n = 0), so the list starts at a
                 // single "0".
-                Format = s.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                Format = formatList.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             }
         }
 
