@@ -36,12 +36,10 @@ namespace DVRConfig {
             this.Add("LATITUDE (DVR)", new GFXParamInfo(3, "GPS Receiver (DVR)", "LATITUDE (DVR)", "Lat", "dd:mm.mmmmmN", "dd.dN|dd.ddN|dd.dddN|dd.ddddN|dd.dddddN|dd.ddddddN|dd:mm.mN|dd:mm.mmN|dd:mm.mmmN|dd:mm.mmmmN|dd:mm.mmmmmN|dd:mm.mmmmmmN|dd:mm:ss.sN|dd:mm:ss.ssN|dd:mm:ss.sssN|dd:mm:ss.ssssN|dd:mm:ss.sssssN|dd:mm:ss.ssssssN", null, "SCALING LATITUDE-DEG NO_SCALING -90 90 0", 64));
             this.Add("LONGTUDE (DVR)", new GFXParamInfo(4, "GPS Receiver (DVR)", "LONGTUDE (DVR)", "Lon", "ddd:mm.mmmmmW", "ddd.dW|ddd.ddW|ddd.dddW|ddd.ddddW|ddd.dddddW|ddd.ddddddW|ddd:mm.mW|ddd:mm.mmW|ddd:mm.mmmW|ddd:mm.mmmmW|ddd:mm.mmmmmW|ddd:mm.mmmmmmW|ddd:mm:ss.sW|ddd:mm:ss.ssW|ddd:mm:ss.sssW|ddd:mm:ss.ssssW|ddd:mm:ss.sssssW|ddd:mm:ss.ssssssW", null, "SCALING LONGTUDE-DEG NO_SCALING -180 180 0", 64));
             this.Add("ALTITUDE (DVR)", new GFXParamInfo(5, "GPS Receiver (DVR)", "ALTITUDE (DVR)", "Alt", "000", "00|00.0|00.00|00.000|000|000.0|000.00|000.000|0000|0000.0|0000.00|0000.000|00000|00000.0|00000.00|00000.000", "m|ft", "SCALING ALTITUDE-0.1M AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
-            string s = "00";
-            this.Add("SATSVIEW (DVR)", new GFXParamInfo(6, "GPS Receiver (DVR)", "SATSVIEW (DVR)", "Sats", s, s, null, "SCALING SATSVIEW-BIT AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
+            this.Add("SATSVIEW (DVR)", new GFXParamInfo(6, "GPS Receiver (DVR)", "SATSVIEW (DVR)", "Sats", "00", "00", null, "SCALING SATSVIEW-BIT AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
             this.Add("GPSTIME (DVR)", new GFXParamInfo(7, "GPS Receiver (DVR)", "GPSTIME (DVR)", "GPS Time", "hh:mm:ss", "hh:mm:ss|hh:mm:ss.s|hh:mm:ss.ss|hh:mm:ss.sss", null, "SCALING GPSTIME-TIME NO_SCALING", 64));
             this.Add("GPSDATE (DVR)", new GFXParamInfo(8, "GPS Receiver (DVR)", "GPSDATE (DVR)", "GPS Date", "dd/mm/yy", "dd/mm/yy|mm/dd/yy|yy/mm/dd", null, "SCALING GPSDATE-DATE NO_SCALING", 64));
-            string s0 = "0";
-            this.Add("GPSTATUS (DVR)", new GFXParamInfo(9, "GPS Receiver (DVR)", "GPSTATUS (DVR)", "Status", s0, s0, null, "SCALING GPSTATUS-BIT AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
+            this.Add("GPSTATUS (DVR)", new GFXParamInfo(9, "GPS Receiver (DVR)", "GPSTATUS (DVR)", "Status", "0", "0", null, "SCALING GPSTATUS-BIT AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
             this.Add("GPSPEED (DVR)", new GFXParamInfo(10, "GPS Receiver (DVR)", "GPSPEED (DVR)", "Speed", "000", "00|00.0|00.00|00.000|000|000.0|000.00|000.000|0000|0000.0|0000.00|0000.000|00000|00000.0|00000.00|00000.000", "KPH|MPH|knots", "SCALING GPSPEED-0.01KPH AX+B 0 65535 2 0 0 10000 10000", 16));
             this.Add("COURSE_T (DVR)", new GFXParamInfo(11, "GPS Receiver (DVR)", "COURSE_T (DVR)", "Course", "000", "000|000.0|000.00|000.000|000.0000|000.00000", "deg", "SCALING COURSE_T-0.01DEG AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
             this.Add("MAGVAR (DVR)", new GFXParamInfo(12, "GPS Receiver (DVR)", "MAGVAR (DVR)", "Mag.Var", "000.0W", "000.0W|000.00W|000.000W|000.0000W|000.00000W", null, null, 16));
@@ -52,8 +50,7 @@ namespace DVRConfig {
             // The event counter.
             this.Add("EVENTCNT (DVR)", new GFXParamInfo(16, "Event Recording (DVR)", "EVENTCNT (DVR)", "Events", "0000", "00|000|0000|00000", null, null, 16));
             // The data recording length over the last file.
-            string s1 = "00000";
-            this.Add("RECLEN (DVR)", new GFXParamInfo(17, "Recording Timer (DVR)", "RECLEN (DVR)", "Record Length", s1, s1, "Min", "SCALING RECLEN-MIN AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
+            this.Add("RECLEN (DVR)", new GFXParamInfo(17, "Recording Timer (DVR)", "RECLEN (DVR)", "Record Length", "00000", "00000", "Min", "SCALING RECLEN-MIN AX+B 0 65535 3 0 0 32000 32000 64000 64000", 16));
         }
 
         /// <summary>
@@ -64,13 +61,13 @@ namespace DVRConfig {
         /// </remarks>
         public static bool ChannelExists(string chName, ref string category) {
             GFXParamInfo gx = null;
-            bool b = true;
+            bool found = true;
             // Tries the exact name first, then the same name with " (DVR)" added, so both "TIME"
             // and "TIME (DVR)" are found.
             if (!_instance.TryGetValue(chName, out gx)) {
-                b = _instance.TryGetValue(chName + " (DVR)", out gx);
+                found = _instance.TryGetValue(chName + " (DVR)", out gx);
             }
-            if (b) {
+            if (found) {
                 // category is left unchanged when the channel is not found.
                 category = gx.Type;
                 return true;
