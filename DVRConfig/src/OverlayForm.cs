@@ -75,8 +75,7 @@ namespace DVRConfig
 
             // The video overlay takes the position of label10, which acts as the frame drawn
             // behind it.
-            Point p = this.label10.Location;
-            this.uxVideoOverlay.Location = p;
+            this.uxVideoOverlay.Location = this.label10.Location;
 
             // The binding shows the saved index only once the combo is created, so falling back to
             // the default below writes the index into the settings themselves.
@@ -463,7 +462,7 @@ namespace DVRConfig
             // param is reused for several reads. Each GetParam call supplies its own default, so
             // no earlier value carries over.
             UInt16 param = 0;
-            UInt16 get = 0;
+            UInt16 rows = 0;
             bool bWide;
             UInt16 cols = 46;
             this.cfgFile.GetParam("sk_gfx_max_x", ref cols, 46);
@@ -474,13 +473,13 @@ namespace DVRConfig
             this.cfgFile.GetParam("sk_video_input", ref param, 0);
             if (param == 0)
             {
-                this.cfgFile.GetParam("sk_gfx_max_y_pal", ref get, 21);
-                SetLayoutPAL(cols, get, bWide);
+                this.cfgFile.GetParam("sk_gfx_max_y_pal", ref rows, 21);
+                SetLayoutPAL(cols, rows, bWide);
             }
             else
             {
-                this.cfgFile.GetParam("sk_gfx_max_y_ntsc", ref get, 18);
-                SetLayoutNTSC(cols, get, bWide);
+                this.cfgFile.GetParam("sk_gfx_max_y_ntsc", ref rows, 18);
+                SetLayoutNTSC(cols, rows, bWide);
             } 
             // The grid must be sized first, because ReadOverlayConfig drops items by comparing
             // them against Grid.Rows.
@@ -699,10 +698,10 @@ namespace DVRConfig
             {
                 // Without a UnitItem selection, the stored unit is the combo index. With one, it
                 // is the UnitItem type value.
-                int typ = this.uxUnits.SelectedIndex;
+                int unit = this.uxUnits.SelectedIndex;
                 if ((this.uxUnits.SelectedItem != null) && (this.uxUnits.SelectedItem.GetType() == typeof(UnitItem)))
-                    typ = (int)((UnitItem)this.uxUnits.SelectedItem).UT;
-                this.overlayItem.SetGFXParam(this.uxChannels.Text, this.uxLabel.Text, this.uxFormat.Text, this.uxUnitLabel.Text, (short)(typ));
+                    unit = (int)((UnitItem)this.uxUnits.SelectedItem).UT;
+                this.overlayItem.SetGFXParam(this.uxChannels.Text, this.uxLabel.Text, this.uxFormat.Text, this.uxUnitLabel.Text, (short)(unit));
                 this.uxVideoOverlay.Refresh();
                 this.Dirty = true;
             }
@@ -737,8 +736,8 @@ namespace DVRConfig
             if (info != null)
             {
                 int idx;
-                string[] s = info.Format;
-                if (s != null && s.Length > 0)
+                string[] formats = info.Format;
+                if (formats != null && formats.Length > 0)
                 {
                     // Time offers only its default format unless the 1 ms clock feature is
                     // present.
@@ -939,16 +938,16 @@ namespace DVRConfig
                             // The shared scaling is cloned so that rescaling to the chosen unit
                             // does not change the channel's stored scaling. SetFormat does still
                             // replace the formats held in info.
-                            StackLtd.Framework.DataPro.ScalingItem items = (StackLtd.Framework.DataPro.ScalingItem)scaling.Clone();
-                            if (items != null)
+                            StackLtd.Framework.DataPro.ScalingItem scalingCopy = (StackLtd.Framework.DataPro.ScalingItem)scaling.Clone();
+                            if (scalingCopy != null)
                             {
-                                if (items.Units.GetUnitType() != selectedUnitType)
-                                    items.Rescale(selectedUnitType);
+                                if (scalingCopy.Units.GetUnitType() != selectedUnitType)
+                                    scalingCopy.Rescale(selectedUnitType);
                                 // The current format text is captured before the combo is cleared,
                                 // so the same format is reselected if it still exists after
                                 // rescaling.
                                 string selectedFormat = this.uxFormat.Text;
-                                info.SetFormat(items);
+                                info.SetFormat(scalingCopy);
                                 this.uxFormat.Items.Clear();
                                 PopulateFormatCombo(info, selectedFormat);
                             }
