@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace DVRConfig
 {
@@ -30,11 +29,7 @@ namespace DVRConfig
             set { width = value; }
         }
 
-        /// <summary>
-        /// The MarshalAs attribute keeps bool as one byte when this constructor is called through
-        /// interop.
-        /// </summary>
-        public EthernetChannel(UInt16 id, string chName, byte width, [MarshalAs(UnmanagedType.U1)] bool enabled)
+        public EthernetChannel(UInt16 id, string chName, byte width, bool enabled)
         {
             this.id = id;
             this.chName = chName;
@@ -71,7 +66,6 @@ namespace DVRConfig
             }
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool Parse(string cfgLine)
         {
             if (string.IsNullOrEmpty(cfgLine))

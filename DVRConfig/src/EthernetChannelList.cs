@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.InteropServices;
 
 namespace DVRConfig
 {
@@ -22,7 +21,6 @@ namespace DVRConfig
                 this.Add(entry.Key, new EthernetChannel(entry.Value.ID, entry.Value.ChName, entry.Value.Width, entry.Value.Enabled));
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool CategoryUsed(string category)
         {
             foreach (EthernetChannel ech in this.Values) {
@@ -36,7 +34,6 @@ namespace DVRConfig
             return false;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool ChannelUsed(string chName)
         {
             foreach (EthernetChannel ech in this.Values) {

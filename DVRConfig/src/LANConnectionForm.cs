@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 
 namespace DVRConfig {
@@ -328,7 +327,7 @@ namespace DVRConfig {
 		/// The row gets five blank sub-items so that indexes 1 to 5 (status through firmware)
 		/// always exist for the display methods.
 		/// </summary>
-		private void AddIPAddress(string ipAddr, [MarshalAs(UnmanagedType.U1)]bool @checked) {
+		private void AddIPAddress(string ipAddr, bool @checked) {
 			// The manager refuses a malformed address before a row is made for it, and an address
 			// already listed keeps its one row.
 			conManager.Add(ipAddr);
