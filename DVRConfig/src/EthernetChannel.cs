@@ -52,17 +52,15 @@ namespace DVRConfig
         /// </summary>
         public virtual GFXParamInfo Info {
             get {
-                GFXParamInfo val = null;
+                GFXParamInfo info = null;
 
                 if (string.IsNullOrEmpty(chName))
                     return null;
 
-                val = null;
-                string key = this.chName;
-                if (GFXParamInfoCollection.Items.TryGetValue(key, out val) == false)
+                if (GFXParamInfoCollection.Items.TryGetValue(this.chName, out info) == false)
                     return null;
 
-                return val;
+                return info;
             }
         }
 
@@ -82,17 +80,17 @@ namespace DVRConfig
             if (string.IsNullOrEmpty(strFields[0]))
                 return false;
 
-            UInt16 tmp = 0;
-            if (!UInt16.TryParse(strFields[0], out tmp))
+            UInt16 number = 0;
+            if (!UInt16.TryParse(strFields[0], out number))
                 return false;
 
             // Ids below 356 are rejected, so a parsed channel always has an id of 356 or more.
-            if (tmp < 356)
+            if (number < 356)
                 return false;
 
             // Fields are written as they pass, so a failure later in the line leaves the earlier
             // fields already changed.
-            this.id = tmp;
+            this.id = number;
 
             // channel name field
             if (!Globals.IsValidChannelName(strFields[1]))
@@ -105,20 +103,20 @@ namespace DVRConfig
                 return false;
 
             // A width above 255 does not fit the byte it is kept in.
-            if (!UInt16.TryParse(strFields[2], out tmp) || tmp > Byte.MaxValue)
+            if (!UInt16.TryParse(strFields[2], out number) || number > Byte.MaxValue)
                 return false;
 
-            this.width = Convert.ToByte(tmp);
+            this.width = Convert.ToByte(number);
 
             // enabled field
             if (string.IsNullOrEmpty(strFields[3]))
                 return false;
 
-            if (!UInt16.TryParse(strFields[3], out tmp))
+            if (!UInt16.TryParse(strFields[3], out number))
                 return false;
 
             // Only "0" and "1" are accepted as the enabled value.
-            switch (tmp) {
+            switch (number) {
                 case 0:
                     Enabled = false;
                     break;
@@ -136,10 +134,10 @@ namespace DVRConfig
 
         public override string ToString()
         {
-            int num = this.Enabled ? 1 : 0;
+            int enabledField = this.Enabled ? 1 : 0;
 
             // Writes the four fields in the same order Parse reads them, with enabled as 0 or 1.
-            return string.Format("{0},{1},{2},{3}", new object[] { this.ID, this.ChName, this.Width, num });
+            return string.Format("{0},{1},{2},{3}", new object[] { this.ID, this.ChName, this.Width, enabledField });
         }
     }
 }
