@@ -77,9 +77,7 @@ namespace DVRConfig
                 GFXParamInfo item = null;
                 if( !String.IsNullOrEmpty( _chName ) )
                 {
-                    item = null;
-                    String name = _chName;
-                    if( !GFXParamInfoCollection.Items.TryGetValue( name, out item ) )
+                    if( !GFXParamInfoCollection.Items.TryGetValue( _chName, out item ) )
                         return null;
                     else
                         return item;
@@ -205,11 +203,9 @@ namespace DVRConfig
         public override String ToString()
         {
             GFXParamInfo info = null;
-            info = null;
             if (!String.IsNullOrEmpty(_chName))
             {
-                String index = _chName;
-                if (GFXParamInfoCollection.Items.TryGetValue(index, out info))
+                if (GFXParamInfoCollection.Items.TryGetValue(_chName, out info))
                 {
                     String scalingName = "NONE";
                     double thresholdValue = _value;
@@ -225,10 +221,10 @@ namespace DVRConfig
                         scalingName = "NONE";
                     }
 
-                    Object[] objArray = new Object[] { info.ChanNo, _chName, _operator, thresholdValue, scalingName, _delay, _action, _gateNo, _name };
+                    Object[] fields = new Object[] { info.ChanNo, _chName, _operator, thresholdValue, scalingName, _delay, _action, _gateNo, _name };
                     // The invariant culture keeps the decimal point a '.', which Parse expects,
                     // and keeps the comma free as the field separator.
-                    return String.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8}", objArray);
+                    return String.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8}", fields);
                 }
             }
 
@@ -252,9 +248,9 @@ namespace DVRConfig
             if( tokens.Length < 9 )
                 return false;
 
-            UInt16 i;
+            UInt16 chanNo;
             GFXParamInfo info;
-            Int16 j;
+            Int16 number;
 
             if( !String.IsNullOrEmpty( tokens[1] ) )
             {
@@ -269,9 +265,9 @@ namespace DVRConfig
             if( String.IsNullOrEmpty(tokens[5]) )
                 return false;
 
-            if( !Int16.TryParse( tokens[5], NumberStyles.Integer, CultureInfo.InvariantCulture, out j ) )
+            if( !Int16.TryParse( tokens[5], NumberStyles.Integer, CultureInfo.InvariantCulture, out number ) )
                 return false;
-            _delay = j;
+            _delay = number;
 
             if( String.IsNullOrEmpty( tokens[6] ) )
                 return false;
@@ -283,42 +279,40 @@ namespace DVRConfig
             if( String.IsNullOrEmpty( tokens[7] ) )
                 return false;
 
-            if( !Int16.TryParse( tokens[7], NumberStyles.Integer, CultureInfo.InvariantCulture, out j ) )
+            if( !Int16.TryParse( tokens[7], NumberStyles.Integer, CultureInfo.InvariantCulture, out number ) )
                 return false;
-            _gateNo = j;
+            _gateNo = number;
             // Name is taken as written, quotes included.
             _name = tokens[8];
 
             // 100 means "no channel number", so the threshold is not scaled when field 0 is
             // missing or unreadable.
-            i = 100;
-            if( !String.IsNullOrEmpty( tokens[0] ) && !UInt16.TryParse( tokens[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out i ) )
-                i = 100;
+            chanNo = 100;
+            if( !String.IsNullOrEmpty( tokens[0] ) && !UInt16.TryParse( tokens[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out chanNo ) )
+                chanNo = 100;
             // Channel numbers below 100 take precedence over the name in field 1.
-            if( i < 100 )
+            if( chanNo < 100 )
             {
-                info = GFXParamInfoCollection.Find( i );
+                info = GFXParamInfoCollection.Find( chanNo );
                 if( info != null )
                 _chName = info.Name;
             }
 
-            double d = 0;
+            double threshold = 0;
             if( String.IsNullOrEmpty( tokens[3] ) ||
-                !Double.TryParse( tokens[3], NumberStyles.Float, CultureInfo.InvariantCulture, out d ) )
+                !Double.TryParse( tokens[3], NumberStyles.Float, CultureInfo.InvariantCulture, out threshold ) )
                 return false;
 
-            _value = d;
+            _value = threshold;
             // Inverse of the BackScale in ToString: the stored value is in display units.
-            if( i < 100 && Info != null && Info.Scaling != null )
+            if( chanNo < 100 && Info != null && Info.Scaling != null )
             {
-                double value = _value;
-                _value = Info.Scaling.Scale( value );
+                _value = Info.Scaling.Scale( _value );
             }
 
             // The line counts as read only when the channel ends up in the known parameter
             // collection.
-            String index = _chName;
-            if( GFXParamInfoCollection.Items.ContainsKey( index ) )
+            if( GFXParamInfoCollection.Items.ContainsKey( _chName ) )
                 return true;
             else
                 return false;
