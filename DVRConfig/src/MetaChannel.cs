@@ -50,9 +50,8 @@ namespace DVRConfig
         {
             get
             {
-                GFXParamInfo it;
-                String key = _chName;
-                return(!GFXParamInfoCollection.Items.TryGetValue( key, out it ) ? null : it );
+                GFXParamInfo info;
+                return(!GFXParamInfoCollection.Items.TryGetValue( _chName, out info ) ? null : info );
             }
         }
 
@@ -65,30 +64,29 @@ namespace DVRConfig
             if (items.Length < 5)
             return false;
              
-            UInt16 t;
+            UInt16 number;
 
             if( !String.IsNullOrEmpty( items[1] ) )
                 _chName = items[1];
 
             // Field 3 is a period in milliseconds: 50 gives 20 per second, rounded; zero is
             // skipped to avoid dividing by zero.
-            if( !String.IsNullOrEmpty( items[3] ) && UInt16.TryParse( items[3], out t ) && t > 0 )
-                _sampleRate = Convert.ToUInt16( 1.0 / ((double)t/1000.0)); 
+            if( !String.IsNullOrEmpty( items[3] ) && UInt16.TryParse( items[3], out number ) && number > 0 )
+                _sampleRate = Convert.ToUInt16( 1.0 / (number/1000.0)); 
 
             // A missing or zero period, or one of 2000 ms or more, gives no rate to write back.
             if( _sampleRate == 0 )
                 return false;
 
             // A channel number below 100 overrides the name in field 1.
-            if( !String.IsNullOrEmpty( items[0] ) && UInt16.TryParse( items[0], out t ) && t < 100 )
+            if( !String.IsNullOrEmpty( items[0] ) && UInt16.TryParse( items[0], out number ) && number < 100 )
             {
-                GFXParamInfo gpi = GFXParamInfoCollection.Find( t );
-                if( gpi != null )
-                    _chName = gpi.Name;
+                GFXParamInfo info = GFXParamInfoCollection.Find( number );
+                if( info != null )
+                    _chName = info.Name;
             }
 
-            String key = _chName;
-            if( !GFXParamInfoCollection.Items.ContainsKey( key ) )
+            if( !GFXParamInfoCollection.Items.ContainsKey( _chName ) )
                 return false;
 
             // Only channels read from a line are marked recorded.
@@ -99,9 +97,7 @@ namespace DVRConfig
          public override String ToString()
         {
             GFXParamInfo item = null;
-            item = null;
-            String key = _chName;
-            if( !GFXParamInfoCollection.Items.TryGetValue( key, out item ) )
+            if( !GFXParamInfoCollection.Items.TryGetValue( _chName, out item ) )
                 return( String.Empty );
 
             String scalingName = "NONE";
@@ -110,7 +106,7 @@ namespace DVRConfig
 
             // Writes the rate back as a period: 20 per second gives 50 ms; Parse refuses a rate of
             // 0, which would make the division infinite.
-            Object[] items = {item.ChanNo, _chName.Replace(" (DVR)", ""), scalingName, Convert.ToUInt16( 1.0/(double)_sampleRate * 1000.0 ), item.Bits}; 
+            Object[] items = {item.ChanNo, _chName.Replace(" (DVR)", ""), scalingName, Convert.ToUInt16( 1.0/_sampleRate * 1000.0 ), item.Bits}; 
 
             return( String.Format("{0},{1},{2},{3},{4}", items ) );
         }   // MetaChannel.ToString
