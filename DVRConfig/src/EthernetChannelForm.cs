@@ -23,7 +23,7 @@ namespace DVRConfig
 
         public EthernetChannelForm(EthernetChannelList list)
         {
-            bool flag1 = false;
+            bool constructed = false;
             try
             {
                 this.InitializeComponent();
@@ -32,13 +32,13 @@ namespace DVRConfig
                 // writes back into ethChList.
                 this.cache = new EthernetChannelList(list);
                 this.InitGrid();
-                flag1 = true;
+                constructed = true;
             }
             finally
             {
                 // If construction throws after InitializeComponent, the half-built form is
                 // disposed here rather than leaked.
-                if (!flag1)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -185,7 +185,7 @@ namespace DVRConfig
         {
             // Row index 0 maps to channel ID 0x164, so the header shows the channel ID rather than
             // the row number; e.g. row 3 paints 0x167 (359).
-            int rowIndex = e.RowIndex + 0x164;
+            int channelId = e.RowIndex + 0x164;
             DataGridViewRowHeaderCell headerCell = this.uxEthChannels.Rows[e.RowIndex].HeaderCell;
             // Mono leaves the inherited row style empty (no font, no colour); the grid's own are
             // the same ones.
@@ -196,8 +196,7 @@ namespace DVRConfig
                     Alignment = StringAlignment.Center,
                     LineAlignment = StringAlignment.Center
                 };
-                int num2 = rowIndex;
-                e.Graphics.DrawString(num2.ToString(), this.uxEthChannels.Font, brush, layoutRectangle, format);
+                e.Graphics.DrawString(channelId.ToString(), this.uxEthChannels.Font, brush, layoutRectangle, format);
                 format.Dispose();
             }
         }
@@ -205,7 +204,7 @@ namespace DVRConfig
         private void uxEthChannels_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             TextBox control;
-            if ((((this.uxEthChannels.CurrentCell != null) && (0 == this.uxEthChannels.CurrentCell.ColumnIndex)) && (e.Control != null)) && ((e.Control as object).GetType() == typeof(DataGridViewTextBoxEditingControl)))
+            if ((((this.uxEthChannels.CurrentCell != null) && (0 == this.uxEthChannels.CurrentCell.ColumnIndex)) && (e.Control != null)) && (e.Control.GetType() == typeof(DataGridViewTextBoxEditingControl)))
             {
                 control = (TextBox) e.Control;
                 control.CharacterCasing = CharacterCasing.Upper;
@@ -248,9 +247,8 @@ namespace DVRConfig
 
         private bool ChannelsValid()
         {
-            string str = null;
-            bool flag = true;
-            str = string.Empty;
+            string category = string.Empty;
+            bool valid = true;
             foreach (EthernetChannel channel in this.cache.Values)
             {
                 // Channel IDs are offset by 0x164 from row indices; an ID below 0x164 or above
@@ -262,7 +260,7 @@ namespace DVRConfig
                     if (!Globals.IsValidChannelName(channel.ChName))
                     {
                         row.ErrorText = "Invalid channel name";
-                        flag = false;
+                        valid = false;
                         // Only the first failing check sets a row's ErrorText, and every row is
                         // still visited so all errors show at once.
                         continue;
@@ -270,19 +268,19 @@ namespace DVRConfig
                     if (this.DuplicateExists(channel))
                     {
                         row.ErrorText = "Duplicate channel(s) exists";
-                        flag = false;
+                        valid = false;
                         continue;
                     }
                     // A name is rejected when another parameter group already owns it, unless that
                     // group is the Ethernet one itself.
-                    if (GFXParamInfoCollection.ChannelExists(channel.ChName, ref str) && !str.Equals("Ethernet"))
+                    if (GFXParamInfoCollection.ChannelExists(channel.ChName, ref category) && !category.Equals("Ethernet"))
                     {
                         row.ErrorText = "Channel already defined.";
-                        flag = false;
+                        valid = false;
                     }
                 }
             }
-            return flag;
+            return valid;
         }
 
         private void uxOK_Click(object sender, EventArgs e)
@@ -306,9 +304,9 @@ namespace DVRConfig
         private void uxEthChannels_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
         {
             EthernetChannel channel = null;
-            int num = e.RowIndex + 0x164;
+            int channelId = e.RowIndex + 0x164;
             // Rows with no cache entry get no value and so display empty.
-            if ((e.RowIndex >= 0) && this.cache.TryGetValue((ushort) num, out channel))
+            if ((e.RowIndex >= 0) && this.cache.TryGetValue((ushort) channelId, out channel))
             {
                 if (0 == e.ColumnIndex)
                 {
@@ -316,8 +314,7 @@ namespace DVRConfig
                 }
                 else if (1 == e.ColumnIndex)
                 {
-                    byte width = channel.Width;
-                    e.Value = width.ToString();
+                    e.Value = channel.Width.ToString();
                 }
                 else if (2 == e.ColumnIndex)
                 {
@@ -329,10 +326,10 @@ namespace DVRConfig
         private void uxEthChannels_CellValuePushed(object sender, DataGridViewCellValueEventArgs e)
         {
             EthernetChannel channel = null;
-            int num = e.RowIndex + 0x164;
+            int channelId = e.RowIndex + 0x164;
             if (e.RowIndex >= 0)
             {
-                ushort index = (ushort) num;
+                ushort index = (ushort) channelId;
                 // Editing any cell of an empty row creates its channel in the cache, keyed by the
                 // same offset ID.
                 if (!this.cache.TryGetValue(index, out channel))
@@ -371,7 +368,7 @@ namespace DVRConfig
                 this.uxEthChannels.BeginEdit(false);
                 // Opening the drop-down on the first click lets the width be picked with one click
                 // instead of two.
-                if ((this.uxEthChannels.EditingControl != null) && ((this.uxEthChannels.EditingControl as object).GetType() == typeof(DataGridViewComboBoxEditingControl)))
+                if ((this.uxEthChannels.EditingControl != null) && (this.uxEthChannels.EditingControl.GetType() == typeof(DataGridViewComboBoxEditingControl)))
                 {
                     (this.uxEthChannels.EditingControl as DataGridViewComboBoxEditingControl).DroppedDown = true;
                 }
@@ -383,22 +380,22 @@ namespace DVRConfig
             // Disabling and erasing only act on rows whose name passes the validity check.
             if ((-1 < e.RowIndex) && (this.uxEthChannels.Rows[e.RowIndex].Cells[0].Value != null))
             {
-                string item = (string) this.uxEthChannels.Rows[e.RowIndex].Cells[0].Value;
-                if (Globals.IsValidChannelName(item))
+                string chName = (string) this.uxEthChannels.Rows[e.RowIndex].Cells[0].Value;
+                if (Globals.IsValidChannelName(chName))
                 {
                     if ((-1 < e.RowIndex) && (2 == e.ColumnIndex))
                     {
                         DataGridViewCell cell = this.uxEthChannels.Rows[e.RowIndex].Cells[e.ColumnIndex];
                         if (typeof(DataGridViewCheckBoxCell) == cell.GetType())
                         {
-                            DataGridViewCheckBoxCell cell2 = (DataGridViewCheckBoxCell) cell;
+                            DataGridViewCheckBoxCell checkBoxCell = (DataGridViewCheckBoxCell) cell;
                             // Only a change to unchecked asks for approval; if a handler cancels,
                             // the pending edit is rolled back and the box stays checked.
-                            if (cell2.EditingCellValueChanged && !((bool) cell2.EditingCellFormattedValue))
+                            if (checkBoxCell.EditingCellValueChanged && !((bool) checkBoxCell.EditingCellFormattedValue))
                             {
-                                RemoveEthernetChannelEventArgs e2 = new RemoveEthernetChannelEventArgs(item);
-                                this.raise_RemoveEthernetChannel(this, e2);
-                                if (e2.Cancel)
+                                RemoveEthernetChannelEventArgs disableArgs = new RemoveEthernetChannelEventArgs(chName);
+                                this.raise_RemoveEthernetChannel(this, disableArgs);
+                                if (disableArgs.Cancel)
                                 {
                                     this.uxEthChannels.CancelEdit();
                                 }
@@ -409,9 +406,9 @@ namespace DVRConfig
                     {
                         // Erasing asks handlers first; a cancelled request leaves the channel in
                         // place.
-                        RemoveEthernetChannelEventArgs args2 = new RemoveEthernetChannelEventArgs(item);
-                        this.raise_RemoveEthernetChannel(this, args2);
-                        if (!args2.Cancel)
+                        RemoveEthernetChannelEventArgs eraseArgs = new RemoveEthernetChannelEventArgs(chName);
+                        this.raise_RemoveEthernetChannel(this, eraseArgs);
+                        if (!eraseArgs.Cancel)
                         {
                             ushort key = (ushort) (e.RowIndex + 0x164);
                             if (this.cache.ContainsKey(key))
