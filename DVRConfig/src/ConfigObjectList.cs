@@ -49,10 +49,9 @@ namespace DVRConfig
             public virtual int Compare( T x, T y )
             {
                 object xValue, yValue;
-                PropertyDescriptor prop = _prop;
-                if( prop != null )
+                if( _prop != null )
                 {
-                    xValue = prop.GetValue( x );
+                    xValue = _prop.GetValue( x );
                     yValue = _prop.GetValue( y );
                 }
                 else
@@ -64,16 +63,16 @@ namespace DVRConfig
                     yValue = pi.GetValue( y, null );
                  }
 
-                IComparable comparer;
-                IComparable comparer2;
+                IComparable xComparable;
+                IComparable yComparable;
                 
-                comparer = xValue as IComparable;
-                comparer2 = yValue as IComparable;
+                xComparable = xValue as IComparable;
+                yComparable = yValue as IComparable;
 
                 if (_direction == ListSortDirection.Ascending)
-                    return System.Collections.Comparer.Default.Compare(comparer, yValue);
+                    return System.Collections.Comparer.Default.Compare(xComparable, yValue);
                 else
-                    return System.Collections.Comparer.Default.Compare(comparer2, xValue);
+                    return System.Collections.Comparer.Default.Compare(yComparable, xValue);
             }
         }
 
