@@ -454,10 +454,11 @@ namespace DVRConfig
         private void SaveConfigurations(bool saveAll)
         {
             DVRConnection dvr = null;
-            string msg = string.Empty;
-            if (!ValidConfiguration(ref msg))
+            string array = null;
+            array = string.Empty;
+            if (!ValidConfiguration(ref array))
             {
-                MessageBox.Show(this, msg, "Validation Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(this, array, "Validation Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else
             {
