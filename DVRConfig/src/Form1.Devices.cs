@@ -166,9 +166,9 @@ namespace DVRConfig
             // device-change messages into this method while a scan is running; those calls are
             // dropped rather than nested. The flag must be cleared on every exit path, or later
             // scans will never run.
-            if (Module1.fo == false) // set this bit so that we don't reenter
+            if (Module1.showingConnectedDevices == false) // set this bit so that we don't reenter
             {
-                Module1.fo = true;
+                Module1.showingConnectedDevices = true;
                 this.Cursor = Cursors.WaitCursor;
 
                 try
@@ -350,7 +350,7 @@ namespace DVRConfig
                 {
                     // Every exit path ends here, so a scan that throws leaves later scans free to run.
                     this.Cursor = Cursors.Default;
-                    Module1.fo = false; // clear the bit set above
+                    Module1.showingConnectedDevices = false; // clear the bit set above
                 }
             }
         }

@@ -34,9 +34,9 @@ namespace DVRConfig
     internal static unsafe class Module1
     {
         /// <summary>Re-entrancy guard of Form1.ShowConnectedDevices</summary>
-        public static bool fo;
+        public static bool showingConnectedDevices;
         /// <summary>Re-entrancy guard of OverlayForm.uxVideoOverlay_SelectionChanged</summary>
-        public static bool fq;
+        public static bool overlaySelectionChanging;
 
         [DllImport("user32.dll")]
         public static extern int SendMessageW(HWND__* hWnd, uint msg, uint wParam, int lParam);

@@ -598,11 +598,11 @@ namespace DVRConfig
 
         private void uxVideoOverlay_SelectionChanged(object sender, StackLtd.Windows.Forms.VideoOverlay.SelectedItemEventArgs e)
         {
-            // Setting SelectedItem below raises SelectionChanged again. The Module1.fq flag makes
-            // the nested call do nothing.
-            if (!Module1.fq)
+            // Setting SelectedItem below raises SelectionChanged again. The
+            // Module1.overlaySelectionChanging flag makes the nested call do nothing.
+            if (!Module1.overlaySelectionChanging)
             {
-                Module1.fq = true;
+                Module1.overlaySelectionChanging = true;
                 OverlayItem item;
                 // When the caret leaves a text item with blank text, that item is dropped. This is
                 // skipped during construction, and right after Erase, where the list was just
@@ -633,7 +633,7 @@ namespace DVRConfig
                     this.overlayItem = (OverlayItem)this.uxVideoOverlay.SelectedItem;
                     LoadEditor();
                 }
-                Module1.fq = false;
+                Module1.overlaySelectionChanging = false;
             }
         }
 
