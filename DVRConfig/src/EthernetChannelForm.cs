@@ -68,15 +68,14 @@ namespace DVRConfig
             }
         }
 
-        [SpecialName]
-        protected void raise_RemoveEthernetChannel(object value0, RemoveEthernetChannelEventArgs value1)
+        protected void OnRemoveEthernetChannel(object sender, RemoveEthernetChannelEventArgs e)
         {
             // The handler is copied to a local so an unsubscribe between the null check and the
             // call cannot make it null.
             EventHandler<RemoveEthernetChannelEventArgs> handler = this.removeEthernetChannelHandler;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -394,7 +393,7 @@ namespace DVRConfig
                             if (checkBoxCell.EditingCellValueChanged && !((bool) checkBoxCell.EditingCellFormattedValue))
                             {
                                 RemoveEthernetChannelEventArgs disableArgs = new RemoveEthernetChannelEventArgs(chName);
-                                this.raise_RemoveEthernetChannel(this, disableArgs);
+                                this.OnRemoveEthernetChannel(this, disableArgs);
                                 if (disableArgs.Cancel)
                                 {
                                     this.uxEthChannels.CancelEdit();
@@ -407,7 +406,7 @@ namespace DVRConfig
                         // Erasing asks handlers first; a cancelled request leaves the channel in
                         // place.
                         RemoveEthernetChannelEventArgs eraseArgs = new RemoveEthernetChannelEventArgs(chName);
-                        this.raise_RemoveEthernetChannel(this, eraseArgs);
+                        this.OnRemoveEthernetChannel(this, eraseArgs);
                         if (!eraseArgs.Cancel)
                         {
                             ushort key = (ushort) (e.RowIndex + 0x164);
