@@ -12,7 +12,7 @@ namespace DVRConfig
 		/// <summary>
 		/// The one open window. Start closes any earlier one.
 		/// </summary>
-		private static ProgressForm g_pProgressForm = null;
+		private static ProgressForm openForm = null;
 
 		#endregion
 
@@ -55,15 +55,15 @@ namespace DVRConfig
 			//	一度前回使っていたオブジェクトを解放
 			Stop();
 
-			g_pProgressForm = new ProgressForm();
+			openForm = new ProgressForm();
 
-			g_pProgressForm.uxInfo.Text = Info;
-			g_pProgressForm.uxProgressBar.Value = 0;
-			g_pProgressForm.uxProgressBar.Minimum = 0;
-			g_pProgressForm.uxProgressBar.Maximum = TimeInSeconds;
+			openForm.uxInfo.Text = Info;
+			openForm.uxProgressBar.Value = 0;
+			openForm.uxProgressBar.Minimum = 0;
+			openForm.uxProgressBar.Maximum = TimeInSeconds;
 
-			g_pProgressForm.Show(owner);
-			g_pProgressForm.uxTimer.Start();
+			openForm.Show(owner);
+			openForm.uxTimer.Start();
 		}
 
 		/// <summary>
@@ -71,15 +71,15 @@ namespace DVRConfig
 		/// </summary>
 		public static void Stop()
 		{
-			if (g_pProgressForm != null)
+			if (openForm != null)
 			{
 				// The timer stops first so no tick runs during the close, and clearing the field
 				// makes repeat calls do nothing.
-				g_pProgressForm.uxTimer.Stop();
-				g_pProgressForm.uxProgressBar.Value = 0;
-				g_pProgressForm.Close();
-				g_pProgressForm.Dispose();
-				g_pProgressForm = null;
+				openForm.uxTimer.Stop();
+				openForm.uxProgressBar.Value = 0;
+				openForm.Close();
+				openForm.Dispose();
+				openForm = null;
 			}
 		}
 
