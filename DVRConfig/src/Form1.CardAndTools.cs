@@ -503,7 +503,7 @@ namespace DVRConfig
             Application.DoEvents();
         }
 
-        private void UxExport_Click(object sender, EventArgs e)
+        private void uxExport_Click(object sender, EventArgs e)
         {
             DVRConnection DVR = null;
             // check for a selected device

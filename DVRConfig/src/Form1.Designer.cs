@@ -2827,7 +2827,7 @@ namespace DVRConfig
             this.uxExport.TabIndex = 9;
             this.uxExport.Text = "Export...";
             this.uxExport.UseVisualStyleBackColor = true;
-            this.uxExport.Click += new System.EventHandler(this.UxExport_Click);
+            this.uxExport.Click += new System.EventHandler(this.uxExport_Click);
             // uxEthernet
             this.uxEthernet.Location = new System.Drawing.Point(360, 546);
             this.uxEthernet.Name = "uxEthernet";
