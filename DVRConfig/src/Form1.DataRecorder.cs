@@ -19,7 +19,6 @@ namespace DVRConfig
 
     public partial class Form1 : System.Windows.Forms.Form
     {
-        // Methods
         private void InitAlarmGrid()
         {
             // Suppresses change tracking while the grid is rebuilt, so binding a fresh list does
