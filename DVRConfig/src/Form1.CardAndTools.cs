@@ -152,15 +152,10 @@ namespace DVRConfig
                     // get the first displayed row
                     uint row = (uint)uxCFCardGrid.Rows.GetFirstRow(DataGridViewElementStates.Displayed);
                     // update the displayed rows to load data
-                    if (row < fileCount)
+                    while (row < fileCount)
                     {
-                        // The do/while runs only when the guard above holds, so the first row is
-                        // never invalidated with an out-of-range index.
-                        do
-                        {
-                            uxCFCardGrid.InvalidateRow((int)row);
-                            row++;
-                        } while (row < fileCount);
+                        uxCFCardGrid.InvalidateRow((int)row);
+                        row++;
                     }
                 }
                 else uxCFCardGrid.RowCount = 0;

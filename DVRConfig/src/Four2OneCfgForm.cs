@@ -27,15 +27,12 @@ namespace DVRConfig
 					constructed = true;
 					return;
 				}
-				int index = 0;
 				checked
 				{
-					do
+					for (int index = 0; index < 4; index++)
 					{
 						_controls[index].Color.Visible = false;
-						index++;
 					}
-					while (index < 4);
 					constructed = true;
 				}
 			}
@@ -110,97 +107,90 @@ namespace DVRConfig
 				videoSize = new Size(720, 480);
 			}
 			SetVideoWindowSize(videoSize);
-			int camID = 0;
-			if (0 < numberOfCameras)
+			for (int camID = 0; camID < numberOfCameras; camID++)
 			{
-				do
+				setting.CameraID = camID;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_enable", camID), ref value, 0);
+				setting.Enable = value != 0;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_priority", camID), ref value, 0);
+				setting.Priority = value;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_x_mirror", camID), ref value, 0);
+				setting.Mirror = value != 0;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_y_mirror", camID), ref value, 0);
+				setting.Flip = value != 0;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_bound", camID), ref value, 0);
+				setting.Border = value != 0;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_in_x_start", camID), ref value, 0);
+				rect.X = value;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_in_y_start", camID), ref value, 0);
+				rect.Y = value;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_in_x_end", camID), ref value, 0);
+				rect.Width = value - rect.X;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_in_y_end", camID), ref value, 0);
+				rect.Height = value - rect.Y;
+				if (rect.Height > videoSize.Height)
 				{
-					setting.CameraID = camID;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_enable", camID), ref value, 0);
-					setting.Enable = value != 0;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_priority", camID), ref value, 0);
-					setting.Priority = value;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_x_mirror", camID), ref value, 0);
-					setting.Mirror = value != 0;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_y_mirror", camID), ref value, 0);
-					setting.Flip = value != 0;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_bound", camID), ref value, 0);
-					setting.Border = value != 0;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_in_x_start", camID), ref value, 0);
-					rect.X = value;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_in_y_start", camID), ref value, 0);
-					rect.Y = value;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_in_x_end", camID), ref value, 0);
-					rect.Width = value - rect.X;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_in_y_end", camID), ref value, 0);
-					rect.Height = value - rect.Y;
-					if (rect.Height > videoSize.Height)
-					{
-						rect.Height = videoSize.Height;
-					}
-					setting.InRect = rect;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_out_x_start", camID), ref value, 0);
-					rect.X = value;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_out_y_start", camID), ref value, 0);
-					rect.Y = value;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_out_x_end", camID), ref value, 0);
-					rect.Width = value - rect.X;
-					cfgFile.GetParam(string.Format("sk_cam_{0}_out_y_end", camID), ref value, 0);
-					rect.Height = value - rect.Y;
-					if (rect.Height > videoSize.Height)
-					{
-						rect.Height = videoSize.Height;
-					}
-					setting.OutRect = rect;
-					SetCameraConfiguration(setting);
-					if (Globals.VersionSupports(VersionFeature.PictureColor))
-					{
-						if (cameraOnly)
-						{
-							ResetCameraColor(camID);
-						}
-						else
-						{
-							if (ColorForm.PictureColorLevels[camID] == null)
-							{
-								ColorForm.PictureColorLevels[camID] = new ColorLevel();
-							}
-							cfgFile.GetParam(string.Format("sk_cam_{0}_contrast", camID), ref value, 128);
-							if (value == 0)
-							{
-								value = 128;
-							}
-							ColorForm.PictureColorLevels[camID].Contrast = Convert.ToByte(value);
-							cfgFile.GetParam(string.Format("sk_cam_{0}_brightness", camID), ref value, 128);
-							if (value == 0)
-							{
-								value = 128;
-							}
-							ColorForm.PictureColorLevels[camID].Brightness = Convert.ToByte(value);
-							cfgFile.GetParam(string.Format("sk_cam_{0}_hue", camID), ref value, 128);
-							if (value == 0)
-							{
-								value = 128;
-							}
-							ColorForm.PictureColorLevels[camID].Hue = Convert.ToByte(value);
-							cfgFile.GetParam(string.Format("sk_cam_{0}_saturation", camID), ref value, 128);
-							if (value == 0)
-							{
-								value = 128;
-							}
-							ColorForm.PictureColorLevels[camID].Saturation = Convert.ToByte(value);
-						}
-					}
-					camID++;
+					rect.Height = videoSize.Height;
 				}
-				while (camID < numberOfCameras);
+				setting.InRect = rect;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_out_x_start", camID), ref value, 0);
+				rect.X = value;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_out_y_start", camID), ref value, 0);
+				rect.Y = value;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_out_x_end", camID), ref value, 0);
+				rect.Width = value - rect.X;
+				cfgFile.GetParam(string.Format("sk_cam_{0}_out_y_end", camID), ref value, 0);
+				rect.Height = value - rect.Y;
+				if (rect.Height > videoSize.Height)
+				{
+					rect.Height = videoSize.Height;
+				}
+				setting.OutRect = rect;
+				SetCameraConfiguration(setting);
+				if (Globals.VersionSupports(VersionFeature.PictureColor))
+				{
+					if (cameraOnly)
+					{
+						ResetCameraColor(camID);
+					}
+					else
+					{
+						if (ColorForm.PictureColorLevels[camID] == null)
+						{
+							ColorForm.PictureColorLevels[camID] = new ColorLevel();
+						}
+						cfgFile.GetParam(string.Format("sk_cam_{0}_contrast", camID), ref value, 128);
+						if (value == 0)
+						{
+							value = 128;
+						}
+						ColorForm.PictureColorLevels[camID].Contrast = Convert.ToByte(value);
+						cfgFile.GetParam(string.Format("sk_cam_{0}_brightness", camID), ref value, 128);
+						if (value == 0)
+						{
+							value = 128;
+						}
+						ColorForm.PictureColorLevels[camID].Brightness = Convert.ToByte(value);
+						cfgFile.GetParam(string.Format("sk_cam_{0}_hue", camID), ref value, 128);
+						if (value == 0)
+						{
+							value = 128;
+						}
+						ColorForm.PictureColorLevels[camID].Hue = Convert.ToByte(value);
+						cfgFile.GetParam(string.Format("sk_cam_{0}_saturation", camID), ref value, 128);
+						if (value == 0)
+						{
+							value = 128;
+						}
+						ColorForm.PictureColorLevels[camID].Saturation = Convert.ToByte(value);
+					}
+				}
 			}
 			Dirty = false;
 		}
 
 		private void UIToConfig()
 		{
-			int camID;
 			checked
 			{
 				CameraSetup camera = default(CameraSetup);
@@ -214,73 +204,67 @@ namespace DVRConfig
 				string flipKey;
 				string flipValue;
 				string borderKey;
-				camID = 0;
-				if (0 < numberOfCameras)
+				for (int camID = 0; camID < numberOfCameras; camID++)
 				{
-					do
+					camera.CameraID = camID;
+					GetCameraConfiguration(ref camera);
+					enableKey = string.Format("sk_cam_{0}_enable", camID);
+					if (camera.Enable)
 					{
-						camera.CameraID = camID;
-						GetCameraConfiguration(ref camera);
-						enableKey = string.Format("sk_cam_{0}_enable", camID);
-						if (camera.Enable)
-						{
-							enableValue = "1";
-						}
-						else
-						{
-							enableValue = "0";
-						}
-						cfgFile.Params[enableKey] = enableValue;
-						priorityKey = string.Format("sk_cam_{0}_priority", camID);
-						cfgFile.Params[priorityKey] = camera.Priority.ToString();
-						mirrorKey = string.Format("sk_cam_{0}_x_mirror", camID);
-						if (camera.Mirror)
-						{
-							mirrorValue = "1";
-						}
-						else
-						{
-							mirrorValue = "0";
-						}
-						cfgFile.Params[mirrorKey] = mirrorValue;
-						flipKey = string.Format("sk_cam_{0}_y_mirror", camID);
-						if (camera.Flip)
-						{
-							flipValue = "1";
-						}
-						else
-						{
-							flipValue = "0";
-						}
-						cfgFile.Params[flipKey] = flipValue;
-						borderKey = string.Format("sk_cam_{0}_bound", camID);
-						if (camera.Border)
-						{
-							borderValue = "1";
-						}
-						else
-						{
-							borderValue = "0";
-						}
-						cfgFile.Params[borderKey] = borderValue;
-						cfgFile.Params[string.Format("sk_cam_{0}_in_x_start", camID)] = camera.InRect.Left.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_in_y_start", camID)] = camera.InRect.Top.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_in_x_end", camID)] = camera.InRect.Right.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_in_y_end", camID)] = camera.InRect.Bottom.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_out_x_start", camID)] = camera.OutRect.Left.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_out_y_start", camID)] = camera.OutRect.Top.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_out_x_end", camID)] = camera.OutRect.Right.ToString();
-						cfgFile.Params[string.Format("sk_cam_{0}_out_y_end", camID)] = camera.OutRect.Bottom.ToString();
-						if (Globals.VersionSupports(VersionFeature.PictureColor) && ColorForm.PictureColorLevels[camID] != null)
-						{
-							cfgFile.Params[string.Format("sk_cam_{0}_contrast", camID)] = ColorForm.PictureColorLevels[camID].Contrast.ToString();
-							cfgFile.Params[string.Format("sk_cam_{0}_brightness", camID)] = ColorForm.PictureColorLevels[camID].Brightness.ToString();
-							cfgFile.Params[string.Format("sk_cam_{0}_hue", camID)] = ColorForm.PictureColorLevels[camID].Hue.ToString();
-							cfgFile.Params[string.Format("sk_cam_{0}_saturation", camID)] = ColorForm.PictureColorLevels[camID].Saturation.ToString();
-						}
-						camID++;
+						enableValue = "1";
 					}
-					while (camID < numberOfCameras);
+					else
+					{
+						enableValue = "0";
+					}
+					cfgFile.Params[enableKey] = enableValue;
+					priorityKey = string.Format("sk_cam_{0}_priority", camID);
+					cfgFile.Params[priorityKey] = camera.Priority.ToString();
+					mirrorKey = string.Format("sk_cam_{0}_x_mirror", camID);
+					if (camera.Mirror)
+					{
+						mirrorValue = "1";
+					}
+					else
+					{
+						mirrorValue = "0";
+					}
+					cfgFile.Params[mirrorKey] = mirrorValue;
+					flipKey = string.Format("sk_cam_{0}_y_mirror", camID);
+					if (camera.Flip)
+					{
+						flipValue = "1";
+					}
+					else
+					{
+						flipValue = "0";
+					}
+					cfgFile.Params[flipKey] = flipValue;
+					borderKey = string.Format("sk_cam_{0}_bound", camID);
+					if (camera.Border)
+					{
+						borderValue = "1";
+					}
+					else
+					{
+						borderValue = "0";
+					}
+					cfgFile.Params[borderKey] = borderValue;
+					cfgFile.Params[string.Format("sk_cam_{0}_in_x_start", camID)] = camera.InRect.Left.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_in_y_start", camID)] = camera.InRect.Top.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_in_x_end", camID)] = camera.InRect.Right.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_in_y_end", camID)] = camera.InRect.Bottom.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_out_x_start", camID)] = camera.OutRect.Left.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_out_y_start", camID)] = camera.OutRect.Top.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_out_x_end", camID)] = camera.OutRect.Right.ToString();
+					cfgFile.Params[string.Format("sk_cam_{0}_out_y_end", camID)] = camera.OutRect.Bottom.ToString();
+					if (Globals.VersionSupports(VersionFeature.PictureColor) && ColorForm.PictureColorLevels[camID] != null)
+					{
+						cfgFile.Params[string.Format("sk_cam_{0}_contrast", camID)] = ColorForm.PictureColorLevels[camID].Contrast.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_brightness", camID)] = ColorForm.PictureColorLevels[camID].Brightness.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_hue", camID)] = ColorForm.PictureColorLevels[camID].Hue.ToString();
+						cfgFile.Params[string.Format("sk_cam_{0}_saturation", camID)] = ColorForm.PictureColorLevels[camID].Saturation.ToString();
+					}
 				}
 				Dirty = false;
 			}
@@ -372,8 +356,7 @@ namespace DVRConfig
 			{
 				CameraSetup camera = default(CameraSetup);
 				camSetup[camID].Priority = priority;
-				int camIndex = 0;
-				do
+				for (int camIndex = 0; camIndex < 4; camIndex++)
 				{
 					DVR.Controller.GetCameraSetup(camIndex, ref camera);
 					if (base.Controls.IndexOf(_controls[camIndex].Main) > -1)
@@ -387,9 +370,7 @@ namespace DVRConfig
 					camSetup[camIndex].DoUpdate = false;
 					camSetup[camIndex].Priority = camera.Priority;
 					camSetup[camIndex].DoUpdate = true;
-					camIndex++;
 				}
-				while (camIndex < 4);
 			}
 		}
 

@@ -293,34 +293,27 @@ namespace DVRConfig {
 		private void LANConnectionForm_Load(object sender, System.EventArgs e) {
 			uxStaticIP.ClearAddress();
 
-			string ip;
 			DVRConnection connection = null;
 			string[] ipList = conManager.IPList;
-			int i = 0;
 
 			// With an empty list the loop body never runs, so no rows are added.
-			if (0 < ipList.Length) {
-				do {
-					ip = ipList[i];
+			foreach (string ip in ipList) {
+				// Each address is added to the list unchecked before its state is shown, since
+				// the display methods find the row by its address text.
+				AddIPAddress(ip, false);
 
-					// Each address is added to the list unchecked before its state is shown, since
-					// the display methods find the row by its address text.
-					AddIPAddress(ip, false);
+				ConnectionState state = conManager.GetConnectionState(ip);
 
-					ConnectionState state = conManager.GetConnectionState(ip);
+				// A known connection supplies hardware details as well as state; without one,
+				// only the status column is set.
+				if (conManager.FindConnectionByIPAddress(ip, ref connection) == true) {
+					OnDVRConnection(connection.EthernetConnectionInfo, state);
+				}
+				else {
+					ListViewItem item = uxLANList.FindItemWithText(ip, false, 0, false);
 
-					// A known connection supplies hardware details as well as state; without one,
-					// only the status column is set.
-					if (conManager.FindConnectionByIPAddress(ip, ref connection) == true) {
-						OnDVRConnection(connection.EthernetConnectionInfo, state);
-					}
-					else {
-						ListViewItem item = uxLANList.FindItemWithText(ip, false, 0, false);
-
-						DisplayState(item, state);
-					}
-					++i;
-				} while (i < ipList.Length);
+					DisplayState(item, state);
+				}
 			}
 		}
 		/// <summary>
