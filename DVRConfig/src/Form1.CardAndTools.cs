@@ -865,7 +865,7 @@ namespace DVRConfig
 
         private void uxFindChannel_TextChanged(object sender, EventArgs e)
         {
-            uxFindNextChannel.Enabled = (!string.IsNullOrEmpty(uxFindChannel.Text)) ? true : false;
+            uxFindNextChannel.Enabled = !string.IsNullOrEmpty(uxFindChannel.Text);
             // reset find
             uxFindNextChannel.Text = @"Find";
         }

@@ -901,7 +901,7 @@ namespace DVRConfig
             ModifyControls(Cfg);
             // The settings count as changed if the config was already modified or if any value was
             // corrected while loading.
-            CfgModified = Cfg.IsModified || inValCorrected ? true : false;
+            CfgModified = Cfg.IsModified || inValCorrected;
 
             UpdateSaveIndicator();
 

@@ -884,7 +884,7 @@ namespace DVRConfig
                     uxModel.Text = modelNo;
 
                     // Update the user interface with the new information
-                    uxFourOne.Enabled = (numberOfCameras == 0) ? false : true;
+                    uxFourOne.Enabled = numberOfCameras != 0;
                     DisplayConnectionInfo(DVR);
                     ConfigToUI(DVR.CfgFile);
                     UpdateCFCardInfo(DVR, false);

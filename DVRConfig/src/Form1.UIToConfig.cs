@@ -200,7 +200,7 @@ namespace DVRConfig
 				int radioRecMax;
 
 				i = uxRecMode.SelectedIndex;
-				triggerMode = (0 == i ? true : false);
+				triggerMode = (0 == i);
 				radioRecMax = GetCheckedRadioButton(uxCFFull);
 				if (i > -1 && radioRecMax > -1) {
 					if (triggerMode) {
@@ -553,7 +553,7 @@ namespace DVRConfig
 			}
 
 			// uxIFrameOnly.Checked == false -> enable bitrate chooser
-			uxVideoBitrate1.Enabled = uxIFrameOnly.Checked ? false : true;
+			uxVideoBitrate1.Enabled = !uxIFrameOnly.Checked;
 			if (uxIFrameOnly.Checked) {
 				// when uxIFrameOnly.Checked == true the H264 asic will run in CBR mode, so we can not
 				// use the VBR chooser control. under all circumstances (also when uxIFrameOnly is disabled
@@ -619,7 +619,7 @@ namespace DVRConfig
 			if (uxLeftAGC.Enabled) {
 				// A threshold index of 0 turns noise detection off, so its dependent settings are
 				// reset to their first entries.
-				bool AGC_enabled = (uxLThreshold.SelectedIndex > 0) ? true : false;
+				bool AGC_enabled = uxLThreshold.SelectedIndex > 0;
 				uxLHysteresis.Enabled = AGC_enabled;
 				uxLDebounce.Enabled = AGC_enabled;
 				if (!AGC_enabled) {
@@ -643,7 +643,7 @@ namespace DVRConfig
 			}
 
 			if (uxRightAGC.Enabled) {
-				bool AGC_enabled = (uxRThreshold.SelectedIndex > 0) ? true : false;
+				bool AGC_enabled = uxRThreshold.SelectedIndex > 0;
 				uxRHysteresis.Enabled = AGC_enabled;
 				uxRDebounce.Enabled = AGC_enabled;
 				if (!AGC_enabled) {
@@ -654,20 +654,20 @@ namespace DVRConfig
 			}
 
 			uxEnableGSensors.Enabled = Globals.VersionSupports(VersionFeature.GSensor);
-			uxEnableGRec.Enabled = (Globals.VersionSupports(VersionFeature.GSensor) && uxEnableGSensors.Checked) ? true : false;
+			uxEnableGRec.Enabled = Globals.VersionSupports(VersionFeature.GSensor) && uxEnableGSensors.Checked;
 			// A hidden or disabled motion-record box is cleared so it cannot stay set.
 			if (!uxEnableGRec.Enabled)
 				uxEnableGRec.Checked = false;
 
-			uxCalibrateG.Enabled = (Globals.VersionSupports(VersionFeature.GSensor) && uxEnableGSensors.Checked && !Globals.Mode.Equals(OperationModes.Offline)) ? true : false;
+			uxCalibrateG.Enabled = Globals.VersionSupports(VersionFeature.GSensor) && uxEnableGSensors.Checked && !Globals.Mode.Equals(OperationModes.Offline);
 			uxStartRec.Enabled = uxEnableGRec.Checked;
 			uxStopRecDisable.Enabled = uxEnableGRec.Checked;
 
 			// do not enable idle timeout value if disabled by check box
-			uxGThresholdOff.Enabled = (uxEnableGRec.Checked && !uxStopRecDisable.Checked) ? true : false;
-			uxGTimeoutOff.Enabled = (uxEnableGRec.Checked && !uxStopRecDisable.Checked) ? true : false;
+			uxGThresholdOff.Enabled = uxEnableGRec.Checked && !uxStopRecDisable.Checked;
+			uxGTimeoutOff.Enabled = uxEnableGRec.Checked && !uxStopRecDisable.Checked;
 			
-			uxGSample.Enabled = (Globals.VersionSupports(VersionFeature.GSensor) && uxEnableGSensors.Checked) ? true : false;
+			uxGSample.Enabled = Globals.VersionSupports(VersionFeature.GSensor) && uxEnableGSensors.Checked;
 			
 			uxOrientation.Enabled = Globals.VersionSupports(VersionFeature.GSensorOverlay);
 
@@ -683,8 +683,8 @@ namespace DVRConfig
 				uxCFFull.Enabled = true;
 				uxEventRec.Enabled = true;
 
-				uxEnablePreTime.Enabled = (uxRecMode.SelectedIndex == 1) ? true : false;
-				uxPolarity.Enabled = (uxRecMode.SelectedIndex == 1) ? true : false;
+				uxEnablePreTime.Enabled = uxRecMode.SelectedIndex == 1;
+				uxPolarity.Enabled = uxRecMode.SelectedIndex == 1;
 
 				/* max pretime is 2048mb */
 				TimeSpan maxPreTime = MegaBytesToTime(2048);
@@ -745,8 +745,8 @@ namespace DVRConfig
 
 			// enable can protocol speed list if protocol is ECU format capable
 			uxCANPTS.Enabled = (Globals.Features(Globals.FEATURE_FLAG_CAN_PTS) && uxEnableCAN.Checked) ? true : false;
-			uxCANRecCtrl.Enabled = (uxEnableCAN.Checked && !IsECUProtocol) ? true : false;
-			uxPTSCANID.Enabled = (uxCANPTS.Checked && IsECUProtocol && Globals.VersionSupports(VersionFeature.ECUPTS)) ? true : false;
+			uxCANRecCtrl.Enabled = uxEnableCAN.Checked && !IsECUProtocol;
+			uxPTSCANID.Enabled = uxCANPTS.Checked && IsECUProtocol && Globals.VersionSupports(VersionFeature.ECUPTS);
 			uxSTProtocol.Enabled = uxEnableCAN.Checked;
 			uxCANBaud.Enabled = (uxEnableCAN.Checked && IsECUProtocol);
 
@@ -784,7 +784,7 @@ namespace DVRConfig
 			if (uxLapMarker.Enabled)
 			{
 				// surpress lap marker canbus option if no canbus channel is configured
-				uxLapMarkerCanbus.Enabled = (uxEnableCAN.Checked && uxLapChannel.Items.Count > 0) ? true : false;
+				uxLapMarkerCanbus.Enabled = uxEnableCAN.Checked && uxLapChannel.Items.Count > 0;
 
 				// deselect lapmarker canbus option if canbus is not enabled
 				if (uxLapMarkerCanbus.Checked && !uxLapMarkerCanbus.Enabled)

@@ -61,7 +61,7 @@ namespace DVRConfig
         {
             // The cast keeps only the low 16 bits, so an OperationState value above 0xFFFF always
             // tests as not set.
-            return ((State & (UInt16)state) != 0) ? true : false;
+            return (State & (UInt16)state) != 0;
         }
 
         public static void ClearState(OperationState state)
@@ -116,7 +116,7 @@ namespace DVRConfig
         public static bool VersionSupports(VersionFeature flags)
         {
             // True when any of the given bits is supported, not all of them.
-            return ((CurrentVersionFeatures & flags) != 0) ? true : false;
+            return (CurrentVersionFeatures & flags) != 0;
         }
 
         /// <summary>

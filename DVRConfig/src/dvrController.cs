@@ -138,7 +138,7 @@ namespace DVRConfig
                 offset += encoding.GetByteCount(line);
             }
 
-            return (SendMessage(3, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(3, ref txMsg, false) == 0;
         }
 
 		public bool GetDateTime(ref DateTime rtc)
@@ -177,7 +177,7 @@ namespace DVRConfig
             
             encoding.GetBytes(strTime, 0, strTime.Length, txMsg, 0);
 
-            return (SendMessage(5, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(5, ref txMsg, false) == 0;
         }
 
 		public bool GetVideoCounter(ref ushort value)
@@ -198,7 +198,7 @@ namespace DVRConfig
         {
             byte[] txMsg = new byte[2];
             Array.Copy(BitConverter.GetBytes(value), 0, txMsg, 0, 2);
-            return (SendMessage(7, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(7, ref txMsg, false) == 0;
         }
 
 		public bool GetCFCardStatus(CFCardStatus status)
@@ -211,9 +211,9 @@ namespace DVRConfig
             // little-endian values at offsets 4 and 6.
             if (SendMessage(8, ref rxMsg, false) == 0 && rxMsg != null && rxMsg.Length == 8)
             {
-                status.CardPresent = (rxMsg[0] == 1) ? true : false;
-                status.Formatted = (rxMsg[1] == 1) ? true : false;
-                status.DMASupport = (rxMsg[2] == 1) ? true : false;
+                status.CardPresent = rxMsg[0] == 1;
+                status.Formatted = rxMsg[1] == 1;
+                status.DMASupport = rxMsg[2] == 1;
                 status.TotalSize = BitConverter.ToUInt16(rxMsg, 4);
                 status.FreeSpace = BitConverter.ToUInt16(rxMsg, 6);
                 success = true;
@@ -242,35 +242,35 @@ namespace DVRConfig
             txMsg = new byte[encoding.GetByteCount(filename)];
             encoding.GetBytes(filename, 0, filename.Length, txMsg, 0);
 
-            return (SendMessage(10, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(10, ref txMsg, false) == 0;
         }
 
 		public bool UpgradeFirmware()
         {
             byte[] txMsg = null;
 
-            return (SendMessage(11, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(11, ref txMsg, false) == 0;
         }
 
 		public bool FactoryReset()
         {
             byte[] txMsg = null;
 
-            return (SendMessage(12, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(12, ref txMsg, false) == 0;
         }
 
 		public bool CFCardReaderMode()
         {
             byte[] txMsg = null;
 
-            return (SendMessage(13, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(13, ref txMsg, false) == 0;
         }
 
 		public bool ReloadConfig()
         {
             byte[] txMsg = null;
 
-            return (SendMessage(14, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(14, ref txMsg, false) == 0;
         }
 
 		public bool EnableCamera(int cameraID, bool enable)
@@ -283,7 +283,7 @@ namespace DVRConfig
                 txMsg[0] = (byte)cameraID;
                 txMsg[1] = (byte)(enable == false ? 0 : 1);
 
-                return (SendMessage(15, ref txMsg, false) == 0 ? true : false);
+                return SendMessage(15, ref txMsg, false) == 0;
             }
             else
                 throw new ArgumentOutOfRangeException();
@@ -299,7 +299,7 @@ namespace DVRConfig
                 txMsg[0] = (byte)cameraID;
                 txMsg[1] = (byte)priority;
 
-                return (SendMessage(16, ref txMsg, false) == 0 ? true : false);
+                return SendMessage(16, ref txMsg, false) == 0;
             }
             else
                 throw new ArgumentOutOfRangeException();
@@ -325,7 +325,7 @@ namespace DVRConfig
                 Array.Copy(BitConverter.GetBytes((UInt16)outRect.Top), 0, txMsg, 13, 2);
                 Array.Copy(BitConverter.GetBytes((UInt16)outRect.Bottom), 0, txMsg, 15, 2);
 
-                return (SendMessage(17, ref txMsg, false) == 0 ? true : false);
+                return SendMessage(17, ref txMsg, false) == 0;
             }
             else
                 throw new ArgumentOutOfRangeException();
@@ -342,7 +342,7 @@ namespace DVRConfig
                 txMsg[1] = (byte)(mirror == false ? 0 : 1);
                 txMsg[2] = (byte)(flip == false ? 0 : 1);
 
-                return (SendMessage(18, ref txMsg, false) == 0 ? true : false);
+                return SendMessage(18, ref txMsg, false) == 0;
             }
             else
                 throw new ArgumentOutOfRangeException();
@@ -358,7 +358,7 @@ namespace DVRConfig
                 txMsg[0] = (byte)cameraID;
                 txMsg[1] = (byte)(border == false ? 0 : 1);
 
-                return (SendMessage(19, ref txMsg, false) == 0 ? true : false);
+                return SendMessage(19, ref txMsg, false) == 0;
             }
             else
                 throw new ArgumentOutOfRangeException();
@@ -378,11 +378,11 @@ namespace DVRConfig
                 if (SendMessage(20, ref rxMsg, false) == 0 && rxMsg != null && rxMsg.Length == 22)
                 {
                     setup.CameraID = rxMsg[0];
-                    setup.Enable = (rxMsg[1] == 1) ? true : false;
+                    setup.Enable = rxMsg[1] == 1;
                     setup.Priority = rxMsg[2];
-                    setup.Border = (rxMsg[3] == 1) ? true : false;
-                    setup.Mirror = (rxMsg[4] == 1) ? true : false;
-                    setup.Flip = (rxMsg[5] == 1) ? true : false;
+                    setup.Border = rxMsg[3] == 1;
+                    setup.Mirror = rxMsg[4] == 1;
+                    setup.Flip = rxMsg[5] == 1;
                     
                     Rectangle rect = new Rectangle();
                     
@@ -452,7 +452,7 @@ namespace DVRConfig
         {
             byte[] txMsg = null;
 
-            return (SendMessage(23, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(23, ref txMsg, false) == 0;
         }
 
         public enum GOrientation : int
@@ -501,7 +501,7 @@ namespace DVRConfig
                 txMsg[1] = (byte)attr;
                 txMsg[2] = value;
 
-                return (SendMessage(25, ref txMsg, false) == 0 ? true : false);
+                return SendMessage(25, ref txMsg, false) == 0;
             }
             else
                 throw new ArgumentOutOfRangeException();
@@ -585,14 +585,14 @@ namespace DVRConfig
 
             BinaryToDisk(identifier + "_" + "dvr.def", txMsg);
 
-            return (SendMessage(28, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(28, ref txMsg, false) == 0;
         }
 
 		public bool FormatCFCard()
         {
             byte[] txMsg = null;
 
-            return (SendMessage(29, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(29, ref txMsg, false) == 0;
         }
 
 		public bool GetCFCardStatusEx(CFCardStatus status)
@@ -605,9 +605,9 @@ namespace DVRConfig
             // offsets 4 and 8.
             if (SendMessage(30, ref rxMsg, false) == 0 && rxMsg != null && rxMsg.Length == 12)
             {
-                status.CardPresent = (rxMsg[0] == 1) ? true : false;
-                status.Formatted = (rxMsg[1] == 1) ? true : false;
-                status.DMASupport = (rxMsg[2] == 1) ? true : false;
+                status.CardPresent = rxMsg[0] == 1;
+                status.Formatted = rxMsg[1] == 1;
+                status.DMASupport = rxMsg[2] == 1;
                 status.TotalSize = BitConverter.ToUInt32(rxMsg, 4);
                 status.FreeSpace = BitConverter.ToUInt32(rxMsg, 8);
                 success = true;
@@ -707,7 +707,7 @@ namespace DVRConfig
         {
             byte[] txMsg = null;
 
-            return (SendMessage(36, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(36, ref txMsg, false) == 0;
         }
 
 		public bool GetModelSerialNumbers(ref byte model, ref UInt32 serialNo, ref string fwVersion)
@@ -732,7 +732,7 @@ namespace DVRConfig
         {
             byte[] txMsg = null;
 
-            return (SendMessage(241, ref txMsg, false) == 0 ? true : false);
+            return SendMessage(241, ref txMsg, false) == 0;
         }
         
         public bool GetDVRStatus(ref DVRStatus status)
