@@ -274,8 +274,7 @@ namespace DVRConfig
             // Load Rec I-Frame Only
             tmp = Cfg.Params["sk_intra_frame_only"];
             if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v)) {
-                checkboxVal = v == 1 ? (byte)1 : (byte)0;
-                uxIFrameOnly.Checked = checkboxVal != 0;
+                uxIFrameOnly.Checked = v == 1;
             } else {
                 this.uxIFrameOnly.Checked = false;
             }
@@ -283,8 +282,7 @@ namespace DVRConfig
             // Load Record Audio
             tmp = Cfg.Params["sk_enable_audio"];
             if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v)) {
-                checkboxVal = v == 1? (byte)1 : (byte)0;
-                this.uxEnableAudio.Checked = checkboxVal != 0;
+                this.uxEnableAudio.Checked = v == 1;
             } else {
                 this.uxEnableAudio.Checked = false;
             }
@@ -394,8 +392,7 @@ namespace DVRConfig
                 val = Cfg.Params["sk_AGC_left_clip_stepping"];
                 if (!String.IsNullOrEmpty(val) && UInt16.TryParse(val, out v))
                 {
-                    checkboxVal = v == 1? (byte)1 : (byte)0;
-                    this.uxLClipStep.Checked = checkboxVal != 0;
+                    this.uxLClipStep.Checked = v == 1;
                 }
                 else
                 {
@@ -455,8 +452,7 @@ namespace DVRConfig
                 tmp = Cfg.Params["sk_AGC_right_clip_stepping"];
                 if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v))
                 {
-                    checkboxVal = v == 1? (byte)1 : (byte)0;
-                    this.uxRClipStep.Checked = checkboxVal != 0;
+                    this.uxRClipStep.Checked = v == 1;
                 }
                 else
                 {
@@ -482,8 +478,7 @@ namespace DVRConfig
             if (Globals.VersionSupports(VersionFeature.GSensor)) {
                 tmp = Cfg.Params["sk_adxl_enable"];
                 if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v)) {
-                    checkboxVal = v == 1 ? (byte)1 : (byte)0;
-                    this.uxEnableGSensors.Checked = checkboxVal != 0;
+                    this.uxEnableGSensors.Checked = v == 1;
                 }
                 else {
                     this.uxEnableGSensors.Checked = false;
@@ -491,8 +486,7 @@ namespace DVRConfig
 
                 tmp = Cfg.Params["sk_adxl_enable_rec_on_g"];
                 if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v)) {
-                    checkboxVal = v == 1 ? (byte)1 : (byte)0;
-                    this.uxEnableGRec.Checked = checkboxVal != 0;
+                    this.uxEnableGRec.Checked = v == 1;
                 }
                 else {
                     this.uxEnableGRec.Checked = false;
@@ -657,8 +651,7 @@ namespace DVRConfig
                 tmp = Cfg.Params["sk_event_retrigger"];
                 if (!String.IsNullOrEmpty(tmp) && UInt16.TryParse(tmp, out v))
                 {
-                    checkboxVal = v == 1 ? (byte)1 : (byte)0;
-                    this.uxRetrigger.Checked = checkboxVal != 0;
+                    this.uxRetrigger.Checked = v == 1;
                 }
                 else
                 {
@@ -697,8 +690,7 @@ namespace DVRConfig
                     this.uxEnablePTS.Enabled = false;
                     v = 0;
                 }
-                checkboxVal = v == 1 ? (byte)1 : (byte)0;
-                this.uxEnablePTS.Checked = checkboxVal != 0;
+                this.uxEnablePTS.Checked = v == 1;
             }
             else
             {
