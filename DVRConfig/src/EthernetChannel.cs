@@ -137,7 +137,7 @@ namespace DVRConfig
             int enabledField = this.Enabled ? 1 : 0;
 
             // Writes the four fields in the same order Parse reads them, with enabled as 0 or 1.
-            return string.Format("{0},{1},{2},{3}", new object[] { this.ID, this.ChName, this.Width, enabledField });
+            return string.Format("{0},{1},{2},{3}", this.ID, this.ChName, this.Width, enabledField);
         }
     }
 }

@@ -232,7 +232,7 @@ namespace DVRConfig
 			}
 			else
 			{
-				textParam.Text = textParam.Text.TrimEnd(new char[0]);
+				textParam.Text = textParam.Text.TrimEnd();
 			}
 			// The text entry is only written when it has a label or units.
 			if (this.Label.Length > 0 || this.UnitString.Length > 0)
