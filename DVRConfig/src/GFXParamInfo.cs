@@ -145,11 +145,8 @@ namespace DVRConfig {
                 DefVal = scaling.GetPictureFormatString();
                 // Digit placeholders '#' become '0' and a minus sign becomes '+', so a picture
                 // such as "-###.##" gives a DefVal of "+000.00".
-                string s = DefVal.Replace('#', '0');
-                DefVal = s;
-                string t = s.Replace('-', '+');
-                DefVal = t;	// Replace the sign with a '+'.
-                int pointIndex = t.IndexOf('.');
+                DefVal = DefVal.Replace('#', '0').Replace('-', '+');
+                int pointIndex = DefVal.IndexOf('.');
                 string formatList = string.Empty;
                 string format = string.Empty;
                 // With a decimal point, one format is listed per number of decimal places, from
