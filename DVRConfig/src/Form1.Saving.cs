@@ -393,11 +393,11 @@ namespace DVRConfig
                     // The default protocol index 1 is set only the first time CAN is unlocked,
                     // when the box was both disabled and unchecked. A protocol the user chose
                     // earlier is kept.
-                    bool flag = !uxEnableCAN.Enabled && !uxEnableCAN.Checked;
+                    bool firstUnlock = !uxEnableCAN.Enabled && !uxEnableCAN.Checked;
                     uxEnableCAN.Enabled = true;
                     uxSTProtocol.Enabled = true;
                     uxEnableCAN.Checked = true;
-                    if (flag)
+                    if (firstUnlock)
                     {
                         uxSTProtocol.SelectedIndex = 1;
                     }
