@@ -386,8 +386,7 @@ namespace DVRConfig
 			Cfg.SetLapMarkerSetting((ConfigFile.LapMarkerSetting)checkedIndex, uxLapChannel.Text);
 			if (checkedIndex > 0 && uxLapCondition.SelectedIndex != -1)
 			{
-				int lapCondition = uxLapCondition.SelectedIndex;
-				Cfg.Params["sk_lapmarker_condition"] = Convert.ToString(lapCondition);
+				Cfg.Params["sk_lapmarker_condition"] = Convert.ToString(uxLapCondition.SelectedIndex);
 			}
 		}
 		

@@ -156,11 +156,9 @@ namespace DVRConfig {
                     formatList = DefVal.Substring(0, pointIndex);
                     format = formatList + ".0";
                     formatList = formatList + '|' + format;
-                    if (format.Length < DefVal.Length) {
-                        do {
-                            format += '0';
-                            formatList = formatList + '|' + format;
-                        } while (format.Length < DefVal.Length);
+                    while (format.Length < DefVal.Length) {
+                        format += '0';
+                        formatList = formatList + '|' + format;
                     }
                 }
                 else {
